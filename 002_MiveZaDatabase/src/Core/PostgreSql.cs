@@ -1,0 +1,9 @@
+namespace MiveZa.Database.Core
+{
+    /// <summary>
+    /// Empty class.
+    /// </summary>
+    internal class PostgreSql
+    {
+    }
+}

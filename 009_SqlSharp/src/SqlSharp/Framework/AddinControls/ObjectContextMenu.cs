@@ -1,0 +1,16 @@
+using Microsoft.VisualStudio.CommandBars;
+using EnvDTE;
+using Microsoft.SqlServer.Management.UI.VSIntegration.ObjectExplorer;
+using System.Xml.Serialization;
+
+namespace SqlSharp.Framework.AddinControls
+{
+    public class ObjectContextMenu : CommandControl
+    {
+        /// <summary>
+        /// Stored as an XML attribute named group, so renaming it breaks existing settings files.
+        /// </summary>
+        [XmlAttribute("group")]
+        public ObjectContextMenuGroup Group { get; set; }
+    }
+}

@@ -1,0 +1,149 @@
+using System;
+using Microsoft.SqlServer.Management.SqlStudio.Explorer;
+using EnvDTE;
+using Microsoft.SqlServer.Management.UI.VSIntegration;
+using Microsoft.SqlServer.Management.UI.VSIntegration.ObjectExplorer;
+using System.Text.RegularExpressions;
+using Microsoft.SqlServer.Management.Smo;
+
+namespace SqlSharp.Util
+{
+    public static class ObjectExplorerHelper
+    {
+        public static DbObjectContext GetContext()
+        {
+            var node = GetSelectedNode();
+
+            if (node != null)
+            {
+                return GetContext(node);
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// Order matters: table, view and procedure patterns are tried before the bare database
+        /// pattern, which would also match their nodes.
+        /// </summary>
+        public static DbObjectContext GetContext(INodeInformation node)
+        {
+            DbObjectContext context = null;
+
+            // Get context by checking node context is instance of table, view or stored procedure
+            var match = TryToMatch(ObjectNodeContextRegex.TableRegex, node, out context);
+            if (context != null)
+            {
+                context.Name = match.Groups["Table"].Value;
+                return context;
+            }
+
+            match = TryToMatch(ObjectNodeContextRegex.ViewRegex, node, out context);
+            if (context != null)
+            {
+                context.Name = match.Groups["View"].Value;
+                return context;
+            }
+
+            match = TryToMatch(ObjectNodeContextRegex.SpRegex, node, out context);
+            if (context != null)
+            {
+                context.Name = match.Groups["StoredProcedure"].Value;
+                return context;
+            }
+
+            // Returns null when not even a database can be read from the node.
+            TryToMatch(ObjectNodeContextRegex.DbRegex, node, out context);
+
+            return context;
+        }
+
+        private static Match TryToMatch(Regex regex, INodeInformation node, out DbObjectContext context)
+        {
+            context = null;
+            var match = regex.Match(node.Context);
+
+            if (match.Success)
+            {
+                context = GetContext(match, node);
+            }
+
+            return match;
+        }
+
+        private static DbObjectContext GetContext(Match match, INodeInformation node)
+        {
+            DbObjectContext context = new DbObjectContext { Server = match.Groups["Server"].Value, Database = match.Groups["Database"].Value };
+
+            // Appends the database to the node's server connection string; a later Database key
+            // wins when the string is parsed.
+            context.ConnectionString = node.Connection.ConnectionString + ";Database=" + context.Database;
+            return context;
+        }
+
+        /// <summary>
+        /// Get the Object Explorer service
+        /// </summary>
+        /// <returns>ObjectExplorerService OR null</returns>
+        private static ObjectExplorerService GetObjectExplorerService()
+        {
+            return (ObjectExplorerService)ServiceCache.ServiceProvider.GetService(typeof(IObjectExplorerService));
+        }
+
+        /// <summary>
+        /// Get current select node Object Explorer
+        /// </summary>
+        /// <returns>INodeInformation OR null</returns>
+        public static INodeInformation GetSelectedNode()
+        {
+            var explorerService = GetObjectExplorerService();
+            INodeInformation[] nodes;
+            int size;
+
+            // Only the first selected node is used when several are selected.
+            explorerService.GetSelectedNodes(out size, out nodes);
+
+            if (size <= 0)
+            {
+                return null;
+            }
+
+            return nodes[0];
+        }
+
+        public static void LocateObject(string objectType, string name)
+        {
+            DbObjectContext _objectContext = GetContext();
+
+            if (_objectContext == null)
+            {
+                return;
+            }
+
+            var explorerService = GetObjectExplorerService();
+
+            // Only objects in the dbo schema can be found; the name is inserted into the query
+            // unescaped.
+            INodeInformation node = explorerService.FindNode(string.Format(@"Server[@Name='{0}']/Database[@Name='{1}']/{2}[@Name='{3}' and @Schema='dbo']",
+                                                _objectContext.Server, _objectContext.Database, objectType, name));
+
+		    if (node == null)
+		    {
+				return;   
+		    }
+
+            explorerService.SynchronizeTree(node);
+          
+            // This GUID is compared as the Object Explorer window kind so it can be brought to the
+            // front after syncing the tree.
+            Window window = WindowHelper.FindWindow(w => w.ObjectKind == "{D114938F-591C-46CF-A785-500A82D97410}");
+
+		    if (window == null)
+		    {
+				return;   
+		    }
+
+            window.Activate();
+        }
+    }
+}

@@ -1,0 +1,137 @@
+using Microsoft.SqlServer.Management.UI.VSIntegration;
+using Microsoft.SqlServer.Management.UI.VSIntegration.Editors;
+using System.Data;
+using System.Reflection;
+using System.IO;
+using System.Collections;
+
+namespace SqlSharp.Util
+{
+	/// <summary>
+	/// Reaches private members of the editor assembly by reflection, so any rename in that assembly
+	/// breaks these calls at run time.
+	/// </summary>
+	public class ResultsGridHelper
+	{
+		static Assembly _assembly;
+
+		private static string SqlEditorsDllPath
+		{
+			get
+			{
+				return Path.Combine(Paths.SsmsRoot, @"Extensions\Application\SqlEditors.dll");		
+			}
+		}
+
+		private static readonly byte[] _sqlEditorsToken = new byte[] { 0xb0, 0x3f, 0x5f, 0x7f, 0x11, 0xd5, 0x0a, 0x3a };
+
+		/// <summary>
+		/// Sets the shared assembly field used by GetGridPages and GetDataSet, so it must run
+		/// before them.
+		/// </summary>
+		public static object GetEditor()
+		{
+			_assembly = LoadFromAssembly(SqlEditorsDllPath, _sqlEditorsToken);
+
+			var type = _assembly.GetType("Microsoft.SqlServer.Management.UI.VSIntegration.Editors.ScriptFactory");
+			var method = type.GetMethod(@"GetCurrentlyActiveFrameDocView", BindingFlags.NonPublic | BindingFlags.Instance);
+
+			// Arguments match the non-public method's parameters positionally.
+			var docView = method.Invoke(ServiceCache.ScriptFactory, new object[] { ServiceCache.VSMonitorSelection, false, null });
+
+			var sqlScriptEditor = _assembly.GetType("Microsoft.SqlServer.Management.UI.VSIntegration.Editors.SqlScriptEditorControl");
+			var sqlResultsControlField = sqlScriptEditor.GetField("m_sqlResultsControl", BindingFlags.NonPublic | BindingFlags.Instance);
+			var actualEditor = sqlResultsControlField.GetValue(docView);
+
+			return actualEditor;
+		}
+
+		public static object GetGridPages()
+		{
+			var actualEditor = GetEditor();
+
+			var displaySql = _assembly.GetType("Microsoft.SqlServer.Management.UI.VSIntegration.Editors.DisplaySQLResultsControl");
+			var gridResultsPage = displaySql.GetField("m_gridResultsPage", BindingFlags.NonPublic | BindingFlags.Instance);
+
+			var gridResultsPageValue = gridResultsPage.GetValue(actualEditor);
+
+			return gridResultsPageValue;
+		}
+		
+		public static DataSet GetDataSet()
+		{
+		    var gridResultsPageValue = GetGridPages();
+
+		    var type = _assembly.GetType("Microsoft.SqlServer.Management.QueryExecution.ResultSetAndGridContainerCollection");
+		    var gridResultsTabPage = _assembly.GetType("Microsoft.SqlServer.Management.UI.VSIntegration.Editors.GridResultsTabPage");
+		    var gridResultsContainer = gridResultsTabPage.GetField("m_gridContainers", BindingFlags.NonPublic | BindingFlags.Instance);
+
+		    var collection = (CollectionBase) gridResultsContainer.GetValue(gridResultsPageValue);
+
+		    var queyExecutionResultSet = _assembly.GetType("Microsoft.SqlServer.Management.QueryExecution.QEResultSet");
+		    var ResultSetAndGridContainer = _assembly.GetType("Microsoft.SqlServer.Management.QueryExecution.ResultSetAndGridContainer");
+		    var resultsGridType = _assembly.GetType("Microsoft.SqlServer.Management.UI.VSIntegration.Editors.GridResultsGrid");
+		    var ds = new DataSet();
+
+		    var enumerator = collection.GetEnumerator();
+
+		    while (enumerator.MoveNext())
+		    {
+		        var item = enumerator.Current;
+		        var resultSet = ResultSetAndGridContainer.GetProperty("QEResultSet").GetValue(item, null);
+
+		        var schemaTableField = queyExecutionResultSet.GetField("m_schemaTable",
+		                                                               BindingFlags.NonPublic | BindingFlags.Instance);
+		        var values = schemaTableField.GetValue(resultSet) as DataTable;
+		        var dt = new DataTable();
+
+		        // Each schema row describes one result column, so columns are created in result
+		        // order.
+		        foreach (DataRow row in values.Rows)
+		        {
+		            dt.Columns.Add(row["ColumnName"].ToString());
+		        }
+
+		        // Every row is read from the grid, so large results are copied completely into
+		        // memory.
+		        var rowCount = (long) queyExecutionResultSet.GetProperty("TotalNumberOfRows").GetValue(resultSet, null);
+                var grid2 = ResultSetAndGridContainer.GetProperty("Grid").GetValue(item, null);
+
+                var miSelect = resultsGridType.GetMethod("GetTextBasedColumnStringForClipboardText", BindingFlags.NonPublic | BindingFlags.Instance);
+
+                dt.TableName = resultsGridType.GetProperty("Name").GetValue(grid2, null).ToString();
+
+		        for (var rowIdx = 0; rowIdx < rowCount; rowIdx++)
+		        {
+		            var values1 = new object[dt.Columns.Count];
+		            // Grid columns start at 1 because column 0 is the row-number column; e.g. 3
+		            // result columns read grid columns 1 to 3 into slots 0 to 2.
+		            for (var colIdx = 1; colIdx <= dt.Columns.Count; colIdx++)
+		            {
+		                // Values come back as display text, so every column in the DataTable holds
+		                // strings.
+		                var value = miSelect.Invoke(grid2, new object[] {rowIdx, colIdx});
+
+		                values1[colIdx - 1] = value;
+		            }
+		            dt.Rows.Add(values1);
+		        }
+		        ds.Tables.Add(dt);
+		    }
+
+		    return ds;
+		}
+
+	    /// <summary>
+	    /// The name and token are set but only the path is passed to LoadFrom.
+	    /// </summary>
+	    private static Assembly LoadFromAssembly(string shortName, byte[] publicKeyToken)
+		{
+			var aname = new AssemblyName {Name = shortName};
+
+			aname.SetPublicKeyToken(publicKeyToken);
+
+			return Assembly.LoadFrom(shortName);
+		}
+	}
+}

@@ -1,0 +1,87 @@
+using Microsoft.SqlServer.Management.UI.VSIntegration;
+using Microsoft.SqlServer.Management.UI.VSIntegration.Editors;
+using System.Reflection;
+using System.IO;
+
+namespace SqlSharp.Util
+{
+	/// <summary>
+	/// Reads the template browser's selected folder by reflection over studio assemblies.
+	/// </summary>
+	public class TemplateBrowserHelper
+	{
+		static Assembly _assembly;
+
+		private static readonly byte[] _sqlEditorsToken = new byte[] { 0xb0, 0x3f, 0x5f, 0x7f, 0x11, 0xd5, 0x0a, 0x3a };
+
+		private static string SqlEditorsDllPath
+		{
+			get
+			{
+				return Path.Combine(Paths.SsmsRoot, @"Extensions\Application\SqlEditors.dll");
+			}
+		}
+
+		private static string SqlStudioDllPath
+		{
+			get
+			{
+				return Path.Combine(Paths.SsmsRoot, @"Extensions\Application\Microsoft.SqlServer.Management.SqlStudio.dll");
+			}
+		}
+
+		public static Assembly GetStudioAssembly()
+		{
+			// Uses the same token bytes as the editors assembly; the loader ignores them anyway.
+			return LoadFromAssembly(SqlStudioDllPath, _sqlEditorsToken);
+		}
+
+		public static object GetTemplateTreeView()
+		{
+			// Must run before GetSelectedFolderPath reads types from the shared assembly field.
+			_assembly = GetStudioAssembly();
+
+			var sqlEditorsAssembly = LoadFromAssembly(SqlEditorsDllPath, _sqlEditorsToken);
+
+			var type = sqlEditorsAssembly.GetType("Microsoft.SqlServer.Management.UI.VSIntegration.Editors.ScriptFactory");
+			var method = type.GetMethod(@"GetCurrentlyActiveFrameDocView", BindingFlags.NonPublic | BindingFlags.Instance);
+
+			var docView = method.Invoke(ServiceCache.ScriptFactory, new object[] { ServiceCache.VSMonitorSelection, false, null });
+
+			var templateTreeViewType = _assembly.GetType("Microsoft.SqlServer.Management.TemplateBrowser.TemplateBrowserToolWindow");
+			var templateTreeViewField = templateTreeViewType.GetField("templateTreeView", BindingFlags.NonPublic | BindingFlags.Instance);
+
+			// Reads the tree view field from the active frame's view, which must be the template
+			// browser window.
+			var templateTreeViewValue = templateTreeViewField.GetValue(docView);
+
+			return templateTreeViewValue;
+		}
+
+		public static string GetSelectedFolderPath()
+		{
+			var templateTreeViewValue = GetTemplateTreeView();
+
+			var templateTreeViewClass = _assembly.GetType("Microsoft.SqlServer.Management.TemplateBrowser.TemplateTreeView");
+			var selectedFolderProperty = templateTreeViewClass.GetProperty("SelectedFolder", BindingFlags.NonPublic | BindingFlags.Instance);
+
+			var selectedFolderValue = selectedFolderProperty.GetValue(templateTreeViewValue, null);
+
+			var folderClass = _assembly.GetType("Microsoft.SqlServer.Management.TemplateBrowser.Folder");
+			var fullPathProperty = folderClass.GetProperty("FullPath");
+
+			var fullPathValue = fullPathProperty.GetValue(selectedFolderValue, null);
+
+			return fullPathValue.ToString();
+		}
+
+		private static Assembly LoadFromAssembly(string shortName, byte[] publicKeyToken)
+		{
+			var aname = new AssemblyName {Name = shortName};
+
+			aname.SetPublicKeyToken(publicKeyToken);
+
+			return Assembly.LoadFrom(shortName);
+		}
+	}
+}

@@ -1,0 +1,30 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using EnvDTE;
+using Microsoft.SqlServer.Management.UI.VSIntegration;
+using SqlSharp.Framework;
+
+namespace MiveZa.SqlSharper.Commands
+{
+    /// <summary>
+    /// Browse current project folder
+    /// </summary>
+    public class BrowseProjectCommand:ICommand
+    {
+        #region ICommand Members
+
+        public void Execute()
+        {
+            var dteModel = ServiceCache.ExtensibilityModel;
+            // Only the first entry of ActiveSolutionProjects is used. With no active project,
+            // GetValue(0) throws instead of returning null.
+            var project = (Project)((Array)dteModel.ActiveSolutionProjects).GetValue(0);
+            var folder = Path.GetDirectoryName(project.FullName);
+            // Starting a directory path opens it in the Windows shell file browser.
+            System.Diagnostics.Process.Start(folder);
+        }
+
+        #endregion
+    }
+}

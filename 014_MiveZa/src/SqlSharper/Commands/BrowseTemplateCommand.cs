@@ -1,0 +1,23 @@
+using SqlSharp.Framework;
+using SqlSharp.Util;
+using System.Diagnostics;
+
+namespace MiveZa.SqlSharper.Commands
+{
+    /// <summary>
+    /// Browse templates
+    /// </summary>
+    public class BrowseTemplateCommand : ICommand
+    {
+        #region ICommand Members
+
+        public void Execute()
+        {
+            // Opens the folder currently chosen by TemplateBrowserHelper in the shell file
+            // browser.
+            System.Diagnostics.Process.Start(TemplateBrowserHelper.GetSelectedFolderPath());
+        }
+
+        #endregion
+    }
+}

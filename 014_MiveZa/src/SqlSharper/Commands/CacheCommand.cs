@@ -1,0 +1,46 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using MiveZa.SqlSharper.Dialogs;
+using SqlSharp.Framework;
+using SqlSharp.Framework.Cache;
+using SqlSharp.Util;
+
+namespace MiveZa.SqlSharper.Commands
+{
+    /// <summary>
+    /// Cache database information
+    /// </summary>
+    public class CacheCommand:ICommand
+    {
+        /// <summary>
+        /// Kept in a field because Cache runs later through FormLoading and takes no arguments.
+        /// </summary>
+        private DbObjectContext _dbNode;
+
+        #region ICommand Members
+
+        public void Execute()
+        {
+            // No database context means nothing is selected in Object Explorer that can be cached,
+            // so the command does nothing.
+            _dbNode = ObjectExplorerHelper.GetContext();
+            if (_dbNode == null)
+                return;
+            Action action = Cache;
+            var ff= new FormLoading(action,string.Format("Caching {0}.{1}", _dbNode.Server, _dbNode.Database));
+            ff.StartPosition = FormStartPosition.Manual;
+            // Places the loading form at the bottom-right corner of the primary screen's working
+            // area, so it stays clear of the editor.
+            ff.Location = new Point(Screen.PrimaryScreen.WorkingArea.Right - ff.Width, Screen.PrimaryScreen.WorkingArea.Bottom - ff.Height);
+            ff.Show();
+        }
+
+        #endregion
+
+        void Cache()
+        {
+            ObjectCache.Instance.Cache(_dbNode.Server,_dbNode.Database, _dbNode.ConnectionString);
+        }
+    }
+}
