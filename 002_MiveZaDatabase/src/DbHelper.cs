@@ -5,7 +5,7 @@ using System.Data.Common;
 using System.Linq;
 using System.Text.RegularExpressions;
 
-namespace MiveZa.Database
+namespace MiveZa.Data
 {
     /// <summary>
     /// Wraps either a provider factory with a connection string, or a single external connection
@@ -28,6 +28,12 @@ namespace MiveZa.Database
             this.connectionString = connectionString;
         }
 
+        public DbHelper(string providerName, string connectionString)
+            : this(DbProviderFactories.GetFactory(providerName), connectionString)
+        {
+            DbProviderName = providerName;
+        }
+
         public DbHelper(DbConnection connection)
         {
             externalConnection = connection;
@@ -37,6 +43,8 @@ namespace MiveZa.Database
         /// Null when an external connection is used, so callers such as TestConnection need the
         /// factory form.
         /// </summary>
+        public string DbProviderName { get; }
+
         public DbProviderFactory DbProvider => externalConnection == null ? dbProviderFactory : null;
 
         #region Adds pameter

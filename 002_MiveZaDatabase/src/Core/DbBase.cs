@@ -33,7 +33,7 @@ namespace MiveZa.Database.Core
 
         protected string language = "SQL";
 
-        private IList<Database> dbs;
+        private IList<Objects.Database> dbs;
         protected bool supportIdentity = true;
 
         protected bool supportIndexDirection = true;
@@ -92,7 +92,7 @@ namespace MiveZa.Database.Core
             get { return dataTypes; }
         }
 
-        public IList<Database> Databases
+        public IList<Objects.Database> Databases
         {
             get
             {
@@ -202,7 +202,7 @@ namespace MiveZa.Database.Core
         //drop a object
         public void DropObject(string objectName, DbObjectType objectType)
         {
-            if (objectType == DbObjectType.None)
+            if (objectType == DbObjectType.Unkown)
                 throw new ArgumentException("invalid object type");
             // The enum member name is used as the SQL keyword, so DbObjectType names must match
             // the server's DROP syntax.
@@ -291,7 +291,7 @@ namespace MiveZa.Database.Core
         }
 
 
-        public virtual List<Constraint> GetConstraint(string table)
+        public virtual List<Objects.Constraint> GetConstraint(string table)
         {
             return null;
         }
@@ -386,7 +386,7 @@ namespace MiveZa.Database.Core
             return dataSet;
         }
 
-        public void SetDatabases(IList<Database> databases)
+        public void SetDatabases(IList<Objects.Database> databases)
         {
             dbs = databases;
         }
@@ -420,7 +420,7 @@ namespace MiveZa.Database.Core
             // reloaded.
             if ((options & TableItemOptions.Column) != 0 && table.Columns == null)
                 table.Columns = GetColumns(table.Name);
-            if ((options & TableItemOptions.Relation) != 0 && table.Children == null)
+            if ((options & TableItemOptions.Children) != 0 && table.Children == null)
                 table.Children = GetChildren(table.Name);
             if ((options & TableItemOptions.ForeignKey) != 0 && table.ForeignKeys == null)
                 table.ForeignKeys = GetForeignKeys(table.Name);

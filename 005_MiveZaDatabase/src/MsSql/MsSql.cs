@@ -410,7 +410,7 @@ where o.name='{0}'";
                         TableName = table,
                         ColumnName = rdr[1].ToString(),
                         Definition = rdr[2].ToString(),
-                        Type = ConstraintType.Default
+                        Type = ConstraintType.DefaultValue
                     });
             }
             return constraints;
@@ -457,7 +457,7 @@ where o.name='{0}'";
                         RefTableName = table,
                         RefColumnName = dr[2].ToString(),
                         Relationship =
-                            dr.GetInt32(5) > 0 ? Relationship.Have2And1 : Relationship.toMorethen2TimesAtLeast1,
+                            dr.GetInt32(5) > 0 ? Relationship.One2One : Relationship.One2Many,
                     });
             }
             return fks;
@@ -505,7 +505,7 @@ and a.name='{0}'";
                 case DbObjectType.View:
                     xtype = "V";
                     break;
-                case DbObjectType.Sp:
+                case DbObjectType.Procedure:
                     xtype = "P";
                     break;
                 case DbObjectType.Function:

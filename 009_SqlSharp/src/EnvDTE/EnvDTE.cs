@@ -49,11 +49,7 @@ namespace EnvDTE
         [return: MarshalAs(UnmanagedType.Interface)]
         Command AddNamedCommand([In][MarshalAs(UnmanagedType.Interface)] EnvDTE.AddIn AddInInstance, [In][MarshalAs(UnmanagedType.BStr)] string Name, [In][MarshalAs(UnmanagedType.BStr)] string ButtonText, [In][MarshalAs(UnmanagedType.BStr)] string Tooltip, [In] bool MSOButton, [In][Optional][DefaultParameterValue(0)] int Bitmap, [In][Out][Optional] ref object[] ContextUIGUIDs, [In] int vsCommandDisabledFlagsValue = 16);
     }
-    [Guid("04A72314-32E9-48E2-9B87-A63603454F3E")]
-    [TypeIdentifier]
-    [DefaultMember("Name")]
-    [ComImport]
-    public interface _DTE
+    public partial interface _DTE
     {
         /// <summary>
         /// Returned as a plain object and must be cast to the CommandBars interface before use.

@@ -11,7 +11,7 @@ namespace EnvDTE {
     [Guid("04A72314-32E9-48E2-9B87-A63603454F3E")]
     [DefaultMember("Name")]
     [TypeIdentifier()]
-    public interface _DTE {
+    public partial interface _DTE {
         
         [DispId(110)]
         Windows Windows {

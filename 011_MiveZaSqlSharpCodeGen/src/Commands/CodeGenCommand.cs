@@ -136,7 +136,7 @@ namespace MiveZa.SqlSharp.CodeGen.Commands
             var database = new Database.Objects.Database
             {
                 Name = Context.Database,
-                Tables = db.GetTables(TableItemOptions.WithColumns),
+                Tables = db.GetTables(TableItemOptions.Column),
                 Views = db.GetViews(),
                 Procedures = db.GetProcedures(),
             };

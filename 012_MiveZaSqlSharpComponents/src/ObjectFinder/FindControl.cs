@@ -137,7 +137,7 @@ namespace MiveZa.SqlSharp.Components.ObjectFinder
             var db = new MsSql(_connString);
             _db = new MiveZa.Database.Objects.Database
             {
-                Tables = db.GetTables(TableItemOptions.Table),
+                Tables = db.GetTables(TableItemOptions.None),
                 Views = db.GetViews(),
                 Procedures = db.GetProcedures(),
                 Functions = db.GetFunctions(),
