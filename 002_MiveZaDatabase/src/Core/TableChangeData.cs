@@ -225,7 +225,7 @@ namespace MiveZa.Database.Core
                     // The existing default constraint is carried along, as changing a default may
                     // need the old constraint removed first.
                     var defaultClause = OrigTable.Constraints.Find(c => c.ColumnName == origColumn.Name &&
-                                                                        c.Type == ConstraintType.Default);
+                                                                        c.Type == ConstraintType.DefaultValue);
                     data.Add(new ColumnChangeData
                     {
                         OriginalColumn = origColumn,

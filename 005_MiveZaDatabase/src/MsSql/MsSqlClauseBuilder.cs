@@ -38,7 +38,7 @@ namespace MiveZa.Database.MsSql
                 // The description call goes on its own line after the ADD, so both run in one
                 // batch.
                 stb.AppendLine();
-                stb.AppendFormat(@" EXECUTE sp_addextendedproperty N'MS_Description', '{2}', N'user', N'dbo', N'table', N'{0}', N'column', N'{1}';", 
+                stb.AppendFormat(@" EXECUTE sp_addextendedproperty N'MS_Description', {2}, N'user', N'dbo', N'table', N'{0}', N'column', N'{1}';", 
                     table, column.Name, GetFormatedText(column.Description));
             }
                 
@@ -77,9 +77,9 @@ namespace MiveZa.Database.MsSql
             // description, not its columns'.
             return string.Format(
                 @"IF EXISTS (SELECT* FROM ::fn_listextendedproperty('MS_Description', 'user', 'dbo', 'table', '{0}', null, default) 
-	EXECUTE sp_updateextendedproperty N'MS_Description', '{1}', N'user', N'dbo', N'table', N'{0}', NULL, NULL;
+	EXECUTE sp_updateextendedproperty N'MS_Description', {1}, N'user', N'dbo', N'table', N'{0}', NULL, NULL;
 ELSE
-	EXECUTE sp_addextendedproperty N'MS_Description', '{1}', N'user', N'dbo', N'table', N'{0}', NULL, NULL;
+	EXECUTE sp_addextendedproperty N'MS_Description', {1}, N'user', N'dbo', N'table', N'{0}', NULL, NULL;
 "                
                 ,table.Name, GetFormatedText(table.Description));
         }
@@ -141,9 +141,9 @@ ELSE
                 // Column descriptions are updated when present and added otherwise, since
                 // sp_addextendedproperty fails if the property already exists.
                 stb.AppendFormat(@"IF EXISTS(SELECT * FROM ::fn_listextendedproperty('MS_Description', 'user', 'dbo', 'table', '{0}', 'column', default) where objname='{1}')
-	EXECUTE sp_updateextendedproperty N'MS_Description', '{2}', N'SCHEMA', N'dbo', N'table', N'{0}', N'column', N'{1}';
+	EXECUTE sp_updateextendedproperty N'MS_Description', {2}, N'SCHEMA', N'dbo', N'table', N'{0}', N'column', N'{1}';
 ELSE
-	EXECUTE sp_addextendedproperty N'MS_Description', '{2}', N'SCHEMA', N'dbo', N'table', N'{0}', N'column', N'{1}';",
+	EXECUTE sp_addextendedproperty N'MS_Description', {2}, N'SCHEMA', N'dbo', N'table', N'{0}', N'column', N'{1}';",
                     table, newC.Name, GetFormatedText(newC.Description)); ;
             }
             return stb.ToString();

@@ -32,9 +32,9 @@ namespace MiveZa.Database.Core.Helpers
         public static string GenerateCreateTableStatement(Type dbType, Table table, TableParts parts)
         {
             string partName = "";
-            // TableParts None selects the _Basic template, Extend the _Extend template, and any
+            // TableParts Basic selects the _Basic template, Extend the _Extend template, and any
             // other value the plain ScriptTable template.
-            if (parts == TableParts.None)
+            if (parts == TableParts.Basic)
                 partName = "_Basic";
             else if (parts == TableParts.Extend)
             {
@@ -104,7 +104,7 @@ namespace MiveZa.Database.Core.Helpers
                 case DbObjectType.View:
                     script = Regex.Replace(script, @"(CREATE\s+VIEW\s+)", "ALTER VIEW ", RegexOptions.IgnoreCase);
                     break;
-                case DbObjectType.StoreProcedure:
+                case DbObjectType.Procedure:
                     // Both the short proc and the full procedure keyword are rewritten to ALTER
                     // PROCEDURE.
                     script = Regex.Replace(script, @"(create\s+proc\s+|CREATE\s+PROCEDURE\s+)", "ALTER PROCEDURE ",
@@ -154,9 +154,8 @@ namespace MiveZa.Database.Core.Helpers
         {
             if (string.IsNullOrEmpty(appDir))
             {
-                // The directory of the process's main module, which can differ from the AppDomain
-                // base directory used for data type files.
-                appDir = Path.GetDirectoryName(Process.GetCurrentProcess().MainModule.FileName);
+                // The AppDomain base directory, where the data type and keyword files are read too.
+                appDir = AppDomain.CurrentDomain.BaseDirectory;
             }
             return appDir;
         }

@@ -1,0 +1,9 @@
+<?xml version="1.0" encoding="utf-8"?>
+<!-- A procedure that runs the statement of Sql_Insert.xslt. -->
+<xsl:stylesheet version="1.0" xmlns:xsl="http://www.w3.org/1999/XSL/Transform">
+  <xsl:import href="Sql_Insert.xslt"/>
+  <xsl:output method="text"/>
+  <xsl:template match="/Table">CREATE PROCEDURE [<xsl:value-of select="Name"/>_Insert]<xsl:call-template name="params"><xsl:with-param name="cols" select="Columns/Column[AutoIncrement!='true' and IsComputed!='true']"/></xsl:call-template>
+AS
+<xsl:apply-imports/></xsl:template>
+</xsl:stylesheet>
