@@ -152,6 +152,12 @@ where so.xtype ='V'  and  so.status >=0
 and so.name not like 'syncobj%' 
 order by  so.name,sc.ORDINAL_POSITION";
 
+        private const string GetViewColumnsSql = @"select COLUMN_NAME,DATA_TYPE,CHARACTER_MAXIMUM_LENGTH,NUMERIC_PRECISION,NUMERIC_SCALE,IS_NULLABLE
+from sysobjects so join INFORMATION_SCHEMA.COLUMNS sc on so.name=sc.TABLE_NAME
+where so.xtype ='V'  and  so.status >=0 
+and so.name = '{0}' 
+order by  sc.ORDINAL_POSITION";
+
         private const string GetProgramScript = @"select  so.name,PARAMETER_NAME,DATA_TYPE,CHARACTER_MAXIMUM_LENGTH,
 NUMERIC_PRECISION,NUMERIC_SCALE,PARAMETER_MODE,IS_RESULT
 from sysobjects  so
@@ -558,6 +564,14 @@ and a.name='{0}'";
             Schemas = GetArrayFromSQL(strSQL).ToArray();
         }
 
+        /// <summary>
+        /// The procedure's parameters without its return value.
+        /// </summary>
+        public SqlParameter[] GetSqlParameters(string spName)
+        {
+            return GetSqlParameters(spName, false);
+        }
+
         public SqlParameter[] GetSqlParameters(string spName, bool includeReturnValue)
         {
             SqlParameter[] parms;
@@ -641,6 +655,42 @@ and a.name='{0}'";
                         Name = row[0].ToString(),
                         Columns = GetColumnOfView(row[0].ToString(), dt).ToList()
                     }).ToList();
+        }
+
+        /// <summary>
+        /// Returns null when the query yields no columns, which covers an unknown name. IS_NULLABLE
+        /// holds "YES" or "NO".
+        /// </summary>
+        public override View GetView(string name)
+        {
+            string sql = string.Format(GetViewColumnsSql, EscapeSqlLiteral(name));
+
+            var columns = new List<Column>();
+            using (var dr = dbHelper.ExecuteReader(sql))
+            {
+                while (dr.Read())
+                {
+                    Column col = new Column
+                    {
+                        Name = dr[0].ToString(),
+                        DataType = dr[1].ToString(),
+                        Length = dr[2] == DBNull.Value ? 0 : Convert.ToInt32(dr[2]),
+                        Precision = dr[3] == DBNull.Value ? 0 : Convert.ToInt32(dr[3]),
+                        Scale = dr[4] == DBNull.Value ? 0 : Convert.ToInt32(dr[4]),
+                        Nullable = dr[5].ToString() == "YES"
+                    };
+                    columns.Add(col);
+                }
+            }
+            if (!columns.Any())
+            {
+                return null;
+            }
+            return new View
+            {
+                Name = name,
+                Columns = columns
+            };
         }
 
         public override DataSet Query(string queryText, out int rowCount)
