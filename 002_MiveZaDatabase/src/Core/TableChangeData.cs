@@ -253,9 +253,8 @@ namespace MiveZa.Database.Core
             var renameOnlyColumns = GetRenameOnlyColumns();
             foreach (Column newColumn in NewTable.Columns)
             {
-                // Renamed-only entries are original columns, so their OriginalName is compared
-                // with the new name to include them in the copy.
-                if (renameOnlyColumns.FirstOrDefault(c=>string.Compare(c.OriginalName,newColumn.Name,true)==0)!=null)
+                // Renamed-only columns are copied from their original name.
+                if (renameOnlyColumns.FirstOrDefault(c=>string.Compare(c.Name,newColumn.Name,true)==0)!=null)
                 {
                     columns.Add(newColumn);
                     continue;
@@ -289,7 +288,7 @@ namespace MiveZa.Database.Core
                          // Description is not compared, so a column whose description also changed
                          // still counts as renamed only.
                          if (IsColumnRenamedOnly(c, o))
-                             columns.Add(o);
+                             columns.Add(c);
                      }
                  });
             return columns;
