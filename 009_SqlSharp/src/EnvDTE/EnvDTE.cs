@@ -6,11 +6,10 @@ namespace EnvDTE
 {
     
     /// <summary>
-    /// Type-equivalence stubs: the Guid must match the host interface, and only the members the
+    /// Interop declarations: the Guid must match the host interface, and only the members the
     /// add-in calls are declared.
     /// </summary>
     [Guid("53A87FA1-CE93-48BF-958B-C6DA793C5028")]
-    [TypeIdentifier]
     [DefaultMember("Description")]
     [ComImport]
     public interface AddIn
@@ -18,7 +17,6 @@ namespace EnvDTE
         string ProgID { [DispId(3)][return: MarshalAs(UnmanagedType.BStr)] get; }
     }
     [Guid("5FE10FB0-91A1-4E55-BAAA-ECCAE5CCEB94")]
-    [TypeIdentifier]
     [DefaultMember("Name")]
     [ComImport]
     public interface Command
@@ -30,7 +28,6 @@ namespace EnvDTE
         void Delete();
     }
     [Guid("E6B96CAC-B8C7-40AE-B705-5C81878C4A9E")]
-    [TypeIdentifier]
     [DefaultMember("Item")]
     [ComImport]
     public interface Commands : System.Collections.IEnumerable

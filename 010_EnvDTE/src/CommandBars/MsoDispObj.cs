@@ -6,14 +6,12 @@ namespace Microsoft.VisualStudio.CommandBars
     /// Base dispatch interfaces of the command bar objects; the add-in calls none of their members.
     /// </summary>
     [Guid("000C0300-0000-0000-C000-000000000046")]
-    [TypeIdentifier]
     [ComImport]
     public interface _IVsMsoDispObj
     {
     }
 
     [Guid("000C0301-0000-0000-C000-000000000046")]
-    [TypeIdentifier]
     [ComImport]
     public interface _IVsMsoOleAccDispObj : _IVsMsoDispObj
     {

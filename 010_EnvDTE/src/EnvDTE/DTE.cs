@@ -9,14 +9,12 @@ namespace EnvDTE {
     [ComImport]
     [Guid("04A72314-32E9-48E2-9B87-A63603454F3E")]
     [DefaultMember("Name")]
-    [TypeIdentifier()]
     public interface DTE : _DTE {
     }
 
     [ComImport]
     [Guid("50590801-D13E-4404-80C2-5CA30A4D0EE8")]
     [DefaultMember("Item")]
-    [TypeIdentifier()]
     public interface AddIns : System.Collections.IEnumerable {
 
         [DispId(0)]
@@ -27,18 +25,30 @@ namespace EnvDTE {
     [ComImport]
     [Guid("63EB5C39-CA8F-498E-9A66-6DD4A27AC95B")]
     [DefaultMember("Name")]
-    [TypeIdentifier()]
     public interface Document {
 
-        [DispId(116)]
+        [DispId(131)]
         object Selection {
-            [DispId(116)]
+            [DispId(131)]
             [return: MarshalAs(UnmanagedType.IDispatch)]
             get;
         }
 
-        [DispId(118)]
+        [DispId(132)]
         [return: MarshalAs(UnmanagedType.IDispatch)]
         object Object([In()] [MarshalAs(UnmanagedType.BStr)] string ModelKind);
+    }
+
+    [ComImport]
+    [Guid("866311E6-C887-4143-9833-645F5B93F6F1")]
+    [DefaultMember("Name")]
+    public interface Project {
+
+        [DispId(209)]
+        string FullName {
+            [DispId(209)]
+            [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+        }
     }
 }

@@ -5,13 +5,12 @@ namespace EnvDTE {
 
 
     /// <summary>
-    /// Local COM interop declaration carrying only the Text member; with TypeIdentifier the runtime
-    /// treats it as the same type as the library interface of this GUID.
+    /// Local COM interop declaration carrying only the members the add-in calls, under the GUID of
+    /// the library interface.
     /// </summary>
     [ComImport]
     [Guid("1FA0E135-399A-4D2C-A4FE-D21E2480F921")]
     [DefaultMember("Text")]
-    [TypeIdentifier()]
     public interface TextSelection {
         
         /// <summary>
@@ -27,5 +26,11 @@ namespace EnvDTE {
             [param: MarshalAs(UnmanagedType.BStr)]
             set;
         }
+
+        /// <summary>
+        /// Replaces the selection with Text; the flags are vsInsertFlags values.
+        /// </summary>
+        [DispId(35)]
+        void Insert([In()] [MarshalAs(UnmanagedType.BStr)] string Text, [In()] int vsInsertFlagsCollapseToEndValue = 1);
     }
 }

@@ -11,7 +11,6 @@ namespace EnvDTE {
     [ComImport]
     [Guid("0BEAB46B-4C07-4F94-A8D7-1626020E4E53")]
     [DefaultMember("Caption")]
-    [TypeIdentifier()]
     public interface Window {
         
         [DispId(106)]

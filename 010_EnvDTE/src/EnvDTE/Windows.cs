@@ -11,7 +11,6 @@ namespace EnvDTE {
     [ComImport]
     [Guid("2294311A-B7BC-4789-B365-1C15FF2CD17C")]
     [DefaultMember("Item")]
-    [TypeIdentifier()]
     public interface Windows : System.Collections.IEnumerable {
         
         [DispId(0)]

@@ -10,12 +10,18 @@ namespace EnvDTE {
     [ComImport]
     [Guid("04A72314-32E9-48E2-9B87-A63603454F3E")]
     [DefaultMember("Name")]
-    [TypeIdentifier()]
     public partial interface _DTE {
         
         [DispId(110)]
         Windows Windows {
             [DispId(110)]
+            [return: MarshalAs(UnmanagedType.Interface)]
+            get;
+        }
+        
+        [DispId(111)]
+        Events Events {
+            [DispId(111)]
             [return: MarshalAs(UnmanagedType.Interface)]
             get;
         }
@@ -31,6 +37,20 @@ namespace EnvDTE {
         Document ActiveDocument {
             [DispId(221)]
             [return: MarshalAs(UnmanagedType.Interface)]
+            get;
+        }
+        
+        [DispId(226)]
+        string FullName {
+            [DispId(226)]
+            [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+        }
+        
+        [DispId(237)]
+        object ActiveSolutionProjects {
+            [DispId(237)]
+            [return: MarshalAs(UnmanagedType.Struct)]
             get;
         }
         

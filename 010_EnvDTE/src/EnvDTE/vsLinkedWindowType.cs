@@ -7,7 +7,6 @@ namespace EnvDTE {
     /// Numbers come from the library, not from declaration order: Tabbed is 1 and Docked is 0, so
     /// reordering the members must keep the values.
     /// </summary>
-    [TypeIdentifier("80cc9f66-e7d8-4ddd-85b6-d9e6cd0e93e2", "EnvDTE.vsLinkedWindowType")]
     [Guid("539F9C17-DB5F-421D-B02B-07BCF9FAA92F")]
     public enum vsLinkedWindowType
     {

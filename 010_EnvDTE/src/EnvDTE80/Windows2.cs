@@ -10,7 +10,6 @@ namespace EnvDTE80 {
     [ComImport]
     [Guid("31EFB5B1-C655-4ADA-BB52-3ED87FB2A4AE")]
     [DefaultMember("Item")]
-    [TypeIdentifier()]
     public interface Windows2 : EnvDTE.Windows, System.Collections.IEnumerable {
         
         [DispId(303)]

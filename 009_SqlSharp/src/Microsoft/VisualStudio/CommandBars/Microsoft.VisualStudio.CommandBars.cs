@@ -10,7 +10,6 @@ namespace Microsoft.VisualStudio.CommandBars
     /// Enum values are sent to the host as plain integers, so they must keep these exact numbers;
     /// the gaps (7, 11, 14, 15) are deliberate.
     /// </summary>
-    [TypeIdentifier("1cba492e-7263-47bb-87fe-639000619b15", "Microsoft.VisualStudio.CommandBars.MsoButtonStyle")]
     public enum MsoButtonStyle
     {
         msoButtonAutomatic = 0,
@@ -25,7 +24,6 @@ namespace Microsoft.VisualStudio.CommandBars
     /// <summary>
     /// These values also cross to the host as integers, so none may be renumbered or reordered.
     /// </summary>
-    [TypeIdentifier("1cba492e-7263-47bb-87fe-639000619b15", "Microsoft.VisualStudio.CommandBars.MsoControlType")]
     public enum MsoControlType
     {
         msoControlCustom = 0,
@@ -57,7 +55,6 @@ namespace Microsoft.VisualStudio.CommandBars
         msoControlAutoCompleteCombo = 26,
     }
     [Guid("D27B4DFE-351C-4AD4-9211-F49BEC19106D")]
-    [TypeIdentifier]
     [ComImport]
     public interface CommandBar : _IVsMsoOleAccDispObj, IAccessible
     {
@@ -68,7 +65,6 @@ namespace Microsoft.VisualStudio.CommandBars
         CommandBarControls Controls { [DispId(1610874883)][return: MarshalAs(UnmanagedType.Interface)] get; }
     }
     [Guid("43FD5911-7BAC-4BDC-AB6C-2DE65B5C0233")]
-    [TypeIdentifier]
     [ComImport]
     public interface CommandBarControl : _IVsMsoOleAccDispObj, IAccessible
     {
@@ -80,9 +76,9 @@ namespace Microsoft.VisualStudio.CommandBars
         [DispId(1610874887)]
         void Delete([In][Optional][MarshalAs(UnmanagedType.Struct)] object Temporary);
         bool Visible { [DispId(1610874921)]get; [DispId(1610874921)][param: In]set; }
+        bool BeginGroup { [DispId(1610874880)]get; [DispId(1610874880)][param: In]set; }
     }
     [Guid("9F0A2735-2303-4E7B-82A9-21101530B842")]
-    [TypeIdentifier]
     [DefaultMember("Item")]
     [ComImport]
     public interface CommandBarControls : _IVsMsoDispObj, IEnumerable
@@ -104,7 +100,6 @@ namespace Microsoft.VisualStudio.CommandBars
         new IEnumerator GetEnumerator();
     }
     [Guid("AAD0C7E1-12EB-4271-9538-2C91B460012B")]
-    [TypeIdentifier]
     [ComImport]
     public interface CommandBarPopup : CommandBarControl, _IVsMsoOleAccDispObj, IAccessible
     {

@@ -1,0 +1,206 @@
+// SSMS stand-in: the host's main window. It loads an add-in as SSMS does and can be driven by a
+// test in-process: select a node, click a menu item, read a document's text.
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.Design;
+using System.Data.SqlClient;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+using Extensibility;
+using Microsoft.SqlServer.Management;
+using Microsoft.SqlServer.Management.Smo.RegSvrEnum;
+using Microsoft.SqlServer.Management.SqlStudio.Explorer;
+using Microsoft.SqlServer.Management.UI.VSIntegration;
+using Microsoft.SqlServer.Management.UI.VSIntegration.Editors;
+using Microsoft.SqlServer.Management.UI.VSIntegration.ObjectExplorer;
+
+namespace SsmsHost
+{
+    public class HostForm : Form
+    {
+        /// <summary>
+        /// The Execute command (F5) of query windows, whose AfterExecute follows each run.
+        /// </summary>
+        public const string ExecuteGuid = "{A7B7E82E-60EC-4F7B-B8EF-01875E12A989}";
+        public const int ExecuteId = 1;
+        public const string ObjectExplorerKind = "{D114938F-591C-46CF-A785-500A82D97410}";
+        public const string OutputKind = "{34E76E81-EE4A-11D0-AE2E-00A0C90FFFC3}";
+        public const string QueryKind = "{EA8FC33B-0D69-4EAB-91D7-0BF6807D4F05}";
+
+        private readonly SqlConnectionStringBuilder _server;
+        private readonly List<IDTExtensibility2> _addIns = new List<IDTExtensibility2>();
+        private readonly SplitContainer _main = new SplitContainer { Dock = DockStyle.Fill };
+        private readonly SplitContainer _right = new SplitContainer { Dock = DockStyle.Fill, Orientation = Orientation.Horizontal };
+        private int _queries;
+
+        /// <summary>
+        /// Opens on the server of the connection string and fills Object Explorer from it.
+        /// </summary>
+        public HostForm(string connectionString)
+        {
+            _server = new SqlConnectionStringBuilder(connectionString);
+            Text = "SQL Server Management Studio (stand-in)";
+            Size = new System.Drawing.Size(1100, 750);
+            MenuBar.Items.Add(new ToolStripMenuItem("&File", null,
+                new ToolStripMenuItem("&New Query", null, (s, e) => NewQuery(null), Keys.Control | Keys.N),
+                new ToolStripMenuItem("E&xit", null, (s, e) => Close())));
+            MenuBar.Items.Add(new ToolStripMenuItem("&Query", null, new ToolStripMenuItem("&Execute", null, (s, e) => Execute(), Keys.F5)));
+            MenuBar.Items.Add(new ToolStripMenuItem("&Tools"));
+            var contextService = new ContextService();
+            ObjectExplorer = new ObjectExplorerService(contextService);
+            var services = new ServiceContainer();
+            services.AddService(typeof(IObjectExplorerService), ObjectExplorer);
+            services.AddService(typeof(IContextService), contextService);
+            Dte = new Shell(this);
+            ServiceCache.ExtensibilityModel = Dte;
+            ServiceCache.ServiceProvider = services;
+            ServiceCache.ScriptFactory = new QueryWindows(this);
+
+            _main.Panel1.Controls.Add(ObjectExplorer.Tree);
+            _main.Panel2.Controls.Add(_right);
+            _right.Panel1.Controls.Add(Documents);
+            _right.Panel2.Controls.Add(Tools);
+            Controls.Add(_main);
+            Controls.Add(MenuBar);
+            MainMenuStrip = MenuBar;
+            Windows.Add(new Wnd(this, "Object Explorer", ObjectExplorerKind, ObjectExplorer.Tree, null, true));
+            Output = new Output();
+            Output.Parent = new Wnd(this, "Output", OutputKind, Output.Box, Output) { Visible = true };
+            Windows.Add((Wnd)Output.Parent);
+            ObjectExplorer.Connect(connectionString);
+        }
+
+        public MenuStrip MenuBar { get; } = new MenuStrip();
+
+        public ObjectExplorerService ObjectExplorer { get; }
+
+        public Shell Dte { get; }
+
+        public WindowList Windows => (WindowList)Dte.Windows;
+
+        public Output Output { get; }
+
+        public TabControl Documents { get; } = new TabControl { Dock = DockStyle.Fill };
+
+        public TabControl Tools { get; } = new TabControl { Dock = DockStyle.Fill };
+
+        public int ToolsHeight
+        {
+            set
+            {
+                if (_right.Height - value > 50)
+                {
+                    _right.SplitterDistance = _right.Height - value;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The query window of the selected document tab, if it is one.
+        /// </summary>
+        public SqlScriptEditorControl ActiveEditor => (Documents.SelectedTab?.Tag as Wnd)?.Object as SqlScriptEditorControl;
+
+        /// <summary>
+        /// Creates the add-in's class from the assembly file and connects it as SSMS does after
+        /// startup; its AddIn's ProgID is the class name.
+        /// </summary>
+        public object LoadAddIn(string assemblyPath, string progId)
+        {
+            var instance = Assembly.LoadFrom(assemblyPath).CreateInstance(progId) ?? throw new TypeLoadException(progId);
+            var addIn = (IDTExtensibility2)instance;
+            ((AddInList)Dte.AddIns).Add(new HostAddIn(progId, instance));
+            _addIns.Add(addIn);
+            Array custom = new object[0];
+            addIn.OnConnection(Dte, ext_ConnectMode.ext_cm_AfterStartup, Dte.AddIns.Item(_addIns.Count), ref custom);
+            addIn.OnStartupComplete(ref custom);
+            return instance;
+        }
+
+        /// <summary>
+        /// Selects the Object Explorer node of the context; false when there is none.
+        /// </summary>
+        public bool SelectNode(string context)
+        {
+            var node = ObjectExplorer.FindNode(context);
+            if (node != null)
+            {
+                ObjectExplorer.SynchronizeTree(node);
+            }
+            return node != null;
+        }
+
+        /// <summary>
+        /// The menu item at the path of captions, e.g. "Query", "Execute"; null when missing.
+        /// </summary>
+        public ToolStripMenuItem MenuItem(params string[] path)
+        {
+            var items = MenuBar.Items;
+            ToolStripMenuItem item = null;
+            foreach (var caption in path)
+            {
+                item = items.OfType<ToolStripMenuItem>().FirstOrDefault(i => i.Text.Replace("&", "") == caption);
+                if (item == null)
+                {
+                    return null;
+                }
+                items = item.DropDownItems;
+            }
+            return item;
+        }
+
+        /// <summary>
+        /// Opens a query window on the connection, or on Object Explorer's selected server and
+        /// database, and activates it.
+        /// </summary>
+        public SqlScriptEditorControl NewQuery(UIConnectionInfo connection)
+        {
+            if (connection == null)
+            {
+                var database = Regex.Match(ObjectExplorer.Tree.SelectedNode?.Tag is INodeInformation node ? node.Context : "", @"Database\[@Name='(?<Database>[^']*)'\]");
+                connection = new UIConnectionInfo
+                {
+                    ServerName = _server.DataSource,
+                    UserName = _server.IntegratedSecurity ? Dns.GetHostName() + @"\" + Environment.UserName : _server.UserID,
+                    Password = _server.Password,
+                };
+                connection.AdvancedOptions["DATABASE"] = database.Success ? database.Groups["Database"].Value : "master";
+            }
+            var editor = new SqlScriptEditorControl(connection);
+            var window = new Wnd(this, $"SQLQuery{++_queries}.sql", QueryKind, editor, editor) { Linkable = false };
+            Windows.Add(window);
+            window.Activate();
+            editor.Editor.Focus();
+            return editor;
+        }
+
+        /// <summary>
+        /// Runs the active query window, then raises AfterExecute of the Execute command.
+        /// </summary>
+        public void Execute()
+        {
+            if (ActiveEditor != null)
+            {
+                ActiveEditor.Execute();
+                ((HostEvents)Dte.Events).Raise(ExecuteGuid, ExecuteId);
+            }
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            base.OnLoad(e);
+            _main.SplitterDistance = 280;
+            ToolsHeight = 200;
+        }
+
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            Array custom = new object[0];
+            _addIns.ForEach(a => a.OnDisconnection(ext_DisconnectMode.ext_dm_HostShutdown, ref custom));
+            _addIns.Clear();
+            base.OnFormClosed(e);
+        }
+    }
+}
