@@ -4,7 +4,8 @@ using EnvDTE;
 using Microsoft.SqlServer.Management.Smo.RegSvrEnum;
 using Microsoft.SqlServer.Management.UI.VSIntegration;
 using Microsoft.SqlServer.Management.UI.VSIntegration.Editors;
-using Microsoft.VisualStudio.Data.Tools.Package;
+using IConnectionHelper = MiveZa.SSMS.Interface.IConnectionHelper;
+using IDocumentAccessor = MiveZa.SSMS.Interface.IDocumentAccessor;
 using System.Data.Common;
 
 namespace SqlSharp.Util
@@ -13,7 +14,7 @@ namespace SqlSharp.Util
     /// Reads the active script window through the DTE automation model; every method here assumes
     /// an active document exists unless it checks for null itself.
     /// </summary>
-    public class DocumentHelper
+    public class DocumentHelper : IDocumentAccessor, IConnectionHelper
     {
         public static string GetActiveDocumentSelectionText()
         {
@@ -107,6 +108,51 @@ namespace SqlSharp.Util
             var point = document.EndPoint.CreateEditPoint();
 
             point.Insert(text);
+        }
+    
+        string IDocumentAccessor.GetActiveDocumentSelectionText()
+        {
+            return GetActiveDocumentSelectionText();
+        }
+
+        string IDocumentAccessor.GetActiveDocumentText()
+        {
+            return GetActiveDocumentText();
+        }
+
+        string IConnectionHelper.GetConnString()
+        {
+            return GetConnString();
+        }
+
+        public void ReplaceSelection(string text)
+        {
+            var selection = (TextSelection)ServiceCache.ExtensibilityModel.ActiveDocument.Selection;
+            selection.Insert(text, (int)vsInsertFlags.vsInsertFlagsContainNewText);
+        }
+
+        public void Overwrite(string text)
+        {
+            var document = (TextDocument)ServiceCache.ExtensibilityModel.ActiveDocument.Object("TextDocument");
+            var point = document.StartPoint.CreateEditPoint();
+            point.Delete(document.EndPoint);
+            point.Insert(text);
+        }
+
+        /// <summary>
+        /// A SqlScript opens on the active window's connection, a SqlPlain one without a
+        /// connection.
+        /// </summary>
+        public void NewDocument(string text, MiveZa.SSMS.Interface.ScriptType scriptType = MiveZa.SSMS.Interface.ScriptType.SqlScript)
+        {
+            if (scriptType == MiveZa.SSMS.Interface.ScriptType.SqlScript)
+            {
+                NewScriptDocument(text);
+                return;
+            }
+            ServiceCache.ScriptFactory.CreateNewBlankScript(ScriptType.Sql);
+            var document = (TextDocument)ServiceCache.ExtensibilityModel.ActiveDocument.Object(null);
+            document.EndPoint.CreateEditPoint().Insert(text);
         }
     }
 }

@@ -1,4 +1,8 @@
 using System;
+using System.Collections.Generic;
+using Microsoft.SqlServer.Management;
+using MiveZa.SSMS.AddIn.Common;
+using MiveZa.SSMS.Interface;
 using Microsoft.SqlServer.Management.SqlStudio.Explorer;
 using EnvDTE;
 using Microsoft.SqlServer.Management.UI.VSIntegration;
@@ -8,8 +12,96 @@ using Microsoft.SqlServer.Management.Smo;
 
 namespace SqlSharp.Util
 {
-    public static class ObjectExplorerHelper
+    public class ObjectExplorerHelper : IObjectExplorerAccessor
     {
+        private readonly List<ObjectContextMenu> _menus = new List<ObjectContextMenu>();
+        private readonly IList<string> _objectContextMenus = new List<string>();
+        private readonly List<ObjectContextEventHandler> _actions = new List<ObjectContextEventHandler>();
+        private ContextService _contextService;
+
+        public IList<ObjectContextEventHandler> Actions
+        {
+            get
+            {
+                Hook();
+                return _actions;
+            }
+        }
+
+        DbObjectContext IObjectExplorerAccessor.GetSelectedNodeContext()
+        {
+            return GetContext();
+        }
+
+        public void AppendContextMenu(ObjectContextMenu menu)
+        {
+            Hook();
+            _menus.Add(menu);
+        }
+
+        public void Disconnect()
+        {
+            if (_contextService != null)
+                _contextService.ActionContext.CurrentContextChanged -= ActionContextOnCurrentContextChanged;
+            _contextService = null;
+            _menus.Clear();
+            _objectContextMenus.Clear();
+            _actions.Clear();
+        }
+
+        /// <summary>
+        /// Object Explorer context items are added on selection change, not when they are appended.
+        /// </summary>
+        private void Hook()
+        {
+            if (_contextService != null)
+                return;
+            _contextService = (ContextService) ServiceCache.ServiceProvider.GetService(typeof (IContextService));
+            _contextService.ActionContext.CurrentContextChanged += ActionContextOnCurrentContextChanged;
+        }
+
+        private void ActionContextOnCurrentContextChanged(object sender, EventArgs eventArgs)
+        {
+            try
+            {
+                var node = GetSelectedNode();
+                if (node==null)
+                {
+                    return;
+                }
+                var group = MiveZa.SSMS.AddIn.Common.ObjectExplorerHelper.JudgeMenuGroup(node.Context);
+                AddObjectExplorerContextMenu(group, node);
+            }
+            catch (Exception ex)
+            {
+                new Logger().WriteLog(ex.Message + Environment.NewLine + ex.StackTrace);
+            }
+        }
+
+        private void AddObjectExplorerContextMenu(ObjectContextMenuGroup group, INodeInformation node)
+        {
+            if (group == ObjectContextMenuGroup.Other)
+            {
+                return;
+            }
+            var menu = (HierarchyObject)node.GetService(typeof(IMenuHandler));
+            foreach (var m in _menus)
+            {
+                // Each id is added once for the life of this accessor. Later selections in the same
+                // group skip it.
+                if (!_objectContextMenus.Contains(m.Id) && m.Group==group)
+                {
+                    _objectContextMenus.Add(m.Id);
+                    menu.AddChild(m.Id, new ObjectContextMenuItem(m, _menus));
+                }
+            }
+            // Raised for every recognized group, even when no new items were added.
+            foreach (var action in _actions.ToArray())
+            {
+                action(group, node);
+            }
+        }
+
         public static DbObjectContext GetContext()
         {
             var node = GetSelectedNode();

@@ -11,7 +11,7 @@ namespace SqlSharp.Util
 	/// Reaches private members of the editor assembly by reflection, so any rename in that assembly
 	/// breaks these calls at run time.
 	/// </summary>
-	public class ResultsGridHelper
+	public class ResultsGridHelper : MiveZa.SSMS.Interface.IResultsGridAccessor
 	{
 		static Assembly _assembly;
 
@@ -132,6 +132,11 @@ namespace SqlSharp.Util
 			aname.SetPublicKeyToken(publicKeyToken);
 
 			return Assembly.LoadFrom(shortName);
+		}
+
+		DataSet MiveZa.SSMS.Interface.IResultsGridAccessor.GetDataSet()
+		{
+			return GetDataSet();
 		}
 	}
 }

@@ -8,7 +8,7 @@ namespace SqlSharp.Util
 	/// <summary>
 	/// Reads the template browser's selected folder by reflection over studio assemblies.
 	/// </summary>
-	public class TemplateBrowserHelper
+	public class TemplateBrowserHelper : MiveZa.SSMS.Interface.ITemplateBrowserAccessor
 	{
 		static Assembly _assembly;
 
@@ -82,6 +82,11 @@ namespace SqlSharp.Util
 			aname.SetPublicKeyToken(publicKeyToken);
 
 			return Assembly.LoadFrom(shortName);
+		}
+
+		string MiveZa.SSMS.Interface.ITemplateBrowserAccessor.GetSelectedFolderPath()
+		{
+			return GetSelectedFolderPath();
 		}
 	}
 }

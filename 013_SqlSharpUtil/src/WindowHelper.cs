@@ -3,6 +3,7 @@ using System.Linq;
 using EnvDTE;
 using EnvDTE80;
 using Microsoft.SqlServer.Management.UI.VSIntegration;
+using MiveZa.VS.Extensions.Common;
 
 namespace SqlSharp.Util
 {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using MiveZa.VS.Extensions.Common.Commands;
 using EnvDTE80;
+using SqlSharp.Util;
 
 namespace MiveZa.SSMS.AddIn.Common
 {

@@ -1,4 +1,5 @@
 using System.Text.RegularExpressions;
+using SqlSharp.Util;
 
 namespace MiveZa.SSMS.AddIn.Common
 {

@@ -246,8 +246,20 @@ namespace SsmsHost
 
             public string GetText(object PointOrCount)
             {
-                var end = PointOrCount is Point point ? point._offset : _offset + Convert.ToInt32(PointOrCount);
+                var end = End(PointOrCount);
                 return _box.Text.Substring(Math.Min(_offset, end), Math.Abs(end - _offset));
+            }
+
+            public void Delete(object PointOrCount)
+            {
+                var end = End(PointOrCount);
+                _box.Text = _box.Text.Remove(Math.Min(_offset, end), Math.Abs(end - _offset));
+                _offset = Math.Min(_offset, end);
+            }
+
+            private int End(object pointOrCount)
+            {
+                return pointOrCount is Point point ? point._offset : _offset + Convert.ToInt32(pointOrCount);
             }
         }
 

@@ -54,6 +54,9 @@ namespace EnvDTE {
         [DispId(134)]
         [return: MarshalAs(UnmanagedType.BStr)]
         string GetText([In()] [MarshalAs(UnmanagedType.Struct)] object PointOrCount);
+
+        [DispId(139)]
+        void Delete([In()] [MarshalAs(UnmanagedType.Struct)] object PointOrCount);
     }
 
     /// <summary>

@@ -1,12 +1,12 @@
 using System.Xml.Serialization;
 
-namespace SqlSharp.Framework.AddinControls
+namespace MiveZa.VS.Extensions.Common.Commands
 {
     /// <summary>
     /// Adds no members; exists so toolbar entries map to the "button" XML element.
     /// </summary>
     [XmlRoot("button")]
-    public class CommandButton : CommandControl
+    public class CommandButton : CommandMenu
     {
     }
 }

@@ -1,20 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
-using System.Resources;
 using System.Windows.Forms;
 using EnvDTE;
-using Microsoft.SqlServer.Management;
-using Microsoft.SqlServer.Management.SqlStudio.Explorer;
-using Microsoft.SqlServer.Management.UI.VSIntegration.ObjectExplorer;
+using EnvDTE80;
 using Microsoft.VisualStudio.CommandBars;
-using SqlSharp.Framework.AddinControls;
-using SqlSharp.Util;
-using System.Linq;
 
-using ServiceCache = Microsoft.SqlServer.Management.UI.VSIntegration.ServiceCache;
-
-namespace SqlSharp.Framework
+namespace MiveZa.VS.Extensions.Common.Commands
 {
     /// <summary>
     /// Builds menus and buttons from CommandConfig, keeps what it created so Disconnect can remove
@@ -25,11 +17,7 @@ namespace SqlSharp.Framework
         #region Fields
         private CommandConfig _config;
         private readonly IList<Command> _commands = new List<Command>();
-        private readonly IList<string> _objectContextMenus = new List<string>();
         readonly IList<CommandBarControl> _menus = new List<CommandBarControl>();
-        private readonly AddIn _addInInstance;
-        private readonly Assembly _entryAssembly;
-        public ObjectContextEventHandler ObjectContextEventHandler;
         /// <summary>
         /// Static, so each form class name maps to one shared instance across managers, reused
         /// until it is disposed.
@@ -38,83 +26,34 @@ namespace SqlSharp.Framework
         #endregion
 
         #region Ctors
-        ContextService _contextService;
         public ILogger Logger { get; set; }
         public CommandConfig CommandConfig
         {
             get { return _config; }
         }
-        ResourceManager _resourceManager;
-        public CommandManager(Assembly entryAssembly,CommandConfig commandConfig,AddIn addInInstance)
+        public CommandManager(CommandConfig commandConfig)
         {
-            _entryAssembly = entryAssembly;
-            _addInInstance = addInInstance;
             _config = commandConfig;
-            _resourceManager = new ResourceManager(_config.ResourceManager, _entryAssembly);
         } 
         #endregion
 
+        private static DTE2 Dte
+        {
+            get { return Host.Instance.DTE; }
+        }
+
         #region Public Methods
 
-        public  void Load()
+        public virtual void Load()
         {
             try
             {
             // Buttons are added first, then menus, then context menus. A failure stops the
-            // remaining items, but the selection handler below is still hooked.
+            // remaining items.
             _config.Buttons.ForEach(AddButton);
             _config.Menus.ForEach(AddMenu);
             _config.ContextMenus.ForEach(AddMenu);
             }
-            catch (Exception ex)
-            {
-                Logger.WriteLog(ex.Message + Environment.NewLine + ex.StackTrace);
-            }
-            _contextService =
-                (ContextService) ServiceCache.ServiceProvider.GetService(typeof (IContextService));
-            // Object Explorer context items are added on selection change, not at load.
-            _contextService.ActionContext.CurrentContextChanged +=
-                ActionContextOnCurrentContextChanged;
-        }
-
-        private void ActionContextOnCurrentContextChanged(object sender, EventArgs eventArgs)
-        {
-            try
-            {
-                var node = ObjectExplorerHelper.GetSelectedNode();
-                if (node==null)
-                {
-                    return;
-                }
-                var group = ObjectContextMenuGroupHelper.JudgeMenuGroup(node);
-                AddObjectExplorerContextMenu(group, node);
-            }
-            catch (Exception ex)
-            {
-                Logger.WriteLog(ex.Message + Environment.NewLine + ex.StackTrace);
-            }
-        }
-
-        public void LoadAfterExpired()
-        {
-           try
-           {
-               // Rebuilds only the first configured menu with its menuAbout entry. An empty Menus
-               // list throws here, and the exception is logged.
-               var firstMenu = _config.Menus[0];
-               var toolsMenu = AddMainMenu(firstMenu);
-               if (firstMenu.SubMenus.Count > 0)
-               {
-                   var toolsPopup = (CommandBarPopup)toolsMenu;
-                   firstMenu.SubMenus.ForEach(m =>
-                   {
-                       if (m.Id == "menuAbout")
-                       {
-                           AddSubMenu(toolsPopup, m);
-                       }
-                   });
-               }
-           }
             catch (Exception ex)
             {
                 Logger.WriteLog(ex.Message + Environment.NewLine + ex.StackTrace);
@@ -179,7 +118,7 @@ namespace SqlSharp.Framework
             return null;
         }
 
-        public void Disconnect()
+        public virtual void Disconnect()
         {
             foreach (var cmd in _commands)
             {
@@ -195,43 +134,25 @@ namespace SqlSharp.Framework
                 {
                 }
             }
+            _commands.Clear();
+            _menus.Clear();
         }
-
-        public event ObjectContextEventHandler ObjectContextChanged
-        {
-            add
-            {
-                // A handler that is already subscribed is ignored, so it is never invoked twice
-                // per event.
-                if (_foo == null || !_foo.GetInvocationList().Contains(value))
-                {
-                    _foo += value;
-                }
-            }
-
-            remove
-            {
-                _foo -= value;
-            }
-        }
-
-        private ObjectContextEventHandler _foo;
 
         #endregion
 
         #region Private Methods
        
 
-        private Command AddCommond(CommandControl menu)
+        private Command AddCommond(CommandMenu menu)
         {
             object[] contextGUIDS = new object[] {};
             Command cmd = null;
-            var dte = ServiceCache.ExtensibilityModel;
+            var addIn = Host.Instance.AddIn;
             try
             {
                 // Reuses the named command "ProgID.Id" if it exists. Item throws when it does not,
                 // which is treated as not found.
-                cmd = ServiceCache.ExtensibilityModel.Commands.Item(_addInInstance.ProgID+"."+menu.Id, -1);
+                cmd = Dte.Commands.Item(addIn.ProgID+"."+menu.Id, -1);
             }
             catch
             {
@@ -240,15 +161,15 @@ namespace SqlSharp.Framework
             if (cmd == null)
             {
                 // Registered as supported and enabled from the start.
-                cmd = dte.Commands.AddNamedCommand(_addInInstance, menu.Id, menu.Text, menu.Tooltip, true, menu.FaceId, ref contextGUIDS, (int)(vsCommandStatus.vsCommandStatusSupported | vsCommandStatus.vsCommandStatusEnabled));
+                cmd = Dte.Commands.AddNamedCommand(addIn, menu.Id, menu.Text, menu.Tooltip, true, menu.FaceId, ref contextGUIDS, (int)(vsCommandStatus.vsCommandStatusSupported | vsCommandStatus.vsCommandStatusEnabled));
             }
             _commands.Add(cmd);
             return cmd;
         }
 
-        private CommandBarButton AddCommandBarButton(CommandControl menu, Command cmd)
+        private CommandBarButton AddCommandBarButton(CommandMenu menu, Command cmd)
         {
-            var commandBars = (CommandBars)ServiceCache.ExtensibilityModel.CommandBars;
+            var commandBars = (CommandBars)Dte.CommandBars;
             CommandBar parent = commandBars[menu.AttachTo];
             
             //remove if exists
@@ -267,31 +188,6 @@ namespace SqlSharp.Framework
             FormatCommandBarButton(menu, btn);
             _menus.Add(btn);
             return btn;
-        }
-
-        private void AddObjectExplorerContextMenu(ObjectContextMenuGroup group, INodeInformation node)
-        {
-            if (group == ObjectContextMenuGroup.Other)
-            {
-                return;
-            }
-            var menu = (HierarchyObject)node.GetService(typeof(IMenuHandler));
-            foreach (var m in _config.ObjectContextMenus)
-            {
-                // Each id is added once for the life of this manager. Later selections in the same
-                // group skip it.
-                if (!_objectContextMenus.Contains(m.Id) && m.Group==group)
-                {
-                    _objectContextMenus.Add(m.Id);
-                    var item = GetMenuItem(m.ClassName);                    
-                    menu.AddChild(m.Id, item);
-                }
-            }
-            // Raised for every recognized group, even when no new items were added.
-            if (ObjectContextEventHandler != null)
-            {
-                ObjectContextEventHandler(group, node);
-            }
         }
 
         private void AddMenu(CommandMenu menu)
@@ -317,7 +213,7 @@ namespace SqlSharp.Framework
             {
                 //SqlSharp self
                 menu.AttachTo = "MenuBar";
-                var parent = (CommandBars)ServiceCache.ExtensibilityModel.CommandBars;
+                var parent = (CommandBars)Dte.CommandBars;
                 var commandBar = parent[menu.AttachTo];
                 //remove if exists
                 foreach (CommandBarControl btn in commandBar.Controls)
@@ -331,6 +227,7 @@ namespace SqlSharp.Framework
                 toolsMenu = commandBar.Controls.Add(MsoControlType.msoControlPopup, Missing.Value,
                     Missing.Value,
                     commandBar.Controls.Count + menu.Position, true);
+                _menus.Add(toolsMenu);
             }
             else
             {
@@ -364,58 +261,16 @@ namespace SqlSharp.Framework
             btn.Style = MsoButtonStyle.msoButtonIcon;
         }
 
-        private void FormatCommandBarButton(CommandControl button, CommandBarButton btn)
+        private void FormatCommandBarButton(CommandMenu button, CommandBarButton btn)
         {
             btn.Caption = button.Text;
-            // A picture takes precedence. With no picture and a FaceId of zero or less, only the
-            // caption is shown.
-            if (!string.IsNullOrEmpty(button.Picture))
-            {
-                btn.Picture = ResourceHelper.LoadPicture(_resourceManager, button.Picture);
-            }else if (button.FaceId <=0)
+            // With a FaceId of zero or less, only the caption is shown.
+            if (button.FaceId <=0)
             {
                 btn.Style = MsoButtonStyle.msoButtonCaption;
             }
             btn.Visible = true;
             btn.BeginGroup = button.BeginGroup;
-        }
-
-        private ToolsMenuItemBase GetMenuItem(string name)
-        {
-            return (ToolsMenuItemBase)LoadInstance(name);
-        }
-
-        private ICommand GetCommand(string name)
-        {
-            return (ICommand)LoadInstance(name);
-        }
-
-        private object LoadInstance(string typeName)
-        {
-            try
-            {
-                // "TypeName,AssemblyName" loads the type from that assembly, e.g. "Ns.Cmd,MyLib"
-                // creates Ns.Cmd from MyLib. Only the first two comma parts are used.
-                if (typeName.Contains(","))
-                {
-                    string[] ss = typeName.Split(',');
-                    if (ss.Length < 2)
-                    {
-                        return null;
-                    }
-                    var assemblyName = ss[1];
-                    var assembly = Assembly.Load(assemblyName);
-                    return assembly.CreateInstance(ss[0]);
-                }
-                // Without a comma, the type is looked up in the entry assembly.
-                return _entryAssembly.CreateInstance(typeName);
-            }
-            catch (Exception ex)
-            {
-                // Load failures are logged and give null.
-                Logger.WriteLog(string.Format("Load type [{0}] failed:{1}\r\n{2}", typeName, ex.Message, ex.StackTrace));
-                return null;
-            }
         }
 
         private Form GetForm(string name)
@@ -431,23 +286,38 @@ namespace SqlSharp.Framework
                 }
                 _forms.Remove(name);
             }
-            var form = (Form)LoadInstance(name);
+            var form = (Form)new CommandMenu().LoadInstance(name);
             _forms.Add(name, form);
             return form;
         }
 
-        private void Execute(CommandControl menu)
+        /// <summary>
+        /// A window entry shows its control in a tool window of the host, captioned with the entry's
+        /// text; a second call activates that window.
+        /// </summary>
+        private static void ShowWindow(CommandMenu menu)
+        {
+            var windows = new WindowAccessor {Windows = (Windows2) Dte.Windows, AddIn = Host.Instance.AddIn};
+            var window = windows.FindWindowByCaption(menu.Text);
+            if (window != null)
+            {
+                window.Activate();
+                return;
+            }
+            var type = CommandMenu.FindType(menu.ClassName);
+            windows.AddWindow(new WindowInfo {AssemblyLocation = type.Assembly.Location, ClassName = type.FullName, Caption = menu.Text});
+        }
+
+        private void Execute(CommandMenu menu)
         {
             // Action types not listed here do nothing.
             switch (menu.CommandActionType)
             {
                 case CommandActionType.program:
-                    var cmd = GetCommand(menu.ClassName);
-                    cmd.Execute();
+                    menu.Command.Execute(menu.Tag);
                     break;
                 case CommandActionType.window:
-                    var form = GetForm(menu.ClassName);
-                    form.Show();
+                    ShowWindow(menu);
                     break;
                 case CommandActionType.dialog:
                     var dialog = GetForm(menu.ClassName);

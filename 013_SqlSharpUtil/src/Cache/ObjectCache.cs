@@ -1,10 +1,11 @@
 using System.Collections.Concurrent;
 using System.Linq;
+using MiveZa.Database.Core;
 using MiveZa.Database.MsSql;
 using MiveZa.Database.Objects;
 using SqlSharp.Util;
 
-namespace SqlSharp.Framework.Cache
+namespace SqlSharp.Util.Cache
 {
     public class ObjectCache:IObjectCache
     {
@@ -90,7 +91,7 @@ namespace SqlSharp.Framework.Cache
                 var sqlServer = new MsSql(connectionString);
                 var db = new Database
                 {
-                    Tables = sqlServer.GetTables(),
+                    Tables = sqlServer.GetTables(TableItemOptions.All),
                     Views = sqlServer.GetViews(),
                     Procedures = sqlServer.GetProcedures(),
                     Functions = sqlServer.GetFunctions()

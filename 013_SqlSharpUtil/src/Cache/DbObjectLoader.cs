@@ -3,7 +3,7 @@ using MiveZa.Database.MsSql;
 using MiveZa.Database.Objects;
 using SqlSharp.Util;
 
-namespace SqlSharp.Framework.Cache
+namespace SqlSharp.Util.Cache
 {
     public class DbObjectLoader
     {

@@ -1,6 +1,4 @@
-using Microsoft.VisualStudio.CommandBars;
-
-namespace SqlSharp.Framework
+namespace MiveZa.VS.Extensions.Common.Commands
 {
     /// <summary>
     /// These lower-case member names may be matched against text values, so renaming them is
@@ -19,7 +17,7 @@ namespace SqlSharp.Framework
     /// </summary>
     public interface ICommand
     {
-        void Execute();
+        void Execute(object arg = null);
     }
 
     /// <summary>

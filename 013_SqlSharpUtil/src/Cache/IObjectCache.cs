@@ -1,7 +1,7 @@
 using MiveZa.Database.Objects;
 using SqlSharp.Util;
 
-namespace SqlSharp.Framework.Cache
+namespace SqlSharp.Util.Cache
 {
     /// <summary>
     /// States run from None to Processing to Completed.
