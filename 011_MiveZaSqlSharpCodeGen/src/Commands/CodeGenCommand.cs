@@ -9,6 +9,7 @@ namespace MiveZa.SqlSharp.CodeGen.Commands
     using SSMS.Interface;
     using System.IO;
     using VS.Extensions.Common;
+    using WindowHelper = SSMS.AddIn.Common.WindowHelper;
     using VS.Extensions.Common.Commands;
     using Xml;
     using global::SqlSharp.Util;
@@ -133,14 +134,14 @@ namespace MiveZa.SqlSharp.CodeGen.Commands
             
             var db = new MsSql(Context.ConnectionString);
 
-            var database = new Database.Objects.Database
+            var database = new Database
             {
                 Name = Context.Database,
                 Tables = db.GetTables(TableItemOptions.Column),
                 Views = db.GetViews(),
                 Procedures = db.GetProcedures(),
             };
-            var codeMetaData = new CodeInfo<Database.Objects.Database>(database, Context.Server, Context.Database);
+            var codeMetaData = new CodeInfo<Database>(database, Context.Server, Context.Database);
             var xml = XmlSerializerHelper.GetXmlStringFromObject(codeMetaData);
 
             Code = Util.CodeGenerator.GenerateFromFile(fileName, xml);
@@ -200,9 +201,9 @@ namespace MiveZa.SqlSharp.CodeGen.Commands
         {
             base.GenerateCode(fileName);
 
-            Database.Objects.View view = DbObjectLoader.GetView(Context);
+            MiveZa.Database.Objects.View view = DbObjectLoader.GetView(Context);
 
-            var codeMetaData = new CodeInfo<Database.Objects.View>(view, Context.Server, Context.Database);
+            var codeMetaData = new CodeInfo<MiveZa.Database.Objects.View>(view, Context.Server, Context.Database);
             var xml = XmlSerializerHelper.GetXmlStringFromObject(codeMetaData);
 
             Code = Util.CodeGenerator.GenerateFromFile(fileName, xml);

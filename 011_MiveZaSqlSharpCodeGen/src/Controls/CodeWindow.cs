@@ -1,0 +1,29 @@
+namespace MiveZa.SqlSharp.CodeGen.Controls
+{
+    using System.Windows.Forms;
+    using ICSharpCode.TextEditor;
+
+    /// <summary>
+    /// A document window that shows generated code in an editor highlighted for its language.
+    /// </summary>
+    public class CodeWindow : UserControl
+    {
+        private readonly TextEditorControl _editor = new TextEditorControl {Dock = DockStyle.Fill};
+
+        public CodeWindow()
+        {
+            Controls.Add(_editor);
+        }
+
+        public string CodeText
+        {
+            get { return _editor.Text; }
+            set { _editor.Text = value; }
+        }
+
+        public void SetHighlighting(string name)
+        {
+            _editor.SetHighlighting(name);
+        }
+    }
+}
