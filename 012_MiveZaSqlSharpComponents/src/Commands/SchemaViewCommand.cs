@@ -3,6 +3,7 @@ using MiveZa.Database.Objects;
 using MiveZa.SqlSharp.Components.SchemaDoc;
 using MiveZa.SSMS.AddIn.Common;
 using SqlSharp.Util.Cache;
+using DbObjectContext = SqlSharp.Util.DbObjectContext;
 using VsShell = MiveZa.VS.Extensions.Common;
 
 namespace MiveZa.SqlSharp.Components.Commands

@@ -14,6 +14,7 @@ using MiveZa.SSMS.AddIn.Common;
 using MiveZa.SSMS.Interface;
 using MiveZa.VS.Extensions.Common;
 using SqlSharp.Util;
+using WindowHelper = MiveZa.SSMS.AddIn.Common.WindowHelper;
 
 namespace MiveZa.SqlSharp.Components.ObjectFinder
 {

@@ -2,6 +2,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using MiveZa.SSMS.AddIn.Common;
 using SqlSharp.Util;
+using WindowHelper = MiveZa.SSMS.AddIn.Common.WindowHelper;
 using MiveZa.VS.Extensions.Common.Commands;
 using VsShell = MiveZa.VS.Extensions.Common;
 

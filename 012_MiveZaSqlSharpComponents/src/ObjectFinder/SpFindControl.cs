@@ -1,12 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using MiveZa.SqlSharp.CodeGenerator;
 using MiveZa.Data;
-using MiveZa.Data.MsSql;
+using MiveZa.Database.MsSql;
 using System.Data.Common;
 using System.Data.SqlClient;
-using MiveZa.Data.Objects;
+using MiveZa.Database.Objects;
 
 namespace MiveZa.SqlSharp.Components.ObjectFinder
 {

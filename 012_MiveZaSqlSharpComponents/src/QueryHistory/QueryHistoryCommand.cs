@@ -6,6 +6,7 @@ using EnvDTE;
 using System.Windows.Forms;
 using Window = EnvDTE.Window;
 using SqlSharp.Util;
+using WindowHelper = MiveZa.SSMS.AddIn.Common.WindowHelper;
 using Clipboard = System.Windows.Forms.Clipboard;
 
 namespace MiveZa.SqlSharp.Components.QueryHistory

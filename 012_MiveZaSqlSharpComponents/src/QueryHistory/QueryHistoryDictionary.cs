@@ -2,9 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using System.Xml.Serialization;
-using MiveZa.Common.Serialization;
 
-namespace MiveZa.SqlSharper.PlugIns.QueryHistory
+namespace MiveZa.SqlSharp.Components.QueryHistory
 {
     /// <summary>
     /// One history entry; the query text is serialized as a CDATA section so SQL with markup

@@ -5,7 +5,7 @@ using SqlSharp.Util;
 using EnvDTE;
 using Microsoft.SqlServer.Management.UI.VSIntegration;
 
-namespace MiveZa.SqlSharper.PlugIns.QueryHistory
+namespace MiveZa.SqlSharp.Components.QueryHistory
 {
     public partial class QueryHistoryView : UserControl
     {
@@ -58,7 +58,7 @@ namespace MiveZa.SqlSharper.PlugIns.QueryHistory
             IntPtr winStudio = WinAPI.FindWindow(null, "Microsoft SQL Server Management Studio");
             if (winStudio != IntPtr.Zero)
             {
-                var ok = Common.GetStringFromResource("OK");
+                var ok = Language.en_us.ResourceManager.GetString("OK");
                 IntPtr winOK = WinAPI.FindWindowEx(winStudio, IntPtr.Zero, "Button", ok);
                 if (winOK != IntPtr.Zero)
                 {

@@ -1,4 +1,4 @@
-namespace MiveZa.SqlSharper.PlugIns.QueryHistory
+namespace MiveZa.SqlSharp.Components.QueryHistory
 {
     partial class QueryHistoryView
     {

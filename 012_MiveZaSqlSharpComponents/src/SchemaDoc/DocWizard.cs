@@ -6,8 +6,9 @@ using MiveZa.CodeGenerator;
 using MiveZa.Database.Objects;
 using MiveZa.IO;
 using MiveZa.Xml;
+using SqlSharp.Util;
 
-namespace MiveZa.SqlSharper.Dialogs
+namespace MiveZa.SqlSharp.Components.SchemaDoc
 {
     /// <summary>
     /// Dual-list picker. Tables moved into the right list are rendered through an XSLT template to
@@ -15,8 +16,6 @@ namespace MiveZa.SqlSharper.Dialogs
     /// </summary>
     public class DocWizard : BaseDialog
     {
-        private readonly string _connectionString;
-
         /// <summary>
         /// Required designer variable.
         /// </summary>
@@ -35,9 +34,8 @@ namespace MiveZa.SqlSharper.Dialogs
         private Button button2;
         private Button button1;
 
-        public DocWizard(IEnumerable<Table> tables, string connectionString)
+        public DocWizard(IEnumerable<Table> tables)
         {
-            _connectionString = connectionString;
             InitializeComponent();
 
             foreach (Table table in tables)
@@ -80,19 +78,19 @@ namespace MiveZa.SqlSharper.Dialogs
         public void Output(List<Table> tables, string filePath)
         {
             var meta = new CodeMeta<List<Table>>(tables);
-            meta.Options = new List<CodeOption>
+            meta.Options = new List<OutputOption>
                                {
-                                   new CodeOption
+                                   new OutputOption
                                        {
                                            Name = "KeyImage",
                                            Value =
-                                               System.IO.Path.Combine(Common.AppRoot, @"InnerTemplate\Database\Document\key.png")
+                                               System.IO.Path.Combine(Paths.AddinRoot, @"InnerTemplate\Database\Document\key.png")
                                        }
                                };
             string xmlStr = XmlSerializerHelper.GetXmlStringFromObject(meta);
             string html =
                 CodeGen.Util.CodeGenerator.GenerateFromFile(
-                    string.Format(@"{0}\InnerTemplate\Database\Document\doc.xslt", Common.AppRoot), xmlStr);
+                    string.Format(@"{0}\InnerTemplate\Database\Document\doc.xslt", Paths.AddinRoot), xmlStr);
             var parent = System.IO.Path.GetDirectoryName(filePath);
             if (!string.IsNullOrEmpty(parent) && !System.IO.Directory.Exists(parent))
             {

@@ -6,8 +6,9 @@ using System.Text;
 using System.Windows.Forms;
 using MiveZa.Data;
 using MiveZa.Database.Objects;
+using SqlSharp.Util;
 
-namespace MiveZa.SqlSharper.Dialogs
+namespace MiveZa.SqlSharp.Components.DataScripter
 {
     /// <summary>
     /// Runs an editable query and, on OK, exposes the generated INSERT script through Sql.
@@ -73,7 +74,7 @@ namespace MiveZa.SqlSharper.Dialogs
                     // stays open for another attempt.
                     button1.Enabled = button2.Enabled = true; 
                     Cursor = Cursors.Default;
-                    Common.ShowErrorMessageBox("The table is empty!");
+                    MessageBoxHelper.ShowErrorMessageBox("The table is empty!", Settings.ProductName);
                     return;
                 }
 

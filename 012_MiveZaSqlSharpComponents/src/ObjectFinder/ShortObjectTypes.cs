@@ -1,4 +1,4 @@
-namespace MiveZa.SqlSharper.Controls
+namespace MiveZa.SqlSharp.Components.ObjectFinder
 {
 	/// <summary>
 	/// 短数据库对象类型
