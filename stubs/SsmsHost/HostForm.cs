@@ -24,7 +24,7 @@ namespace SsmsHost
         /// <summary>
         /// The Execute command (F5) of query windows, whose AfterExecute follows each run.
         /// </summary>
-        public const string ExecuteGuid = "{A7B7E82E-60EC-4F7B-B8EF-01875E12A989}";
+        public const string ExecuteGuid = "{52692960-56BC-4989-B5D3-94C47A513E8D}";
         public const int ExecuteId = 1;
         public const string ObjectExplorerKind = "{D114938F-591C-46CF-A785-500A82D97410}";
         public const string OutputKind = "{34E76E81-EE4A-11D0-AE2E-00A0C90FFFC3}";

@@ -26,7 +26,6 @@ namespace MiveZa.VS.Extensions.Common.Commands
         #endregion
 
         #region Ctors
-        public ILogger Logger { get; set; }
         public CommandConfig CommandConfig
         {
             get { return _config; }
@@ -46,18 +45,11 @@ namespace MiveZa.VS.Extensions.Common.Commands
 
         public virtual void Load()
         {
-            try
-            {
             // Buttons are added first, then menus, then context menus. A failure stops the
             // remaining items.
             _config.Buttons.ForEach(AddButton);
             _config.Menus.ForEach(AddMenu);
             _config.ContextMenus.ForEach(AddMenu);
-            }
-            catch (Exception ex)
-            {
-                Logger.WriteLog(ex.Message + Environment.NewLine + ex.StackTrace);
-            }
         }
 
         /// <summary>

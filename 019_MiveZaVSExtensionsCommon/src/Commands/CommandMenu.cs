@@ -20,6 +20,7 @@ namespace MiveZa.VS.Extensions.Common.Commands
         {
             SubMenus = new List<CommandMenu>();
             CommandActionType = CommandActionType.program;
+            Position = 1;
         }
 
         [XmlAttribute("id")]
@@ -46,6 +47,9 @@ namespace MiveZa.VS.Extensions.Common.Commands
         [XmlAttribute("attachTo")]
         public string AttachTo { get; set; }
 
+        /// <summary>
+        /// Where the entry goes, counted from the end of its bar: 1 puts it last.
+        /// </summary>
         [XmlAttribute("position")]
         public int Position { get; set; }
 

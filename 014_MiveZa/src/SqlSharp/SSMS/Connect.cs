@@ -118,7 +118,7 @@ namespace MiveZa.SqlSharp.SSMS
         /// </summary>
         private void cmdEvent_AfterExecute(string Guid, int ID, object CustomIn, object CustomOut)
         {
-            QueryHistory.EntryPoint.Add();
+            Components.QueryHistory.EntryPoint.Add();
         }
 
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
