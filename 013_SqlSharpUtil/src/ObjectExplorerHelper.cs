@@ -165,7 +165,7 @@ namespace SqlSharp.Util
 
         private static DbObjectContext GetContext(Match match, INodeInformation node)
         {
-            DbObjectContext context = new DbObjectContext { Server = match.Groups["Server"].Value, Database = match.Groups["Database"].Value };
+            DbObjectContext context = new DbObjectContext { Server = match.Groups["Server"].Value, Database = match.Groups["Database"].Value, Schema = match.Groups["Schema"].Value };
 
             // Appends the database to the node's server connection string; a later Database key
             // wins when the string is parsed.

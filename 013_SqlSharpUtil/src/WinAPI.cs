@@ -1,3 +1,5 @@
+// Stand-in for the user32 calls FindWindow, FindWindowEx and SendMessage (BM_CLICK), which Mono lacks:
+// it works on this process's Windows Forms windows.
 using System;
 using System.Linq;
 using System.Windows.Forms;

@@ -39,6 +39,11 @@ namespace Microsoft.SqlServer.Management.UI.VSIntegration.Editors
         {
             CreateNewBlankScript(scriptType, null, null);
         }
+
+        /// <summary>
+        /// The active document's view (a query window's SqlScriptEditorControl), or null.
+        /// </summary>
+        protected abstract object GetCurrentlyActiveFrameDocView(object monitorSelection, bool checkDocView, object frame);
     }
 
     /// <summary>
@@ -47,20 +52,14 @@ namespace Microsoft.SqlServer.Management.UI.VSIntegration.Editors
     /// </summary>
     public class SqlScriptEditorControl : UserControl
     {
-        private readonly FlowLayoutPanel _results = new FlowLayoutPanel { Dock = DockStyle.Fill, AutoScroll = true, FlowDirection = FlowDirection.TopDown, WrapContents = false };
-        private readonly TextBox _messages = new TextBox { Dock = DockStyle.Fill, Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both };
-        private readonly TabControl _output = new TabControl { Dock = DockStyle.Fill };
+        private readonly DisplaySQLResultsControl m_sqlResultsControl = new DisplaySQLResultsControl();
 
         public SqlScriptEditorControl(UIConnectionInfo connection)
         {
             Connection = connection;
             var split = new SplitContainer { Dock = DockStyle.Fill, Orientation = Orientation.Horizontal };
             split.Panel1.Controls.Add(Editor);
-            split.Panel2.Controls.Add(_output);
-            _output.TabPages.Add("Results");
-            _output.TabPages.Add("Messages");
-            _output.TabPages[0].Controls.Add(_results);
-            _output.TabPages[1].Controls.Add(_messages);
+            split.Panel2.Controls.Add(m_sqlResultsControl);
             Controls.Add(split);
         }
 
@@ -74,14 +73,14 @@ namespace Microsoft.SqlServer.Management.UI.VSIntegration.Editors
         /// </summary>
         public void Execute()
         {
-            _results.Controls.Clear();
-            _messages.Clear();
+            m_sqlResultsControl.Clear();
+            var messages = m_sqlResultsControl.Messages;
             var sql = Editor.SelectionLength > 0 ? Editor.SelectedText : Editor.Text;
             try
             {
                 using (var connection = new SqlConnection(ConnectionString()))
                 {
-                    connection.InfoMessage += (s, e) => _messages.AppendText(e.Message + Environment.NewLine);
+                    connection.InfoMessage += (s, e) => messages.AppendText(e.Message + Environment.NewLine);
                     connection.Open();
                     foreach (var batch in Regex.Split(sql, @"^\s*GO\s*$", RegexOptions.Multiline | RegexOptions.IgnoreCase))
                     {
@@ -93,17 +92,17 @@ namespace Microsoft.SqlServer.Management.UI.VSIntegration.Editors
                         new SqlDataAdapter(new SqlCommand(batch, connection)).Fill(results);
                         foreach (DataTable table in results.Tables)
                         {
-                            _results.Controls.Add(new DataGridView { DataSource = table, ReadOnly = true, AllowUserToAddRows = false, Width = _results.ClientSize.Width - 25, Height = 150 });
-                            _messages.AppendText($"({table.Rows.Count} rows affected){Environment.NewLine}");
+                            m_sqlResultsControl.Add(table);
+                            messages.AppendText($"({table.Rows.Count} rows affected){Environment.NewLine}");
                         }
                     }
                 }
-                _messages.AppendText("Commands completed successfully.");
+                messages.AppendText("Commands completed successfully.");
             }
             catch (Exception ex) when (ex is SqlException || ex is InvalidOperationException)
             {
-                _messages.AppendText(ex.Message);
-                _output.SelectedIndex = 1;
+                messages.AppendText(ex.Message);
+                m_sqlResultsControl.SelectedIndex = 1;
             }
         }
 

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Design;
 using System.Data.SqlClient;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
@@ -13,6 +14,7 @@ using Extensibility;
 using Microsoft.SqlServer.Management;
 using Microsoft.SqlServer.Management.Smo.RegSvrEnum;
 using Microsoft.SqlServer.Management.SqlStudio.Explorer;
+using Microsoft.SqlServer.Management.TemplateBrowser;
 using Microsoft.SqlServer.Management.UI.VSIntegration;
 using Microsoft.SqlServer.Management.UI.VSIntegration.Editors;
 using Microsoft.SqlServer.Management.UI.VSIntegration.ObjectExplorer;
@@ -29,6 +31,7 @@ namespace SsmsHost
         public const string ObjectExplorerKind = "{D114938F-591C-46CF-A785-500A82D97410}";
         public const string OutputKind = "{34E76E81-EE4A-11D0-AE2E-00A0C90FFFC3}";
         public const string QueryKind = "{EA8FC33B-0D69-4EAB-91D7-0BF6807D4F05}";
+        public const string TemplateBrowserKind = "{1E68F9B8-0A79-44E3-A03F-3C1A16D8E5D9}";
 
         private readonly SqlConnectionStringBuilder _server;
         private readonly List<IDTExtensibility2> _addIns = new List<IDTExtensibility2>();
@@ -46,7 +49,9 @@ namespace SsmsHost
             Size = new System.Drawing.Size(1100, 750);
             MenuBar.Items.Add(new ToolStripMenuItem("&File", null,
                 new ToolStripMenuItem("&New Query", null, (s, e) => NewQuery(null), Keys.Control | Keys.N),
+                new ToolStripMenuItem("&Open Project...", null, (s, e) => ChooseProject()),
                 new ToolStripMenuItem("E&xit", null, (s, e) => Close())));
+            MenuBar.Items.Add(new ToolStripMenuItem("&View", null, new ToolStripMenuItem("&Template Browser", null, (s, e) => ShowTemplateBrowser(), Keys.Control | Keys.Alt | Keys.T)));
             MenuBar.Items.Add(new ToolStripMenuItem("&Query", null, new ToolStripMenuItem("&Execute", null, (s, e) => Execute(), Keys.F5)));
             MenuBar.Items.Add(new ToolStripMenuItem("&Tools"));
             var contextService = new ContextService();
@@ -75,6 +80,16 @@ namespace SsmsHost
 
         public MenuStrip MenuBar { get; } = new MenuStrip();
 
+        /// <summary>
+        /// The project file of the solution's active project, or null when none is open.
+        /// </summary>
+        public string Project { get; set; }
+
+        /// <summary>
+        /// The folder of template files that the Template Browser shows.
+        /// </summary>
+        public string TemplatesFolder { get; set; } = Path.Combine(Path.GetDirectoryName(typeof(HostForm).Assembly.Location), "Templates");
+
         public ObjectExplorerService ObjectExplorer { get; }
 
         public Shell Dte { get; }
@@ -97,6 +112,11 @@ namespace SsmsHost
                 }
             }
         }
+
+        /// <summary>
+        /// The active frame: the window activated, shown in front or entered last.
+        /// </summary>
+        public Wnd ActiveWindow { get; set; }
 
         /// <summary>
         /// The query window of the selected document tab, if it is one.
@@ -174,6 +194,34 @@ namespace SsmsHost
             window.Activate();
             editor.Editor.Focus();
             return editor;
+        }
+
+        /// <summary>
+        /// Shows the Template Browser (SSMS's, from its studio assembly) over TemplatesFolder and
+        /// makes it the active window.
+        /// </summary>
+        public TemplateBrowserToolWindow ShowTemplateBrowser()
+        {
+            var window = Windows.FirstOrDefault(w => w.ObjectKind == TemplateBrowserKind);
+            if (window == null)
+            {
+                var browser = new TemplateBrowserToolWindow(TemplatesFolder);
+                window = new Wnd(this, "Template Browser", TemplateBrowserKind, browser, browser);
+                Windows.Add(window);
+            }
+            window.Activate();
+            return (TemplateBrowserToolWindow)window.Object;
+        }
+
+        private void ChooseProject()
+        {
+            using (var dialog = new OpenFileDialog { Filter = "SQL Server projects (*.ssmssqlproj)|*.ssmssqlproj|All files (*.*)|*.*" })
+            {
+                if (dialog.ShowDialog(this) == DialogResult.OK)
+                {
+                    Project = dialog.FileName;
+                }
+            }
         }
 
         /// <summary>

@@ -36,13 +36,23 @@ namespace SsmsHost
         /// </summary>
         public string FullName => typeof(Shell).Assembly.Location;
 
-        public object ActiveSolutionProjects => new object[0];
+        public object ActiveSolutionProjects => _host.Project == null ? new object[0] : new object[] { new SolutionProject(_host.Project) };
 
         public DTE Application => this;
 
         public object CommandBars { get; }
 
         public Commands Commands { get; }
+    }
+
+    public class SolutionProject : Project
+    {
+        public SolutionProject(string fullName)
+        {
+            FullName = fullName;
+        }
+
+        public string FullName { get; }
     }
 
     public class HostAddIn : AddIn
@@ -303,6 +313,14 @@ namespace SsmsHost
         public override void CreateNewBlankScript(ScriptType scriptType, UIConnectionInfo connection, System.Data.IDbConnection dbConnection)
         {
             _host.NewQuery(connection);
+        }
+
+        /// <summary>
+        /// The Template Browser when it is the active window, else the active query window.
+        /// </summary>
+        protected override object GetCurrentlyActiveFrameDocView(object monitorSelection, bool checkDocView, object frame)
+        {
+            return _host.ActiveWindow?.ObjectKind == HostForm.TemplateBrowserKind ? _host.ActiveWindow.Object : _host.ActiveEditor;
         }
     }
 }

@@ -11,7 +11,7 @@ namespace SsmsHost
 {
     /// <summary>
     /// A window shows in the document tabs when not Linkable, else floating when IsFloating, else
-    /// in the tool tabs at the bottom. Object Explorer stays in its panel.
+    /// in the tool tabs at the bottom, in front when it is shown. Object Explorer stays in its panel.
     /// </summary>
     public class Wnd : Window
     {
@@ -32,6 +32,7 @@ namespace SsmsHost
             Content = content;
             Object = obj;
             content.Dock = DockStyle.Fill;
+            content.Enter += (s, e) => host.ActiveWindow = this;
         }
 
         public Control Content { get; }
@@ -98,6 +99,7 @@ namespace SsmsHost
         public void Activate()
         {
             Visible = true;
+            _host.ActiveWindow = this;
             if (_page.Parent is TabControl tabs)
             {
                 tabs.SelectedTab = _page;
@@ -120,6 +122,10 @@ namespace SsmsHost
                 (_page.Parent as TabControl)?.TabPages.Remove(_page);
                 tabs?.TabPages.Add(_page);
                 _page.Controls.Add(Content);
+                if (tabs != null)
+                {
+                    tabs.SelectedTab = _page;
+                }
             }
             if (!floating)
             {

@@ -64,8 +64,8 @@ namespace MiveZa.SqlSharp.CodeGen.Commands
             }
 
             // Any template under a folder named "sql" opens in a query window instead of the code
-            // editor.
-            if(_fileName.IndexOf("\\sql\\",StringComparison.CurrentCultureIgnoreCase)>=0)
+            // editor. Separators are compared as backslashes, whatever the file system gave.
+            if(_fileName.Replace('/', '\\').IndexOf("\\sql\\",StringComparison.CurrentCultureIgnoreCase)>=0)
             {
                 ShowSql();
                 return;
@@ -85,7 +85,7 @@ namespace MiveZa.SqlSharp.CodeGen.Commands
             foreach (var lang in _supportedLang)
             {
                 // The first matching language in array order wins if a path contains several.
-                if(_fileName.IndexOf("\\" + lang + "\\",StringComparison.CurrentCultureIgnoreCase)>=0)
+                if(_fileName.Replace('/', '\\').IndexOf("\\" + lang + "\\",StringComparison.CurrentCultureIgnoreCase)>=0)
                 {
                     return _hightLight[idx];
                 }
@@ -159,7 +159,9 @@ namespace MiveZa.SqlSharp.CodeGen.Commands
         {
             base.GenerateCode(fileName);
             var db = new MsSql(Context.ConnectionString);
-            var parameters = db.GetSqlParameters(Context.Name);
+            // The SpParameter list, which XmlSerializer can write (a SqlParameter's DBNull value
+            // it cannot).
+            var parameters = db.GetSpParameters(Context.Name, false);
 
             var xml = XmlSerializerHelper.GetXmlStringFromObject(parameters);
 

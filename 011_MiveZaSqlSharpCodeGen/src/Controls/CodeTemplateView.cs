@@ -102,6 +102,7 @@ namespace MiveZa.SqlSharp.CodeGen.Controls
 
         private void CodeTemplateView_Load(object sender, EventArgs e)
         {
+            DataBind(Util.ConfigManager.LoadTemplateFolders());
         }
 
         public void DataBind(List<TemplateFolder> folders)

@@ -1,14 +1,14 @@
 namespace MiveZa.SqlSharp.CodeGen.Controls
 {
     using System.Windows.Forms;
-    using ICSharpCode.TextEditor;
+    using MiveZa.WinForm.Editor;
 
     /// <summary>
     /// A document window that shows generated code in an editor highlighted for its language.
     /// </summary>
     public class CodeWindow : UserControl
     {
-        private readonly TextEditorControl _editor = new TextEditorControl {Dock = DockStyle.Fill};
+        private readonly CodeEditor _editor = new CodeEditor {Dock = DockStyle.Fill};
 
         public CodeWindow()
         {

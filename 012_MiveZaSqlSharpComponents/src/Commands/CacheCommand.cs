@@ -11,8 +11,9 @@ using System.Windows.Forms;
 namespace MiveZa.SqlSharp.Components.Commands
 {
     /// <summary>
-    /// Caches a database's schema once per Object Explorer node. The node list is static, so a node
-    /// cached by any instance is skipped by all later ones.
+    /// Caches a database's schema once per key its caller hands in (Connect: the node's server and
+    /// database). The key list is static, so a key cached by any instance is skipped by all later
+    /// ones; without a key (the menu entry) the selected database is cached each time.
     /// </summary>
     public class CacheCommand : VS.Extensions.Common.Commands.ICommand
     {
@@ -24,8 +25,8 @@ namespace MiveZa.SqlSharp.Components.Commands
 
         public void Execute(object arg = null)
         {
-            // A node that was already cached returns before any loading form is shown.
-            if (CachedNodes.Contains(arg))
+            // A key that was already cached returns before any loading form is shown.
+            if (arg != null && CachedNodes.Contains(arg))
             {
                 return;
             }

@@ -138,7 +138,7 @@ namespace MiveZa.SqlSharp.Components.ObjectFinder
             var db = new MsSql(_connString);
             _db = new MiveZa.Database.Objects.Database
             {
-                Tables = db.GetTables(TableItemOptions.None),
+                Tables = db.GetTables(TableItemOptions.Column),
                 Views = db.GetViews(),
                 Procedures = db.GetProcedures(),
                 Functions = db.GetFunctions(),
@@ -293,7 +293,7 @@ namespace MiveZa.SqlSharp.Components.ObjectFinder
 
         private void OpenScriptDocument(ResultItem item)
         {
-            var mssql = new MsSql(DbNode.ConnectionString);
+            var mssql = new MsSql(_connString);
             item.Definition = mssql.GetObjectScript(item.Text, ObjectTypeMapper.ToDbObjectType(item.ShortObjectType));
             // Only the first occurrence is replaced, ignoring case. Scripts without CREATE
             // PROCEDURE pass through unchanged.

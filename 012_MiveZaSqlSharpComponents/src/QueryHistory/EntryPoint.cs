@@ -8,8 +8,10 @@ namespace MiveZa.SqlSharp.Components.QueryHistory
         {
             var documentAccessor = SsmsAccessorFactory.DocumentAccessor;
             var connectionHelper = SsmsAccessorFactory.ConnectionHelper;
-            // Falls back to the whole document only when the selection text is null.
-            var query = documentAccessor.GetActiveDocumentSelectionText()??documentAccessor.GetActiveDocumentText();
+            // Falls back to the whole document when nothing is selected.
+            var query = documentAccessor.GetActiveDocumentSelectionText();
+            if (string.IsNullOrEmpty(query))
+                query = documentAccessor.GetActiveDocumentText();
             var server = connectionHelper.GetConnString();
             QueryHistoryDictionary.Instance.Add(new QueryItem { Server = server, QueryText = query });
             // Refreshes after adding so the history window shows the new entry for this

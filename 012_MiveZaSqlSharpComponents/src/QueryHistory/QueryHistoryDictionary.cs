@@ -70,7 +70,7 @@ namespace MiveZa.SqlSharp.Components.QueryHistory
                 queue= new Queue<string>();
                 base.Add(item.Server, queue);
             }
-            else if (queue.Count == MaxSize)
+            else if (queue.Count == MaxSize && queue.All(m => m != item.QueryText))
             {
                 queue.Dequeue();
             }
@@ -80,8 +80,8 @@ namespace MiveZa.SqlSharp.Components.QueryHistory
 
         public IEnumerable<string> Select(string server)
         {
-            // Returns null, not an empty sequence, for a server with no history.
-            return !ContainsKey(server) ? null : this[server];
+            // An empty sequence for a server with no history.
+            return !ContainsKey(server) ? Enumerable.Empty<string>() : this[server];
         }
     }
 }

@@ -124,12 +124,13 @@ namespace MiveZa.SqlSharp.SSMS
         [SuppressMessage("Microsoft.Design", "CA1031:DoNotCatchGeneralExceptionTypes")]
         private void Cache( MiveZa.SSMS.AddIn.Common.ObjectContextMenuGroup group, object node)
         {
-            // Only table and view nodes trigger caching; other groups and the node itself are
-            // ignored.
+            // Only table and view nodes trigger caching; the command is handed the node's server
+            // and database, so each database is cached once.
             if (group==ObjectContextMenuGroup.Table||group==ObjectContextMenuGroup.View)
             {
+                var context = global::SqlSharp.Util.ObjectExplorerHelper.GetContext((Microsoft.SqlServer.Management.UI.VSIntegration.ObjectExplorer.INodeInformation) node);
                 var cmd = new CacheCommand();
-                cmd.Execute();
+                cmd.Execute(context.Server + "." + context.Database);
             }
         }
 

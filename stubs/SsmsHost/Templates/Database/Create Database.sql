@@ -1,0 +1,3 @@
+-- Create a database
+CREATE DATABASE <Database_Name, sysname, Database_Name>
+GO

@@ -1,0 +1,67 @@
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using MiveZa.SqlSharp.SSMS;
+using MiveZa.SqlSharp.SSMS.Updating;
+using SqlSharp.Util;
+using UpdateServerStandIn;
+using Xunit;
+
+namespace MiveZa.SqlSharp.Tests
+{
+    public class BrowseAndUpdateTests : HostTest
+    {
+        [Fact]
+        public void TemplateBrowserSelectionIsReadThroughTheAccessor()
+        {
+            var tree = Host.ShowTemplateBrowser().Controls.OfType<TreeView>().Single();
+            var table = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "Table");
+
+            tree.SelectedNode = table;
+            Assert.Equal(Path.Combine(Host.TemplatesFolder, "Table"), SsmsAccessorFactory.TemplateBrowserAccessor.GetSelectedFolderPath());
+
+            tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "Database").Nodes[0];
+            Assert.Equal(Path.Combine(Host.TemplatesFolder, "Database"), SsmsAccessorFactory.TemplateBrowserAccessor.GetSelectedFolderPath());
+        }
+
+        [Fact]
+        public void BrowseProjectWithoutProjectLogsTheFailure()
+        {
+            var log = Path.Combine(Paths.AddinRoot, "log.txt");
+            var before = File.Exists(log) ? File.ReadAllText(log).Length : 0;
+
+            Click("Browse Project");
+
+            var entry = File.ReadAllText(log).Substring(before);
+            Assert.Contains("Load command [MiveZa.SqlSharp.SSMS.Connect.BrowseProject] failed:", entry);
+            Assert.Contains("BrowseProjectCommand.Execute", entry);
+            Assert.Empty(Application.OpenForms.Cast<Form>().Where(f => f != Host && f.Modal));
+        }
+
+        private string CheckUpdates()
+        {
+            Click("Check Updates");
+            var form = Application.OpenForms.OfType<CheckUpdatesForm>().Single();
+            form.Close();
+            return form.Result;
+        }
+
+        [Fact]
+        public void CheckUpdatesTellsNewerCurrentOrUnreachable()
+        {
+            var file = Path.GetTempFileName();
+            using (var server = UpdateServer.Start(file))
+            {
+                SettingItems.Instance.UpdateUrl = server.VersionUrl;
+                File.WriteAllText(file, "99.1.0.0\n");
+                Assert.Equal("Version 99.1.0.0 is available.", CheckUpdates());
+
+                File.WriteAllText(file, typeof(Connect).Assembly.GetName().Version.ToString());
+                Assert.Equal("Latest Version installed.", CheckUpdates());
+            }
+            File.Delete(file);
+
+            Assert.Equal("Can not connect to server, make sure you have internet access.", CheckUpdates());
+        }
+    }
+}
