@@ -8,9 +8,11 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using MiveZa.Xml;
 using Microsoft.SqlServer.Management.UI.VSIntegration.ObjectExplorer;
-using SqlSharp.Framework;
+using MiveZa.SqlSharp.CodeGen;
+using MiveZa.VS.Extensions.Common;
+using Controls = MiveZa.SqlSharp.CodeGen.Controls;
 using SqlSharp.Util;
-using SqlWorkbench.Interfaces;
+using ObjectContextMenuGroup = MiveZa.SSMS.AddIn.Common.ObjectContextMenuGroup;
 
 namespace MiveZa.SqlSharper.CodeGen
 {
@@ -184,7 +186,7 @@ namespace MiveZa.SqlSharper.CodeGen
         {
             var wi = new WindowInfo
                 {
-                    AssemblyLocation = Assembly.GetExecutingAssembly().Location,
+                    AssemblyLocation = typeof (Controls.CodeWindow).Assembly.Location,
                     Caption = string.Format("{0}-{1}", Context.Name, Path.GetFileNameWithoutExtension(_fileName)),
                     ClassName = typeof (Controls.CodeWindow).FullName,
                     Guid = string.Format("{{{0}}}", Guid.NewGuid()),

@@ -1,5 +1,5 @@
 using System;
-using SqlSharp.Common;
+using MiveZa.SqlSharp.SSMS;
 
 namespace MiveZa.SqlSharper.CodeGen
 {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using MiveZa.SqlSharp.CodeGen;
 using MiveZa.Xml;
 
 namespace MiveZa.SqlSharper.CodeGen

@@ -1,8 +1,8 @@
 using System.Data.SqlClient;
 using MiveZa.Database.MsSql;
 using MiveZa.Xml;
-using SqlSharp.Framework;
-using SqlWorkbench.Interfaces;
+using MiveZa.SSMS.AddIn.Common;
+using MiveZa.SqlSharp.CodeGen;
 
 namespace MiveZa.SqlSharper.CodeGen
 {

@@ -1,8 +1,9 @@
 using System.Windows.Forms;
 using MiveZa.Database.Objects;
 using MiveZa.Xml;
-using SqlSharp.Framework;
-using SqlWorkbench.Interfaces;
+using MiveZa.SSMS.AddIn.Common;
+using MiveZa.SqlSharp.CodeGen;
+using Cache = SqlSharp.Util.Cache;
 
 namespace MiveZa.SqlSharper.CodeGen
 {

@@ -5,13 +5,12 @@ using System.Windows.Forms;
 using MiveZa.Database.Core;
 using MiveZa.Database.MsSql;
 using MiveZa.Database.Objects;
-using MiveZa.SSMS.Demo.CodeGen.Util;
 using MiveZa.Xml;
 using EnvDTE;
 using Microsoft.SqlServer.Management.UI.VSIntegration;
 using Microsoft.SqlServer.Management.UI.VSIntegration.ObjectExplorer;
 using Microsoft.SqlServer.Management.UI.VSIntegration.Editors;
-using MiveZa.SSMS.Demo.CodeGen;
+using MiveZa.SqlSharp.CodeGen;
 using SqlSharp.Util;
 
 namespace MiveZa.SSMS.Demo.MenuItems
@@ -74,7 +73,7 @@ namespace MiveZa.SSMS.Demo.MenuItems
                 var tempPath = GetSpTemplatePath(item.Tag.ToString());
                 // The table's metadata is serialized to XML and transformed by the XSLT template
                 // into the script text.
-                var code = CodeGenerator.GenerateFromFile(tempPath, objSring);
+                var code = Util.CodeGenerator.GenerateFromFile(tempPath, objSring);
                 // Opening the blank script makes it the active document, so it must come before
                 // reading ActiveDocument below.
                 ServiceCache.ScriptFactory.CreateNewBlankScript(ScriptType.Sql);
@@ -86,7 +85,7 @@ namespace MiveZa.SSMS.Demo.MenuItems
 
         public string GetSpTemplatePath(string commandName)
         {
-            return string.Format(@"{0}\InnerTemplate\Table\Sql\Sp_{1}.xslt", Common.AppRoot, commandName);
+            return string.Format(@"{0}\InnerTemplate\Table\Sql\Sp_{1}.xslt", Paths.AddinRoot, commandName);
         }
 
         public override object Clone()

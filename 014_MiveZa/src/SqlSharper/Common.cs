@@ -3,7 +3,7 @@ using System.Reflection;
 using System.Resources;
 using System.Text;
 using System.Windows.Forms;
-using MiveZa.Common;
+using Microsoft.VisualStudio.CommandBars;
 using MiveZa.Localization;
 using MiveZa.WinForm.Win32;
 using SqlSharp.Util;
@@ -41,7 +41,7 @@ namespace MiveZa.SqlSharper
         
         public static string GetLocalText(string key)
         {
-            return Utility.GetLocalText(key, typeof (Connect).Namespace + ".Language",
+            return LocalizationExtensions.GetLocalText(key, typeof (Common).Namespace + ".Language",
                 Assembly.GetExecutingAssembly());
         }
 

@@ -3,7 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using EnvDTE;
 using Microsoft.SqlServer.Management.UI.VSIntegration;
-using SqlSharp.Framework;
+using MiveZa.VS.Extensions.Common.Commands;
 
 namespace MiveZa.SqlSharper.Commands
 {
@@ -14,7 +14,7 @@ namespace MiveZa.SqlSharper.Commands
     {
         #region ICommand Members
 
-        public void Execute()
+        public void Execute(object arg = null)
         {
             var dteModel = ServiceCache.ExtensibilityModel;
             // Only the first entry of ActiveSolutionProjects is used. With no active project,

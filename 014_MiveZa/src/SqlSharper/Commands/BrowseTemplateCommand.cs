@@ -1,4 +1,4 @@
-using SqlSharp.Framework;
+using MiveZa.VS.Extensions.Common.Commands;
 using SqlSharp.Util;
 using System.Diagnostics;
 
@@ -11,7 +11,7 @@ namespace MiveZa.SqlSharper.Commands
     {
         #region ICommand Members
 
-        public void Execute()
+        public void Execute(object arg = null)
         {
             // Opens the folder currently chosen by TemplateBrowserHelper in the shell file
             // browser.

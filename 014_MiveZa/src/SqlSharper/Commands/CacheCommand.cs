@@ -1,9 +1,9 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using MiveZa.SqlSharper.Dialogs;
-using SqlSharp.Framework;
-using SqlSharp.Framework.Cache;
+using MiveZa.SqlSharp.Components;
+using MiveZa.VS.Extensions.Common.Commands;
+using SqlSharp.Util.Cache;
 using SqlSharp.Util;
 
 namespace MiveZa.SqlSharper.Commands
@@ -20,7 +20,7 @@ namespace MiveZa.SqlSharper.Commands
 
         #region ICommand Members
 
-        public void Execute()
+        public void Execute(object arg = null)
         {
             // No database context means nothing is selected in Object Explorer that can be cached,
             // so the command does nothing.

@@ -1,8 +1,9 @@
 using System;
 using System.Data;
 using System.Windows.Forms;
-using MiveZa.SqlSharper.Dialogs;
-using SqlSharp.Framework;
+using MiveZa.SqlSharp.Components;
+using MiveZa.SqlSharp.Components.QueryResultTools;
+using MiveZa.VS.Extensions.Common.Commands;
 using SqlSharp.Util;
 
 namespace MiveZa.SqlSharper.Commands
@@ -15,7 +16,7 @@ namespace MiveZa.SqlSharper.Commands
         /// </summary>
         private Int32 _exportStatus = 0;
 
-        public void Execute()
+        public void Execute(object arg = null)
         {
             // Ignores re-entry while the loading dialog is open, since ShowDialog pumps messages
             // and the command can fire again.

@@ -1,6 +1,7 @@
 using System.Reflection;
-using MiveZa.SqlSharper.Controls;
-using SqlSharp.Framework;
+using MiveZa.SqlSharp.Components.ObjectFinder;
+using MiveZa.VS.Extensions.Common.Commands;
+using MiveZa.VS.Extensions.Common;
 using SqlSharp.Util;
 using System.Windows.Forms;
 
@@ -8,7 +9,7 @@ namespace MiveZa.SqlSharper.Commands
 {
     public class FindObjectCommand : ICommand
     {
-        public void Execute()
+        public void Execute(object arg = null)
         {
             DbObjectContext context = ObjectExplorerHelper.GetContext();
             // Both connection string and database are required because the find window searches a
@@ -29,7 +30,7 @@ namespace MiveZa.SqlSharper.Commands
                 return;
             }
             WindowInfo winfo = new WindowInfo();
-            winfo.AssemblyLocation = Assembly.GetExecutingAssembly().Location;
+            winfo.AssemblyLocation = typeof(FindControl).Assembly.Location;
             winfo.ClassName = typeof(FindControl).FullName;
             // The caption holds the server from the context at creation; reactivating the existing
             // window keeps its old caption.

@@ -9,7 +9,7 @@ namespace MiveZa.SqlSharper.Commands
     {
         #region Overrides of FormatSelectInCommand
 
-        public override void Execute()
+        public override void Execute(object arg = null)
         {
             // Same as the base command, except that values are always quoted, whatever characters
             // they contain.

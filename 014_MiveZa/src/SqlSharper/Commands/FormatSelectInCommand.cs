@@ -1,5 +1,5 @@
 using System.Text.RegularExpressions;
-using SqlSharp.Framework;
+using MiveZa.VS.Extensions.Common.Commands;
 using SqlSharp.Util;
 using EnvDTE;
 using Microsoft.SqlServer.Management.UI.VSIntegration;
@@ -11,7 +11,7 @@ namespace MiveZa.SqlSharper.Commands
     /// </summary>
     public class FormatSelectInCommand : ICommand
     {
-        public virtual void Execute()
+        public virtual void Execute(object arg = null)
         {
             var selectedCode = DocumentHelper.GetActiveDocumentSelectionText();
             if (string.IsNullOrEmpty(selectedCode))

@@ -1,9 +1,8 @@
 using System.IO;
 using EnvDTE;
-using Microsoft.Data.Schema.ScriptDom;
-using Microsoft.Data.Schema.ScriptDom.Sql;
+using Microsoft.SqlServer.TransactSql.ScriptDom;
 using Microsoft.SqlServer.Management.UI.VSIntegration;
-using SqlSharp.Framework;
+using MiveZa.VS.Extensions.Common.Commands;
 using SqlSharp.Util;
 using System.Collections.Generic;
 using System.Text;
@@ -17,7 +16,7 @@ namespace MiveZa.SqlSharper.Commands
     {
         #region ICommand Members
 
-        public void Execute()
+        public void Execute(object arg = null)
         {
             // Works on the active document through the DTE; when no text document is active, there
             // is nothing to format.
@@ -63,7 +62,7 @@ namespace MiveZa.SqlSharper.Commands
             scriptGenertorOptions.KeywordCasing = KeywordCasing.Uppercase;
             SqlScriptGenerator scriptGenertor = new Sql100ScriptGenerator(scriptGenertorOptions);
             var script= sql;
-            IScriptFragment fragment;
+            TSqlFragment fragment;
             IList<ParseError> errors;
             using (var reader = new StringReader(script))
             {
