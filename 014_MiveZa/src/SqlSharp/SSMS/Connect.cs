@@ -41,12 +41,12 @@ namespace MiveZa.SqlSharp.SSMS
         }
 
         /// <summary>
-        /// Matches only on the exact full assembly name; anything else returns null and normal
-        /// probing continues.
+        /// Matches on the assembly's name, whatever version is asked for (as a binding redirect
+        /// would); anything else returns null and normal probing continues.
         /// </summary>
         private Assembly CurrentDomainOnAssemblyResolve(object sender, ResolveEventArgs args)
         {
-            return Dependencies.Assemblies.FirstOrDefault(a => args.Name == a.FullName);
+            return Dependencies.Assemblies.FirstOrDefault(a => new AssemblyName(args.Name).Name == a.GetName().Name);
         }
 
         #region "IDTCommandTarget Implementation"
