@@ -39,12 +39,12 @@ namespace MiveZa.Data
             externalConnection = connection;
         }
 
+        public string DbProviderName { get; }
+
         /// <summary>
         /// Null when an external connection is used, so callers such as TestConnection need the
         /// factory form.
         /// </summary>
-        public string DbProviderName { get; }
-
         public DbProviderFactory DbProvider => externalConnection == null ? dbProviderFactory : null;
 
         #region Adds pameter

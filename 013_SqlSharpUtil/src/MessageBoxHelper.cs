@@ -1,6 +1,7 @@
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
+using MiveZa.VS.Extensions.Common.Commands;
 
 namespace SqlSharp.Util
 {
@@ -30,14 +31,6 @@ namespace SqlSharp.Util
         public static string ProductName { get; set; }
         public static Color SuccessColor { get; set; }
         public static Color ErrorColor { get; set; }
-    }
-
-    /// <summary>
-    /// 日志对象
-    /// </summary>
-    public interface ILogger
-    {
-        void WriteLog(string text);
     }
 
     /// <summary>

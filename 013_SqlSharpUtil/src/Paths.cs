@@ -1,6 +1,5 @@
 using System.IO;
-using System.Windows.Forms;
-using MiveZa.VS.Extensions.Common;
+using MiveZa.SSMS.AddIn.Common;
 
 namespace SqlSharp.Util
 {
@@ -19,7 +18,7 @@ namespace SqlSharp.Util
         /// </summary>
         public static string SsmsRoot
         {
-            get { return Host.Instance != null ? Host.Instance.Location : Application.StartupPath; }
+            get { return SharedObjects.SsmsRoot; }
         }
     }
 }

@@ -104,7 +104,6 @@ namespace MiveZa.Database.Tests
             Assert.Equal(ParameterDirection.ReturnValue, derived[0].Direction);
             Assert.Equal("nvarchar", derived[1].DataType);
             Assert.Equal(80, derived[1].Size);
-            Assert.Equal(new[] {"@Name", "@Price", "@NewId"}, db.GetSqlParameters("AddProduct").Select(p => p.ParameterName));
         }
 
         [Fact]

@@ -3,9 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using MiveZa.SqlSharp.SSMS;
-using MiveZa.SSMS.AddIn.Common;
-using MiveZa.VS.Extensions.Common;
-using EnvDTE80;
 using SqlServerStandIn;
 using SsmsHost;
 using Xunit;
@@ -32,8 +29,6 @@ namespace MiveZa.SqlSharp.Tests
             Host = new HostForm(Sql.ConnectionString("master"));
             Host.Show();
             Host.LoadAddIn(typeof(Connect).Assembly.Location, typeof(Connect).FullName);
-            // WindowHelper keeps the windows of the first host it meets; each test has its own host.
-            WindowHelper.WindowAccessor = new WindowAccessor { Windows = (Windows2)SharedObjects.Host.DTE.Windows, AddIn = SharedObjects.Host.AddIn };
         }
 
         protected string Server => "127.0.0.1," + Sql.Port;

@@ -564,14 +564,6 @@ and a.name='{0}'";
             Schemas = GetArrayFromSQL(strSQL).ToArray();
         }
 
-        /// <summary>
-        /// The procedure's parameters without its return value.
-        /// </summary>
-        public SqlParameter[] GetSqlParameters(string spName)
-        {
-            return GetSqlParameters(spName, false);
-        }
-
         public SqlParameter[] GetSqlParameters(string spName, bool includeReturnValue)
         {
             SqlParameter[] parms;

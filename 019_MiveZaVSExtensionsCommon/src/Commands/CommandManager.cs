@@ -26,6 +26,8 @@ namespace MiveZa.VS.Extensions.Common.Commands
         #endregion
 
         #region Ctors
+        public ILogger Logger { get; set; }
+        public IWindowAccessor WindowAccessor { get; set; }
         public CommandConfig CommandConfig
         {
             get { return _config; }
@@ -45,11 +47,44 @@ namespace MiveZa.VS.Extensions.Common.Commands
 
         public virtual void Load()
         {
+            try
+            {
             // Buttons are added first, then menus, then context menus. A failure stops the
-            // remaining items.
+            // remaining items and is written to Logger.
             _config.Buttons.ForEach(AddButton);
             _config.Menus.ForEach(AddMenu);
             _config.ContextMenus.ForEach(AddMenu);
+            }
+            catch (Exception ex)
+            {
+                Logger.WriteLog(ex.Message + Environment.NewLine + ex.StackTrace);
+            }
+        }
+
+        public void LoadAfterExpired()
+        {
+           try
+           {
+               // Rebuilds only the first configured menu with its menuAbout entry. An empty Menus
+               // list throws here, and the exception is logged.
+               var firstMenu = _config.Menus[0];
+               var toolsMenu = AddMainMenu(firstMenu);
+               if (firstMenu.SubMenus.Count > 0)
+               {
+                   var toolsPopup = (CommandBarPopup)toolsMenu;
+                   firstMenu.SubMenus.ForEach(m =>
+                   {
+                       if (m.Id == "menuAbout")
+                       {
+                           AddSubMenu(toolsPopup, m);
+                       }
+                   });
+               }
+           }
+            catch (Exception ex)
+            {
+                Logger.WriteLog(ex.Message + Environment.NewLine + ex.StackTrace);
+            }
         }
 
         /// <summary>
@@ -267,9 +302,8 @@ namespace MiveZa.VS.Extensions.Common.Commands
 
         private Form GetForm(string name)
         {
-            // A window shown with Show is disposed when closed and is recreated here next time. A
-            // dialog closed after ShowDialog is not disposed, so the same instance and its state
-            // are reused.
+            // A dialog closed after ShowDialog is not disposed, so the same instance and its state
+            // are reused; one that was disposed is recreated here.
             if (_forms.ContainsKey(name))
             {
                 if (!_forms[name].IsDisposed)
@@ -287,17 +321,16 @@ namespace MiveZa.VS.Extensions.Common.Commands
         /// A window entry shows its control in a tool window of the host, captioned with the entry's
         /// text; a second call activates that window.
         /// </summary>
-        private static void ShowWindow(CommandMenu menu)
+        private void ShowWindow(CommandMenu menu)
         {
-            var windows = new WindowAccessor {Windows = (Windows2) Dte.Windows, AddIn = Host.Instance.AddIn};
-            var window = windows.FindWindowByCaption(menu.Text);
+            var window = WindowAccessor.FindWindowByCaption(menu.Text);
             if (window != null)
             {
                 window.Activate();
                 return;
             }
             var type = CommandMenu.FindType(menu.ClassName);
-            windows.AddWindow(new WindowInfo {AssemblyLocation = type.Assembly.Location, ClassName = type.FullName, Caption = menu.Text});
+            WindowAccessor.AddWindow(new WindowInfo {AssemblyLocation = type.Assembly.Location, ClassName = type.FullName, Caption = menu.Text});
         }
 
         private void Execute(CommandMenu menu)

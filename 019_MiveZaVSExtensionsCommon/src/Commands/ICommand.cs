@@ -19,4 +19,12 @@ namespace MiveZa.VS.Extensions.Common.Commands
     {
         void Execute(object arg = null);
     }
+
+    /// <summary>
+    /// 日志对象
+    /// </summary>
+    public interface ILogger
+    {
+        void WriteLog(string text);
+    }
 }

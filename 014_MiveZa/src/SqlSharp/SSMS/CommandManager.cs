@@ -11,8 +11,6 @@ namespace MiveZa.SqlSharp.SSMS
         private readonly AddInCommandConfig _config;
         private readonly IObjectExplorerAccessor _objectExplorerAccessor;
 
-        public ILogger Logger { get; set; }
-
         /// <summary>
         /// The same config goes to the base class, which keeps its own reference for the shared
         /// commands.

@@ -26,7 +26,7 @@ namespace MiveZa.SqlSharp.SSMS
                 _dte = (EnvDTE80.DTE2) application;
                 _addInInstance = (AddIn) addInInst;
                 Host.Instance = new Host {DTE = _dte, AddIn = _addInInstance, Location = Path.GetDirectoryName(_dte.FullName)};
-                _commandManager = new CommandManager(GetConfig()) {Logger = _logger};
+                _commandManager = new CommandManager(GetConfig()) {Logger = _logger, WindowAccessor = new WindowAccessor()};
                 _commandManager.Load();
                 _commandManager.AppendObjectExplorerAction(Cache);
                 _cmdEvent = _dte.Events.get_CommandEvents(ExecuteQueryGuid, ExecuteQueryId);

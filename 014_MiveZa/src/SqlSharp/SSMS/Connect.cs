@@ -12,6 +12,7 @@ using EnvDTE;
 using MiveZa.Xml;
 using MiveZa.SSMS.AddIn.Common;
 using SqlSharp.Util;
+using MiveZa.VS.Extensions.Common.Commands;
 using Extensibility;
 using MiveZa.SqlSharp.CodeGen;
 
