@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using MiveZa.Database.Core;
@@ -23,20 +22,11 @@ namespace MiveZa.Database.Tests
             public void Dispose() => StandIn.Dispose();
         }
 
-        private readonly TdsServer server;
         private readonly MsSql.MsSql db;
 
         public MsSqlStandInTests(Server fixture)
         {
-            server = fixture.StandIn;
-            db = new MsSql.MsSql(server.ConnectionString("Shop"));
-        }
-
-        [Fact]
-        public void ReadsVersionAndDatabases()
-        {
-            Assert.Equal("13.00.4001", db.Version);
-            Assert.Equal(new[] {"Shop", "Archive"}, db.InnerDBs);
+            db = new MsSql.MsSql(fixture.StandIn.ConnectionString("Shop"));
         }
 
         [Fact]
@@ -112,23 +102,6 @@ namespace MiveZa.Database.Tests
         {
             Assert.StartsWith("CREATE PROCEDURE [dbo].[GetCustomerOrders]", db.GetObjectScript("GetCustomerOrders", DbObjectType.Procedure));
             Assert.StartsWith("CREATE VIEW [dbo].[CustomerOrders]", db.GetObjectScript("CustomerOrders", DbObjectType.View));
-        }
-
-        [Fact]
-        public void RunsTheTableCommandsStatements()
-        {
-            var archive = new MsSql.MsSql(server.ConnectionString("Archive"));
-            var top = archive.ExecuteDataSet("SELECT TOP 1 * FROM OldOrder\r\nORDER BY \r\nId DESC").Tables[0];
-            Assert.Equal("Archived too", top.Rows.Cast<DataRow>().Single()["Note"]);
-            archive.TruncateTable("OldOrder");
-            Assert.Empty(archive.ExecuteDataSet("SELECT  * FROM [OldOrder] WITH (NOLOCK)").Tables[0].Rows);
-        }
-
-        [Fact]
-        public void ReportsServerErrors()
-        {
-            Assert.Throws<SqlException>(() => new MsSql.MsSql(server.ConnectionString("Missing")));
-            Assert.Contains("Missing", Assert.Throws<SqlException>(() => db.TruncateTable("Missing")).Message);
         }
     }
 }

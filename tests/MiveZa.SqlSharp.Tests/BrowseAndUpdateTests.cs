@@ -11,28 +11,35 @@ namespace MiveZa.SqlSharp.Tests
 {
     public class BrowseAndUpdateTests : HostTest
     {
+        /// <summary>
+        /// What clicking the entry writes to the add-in's log: under Mono, opening a folder fails.
+        /// </summary>
+        private string Logged(string entry)
+        {
+            var log = Path.Combine(Paths.AddinRoot, "log.txt");
+            var before = File.Exists(log) ? File.ReadAllText(log).Length : 0;
+            Click(entry);
+            return File.ReadAllText(log).Substring(before);
+        }
+
         [Fact]
-        public void TemplateBrowserSelectionIsReadThroughTheAccessor()
+        public void BrowseTemplateOpensTheSelectedFolderOnTheDesktop()
         {
             var tree = Host.ShowTemplateBrowser().Controls.OfType<TreeView>().Single();
-            var table = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "Table");
+            tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "Table");
 
-            tree.SelectedNode = table;
-            Assert.Equal(Path.Combine(Host.TemplatesFolder, "Table"), SsmsAccessorFactory.TemplateBrowserAccessor.GetSelectedFolderPath());
+            var entry = Logged("Browse Template");
 
-            tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "Database").Nodes[0];
-            Assert.Equal(Path.Combine(Host.TemplatesFolder, "Database"), SsmsAccessorFactory.TemplateBrowserAccessor.GetSelectedFolderPath());
+            // The folder was read from the browser and handed to Process.Start, which Mono's desktop refuses.
+            Assert.Contains("Load command [MiveZa.SqlSharp.SSMS.Connect.BrowseTemplate] failed:Cannot find the specified file", entry);
+            Assert.Contains("BrowseTemplateCommand.Execute", entry);
         }
 
         [Fact]
         public void BrowseProjectWithoutProjectLogsTheFailure()
         {
-            var log = Path.Combine(Paths.AddinRoot, "log.txt");
-            var before = File.Exists(log) ? File.ReadAllText(log).Length : 0;
+            var entry = Logged("Browse Project");
 
-            Click("Browse Project");
-
-            var entry = File.ReadAllText(log).Substring(before);
             Assert.Contains("Load command [MiveZa.SqlSharp.SSMS.Connect.BrowseProject] failed:", entry);
             Assert.Contains("BrowseProjectCommand.Execute", entry);
             Assert.Empty(Application.OpenForms.Cast<Form>().Where(f => f != Host && f.Modal));

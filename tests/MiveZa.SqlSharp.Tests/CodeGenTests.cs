@@ -76,7 +76,7 @@ namespace MiveZa.SqlSharp.Tests
 
                 Sub(Sub(GenerateCode(Customer), "My Templates"), "Broken").PerformClick();
 
-                Assert.NotEmpty(message);
+                Assert.Equal("Unexpected token '<eof>' in the expression.\n(<-- ", message);
                 Assert.DoesNotContain(Host.Windows, w => w.Object is CodeWindow);
             }
             finally

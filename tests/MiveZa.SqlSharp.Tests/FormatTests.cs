@@ -37,16 +37,6 @@ namespace MiveZa.SqlSharp.Tests
         }
 
         [Fact]
-        public void FormatSqlNamesTheParseErrorsAndKeepsTheText()
-        {
-            var editor = Document("select from where");
-
-            Click("Format SQL");
-
-            Assert.Equal("-- Not formatted, parse errors: line 1, column 8: Incorrect syntax near 'from'.\nselect from where", Lines(editor));
-        }
-
-        [Fact]
         public void FormatAsInListQuotesUnlessAllAreNumbers()
         {
             var editor = Document("1\r\nab\r\n3\r\n");

@@ -61,14 +61,16 @@ namespace MiveZa.SqlSharp.Tests
         [Fact]
         public void CachingErrorsAreShown()
         {
-            string message = null;
+            string message = null, caption = null;
             Host.SelectNode(Database("Shop"));
             Sql.Dispose();
-            Dialogs.OnModal(f => { message = Dialogs.Message(f); Dialogs.Press(f, "OK"); });
+            Dialogs.OnModal(f => { message = Dialogs.Message(f); caption = f.Text; Dialogs.Press(f, "OK"); });
 
             Click("Cache");
 
-            Assert.Contains("error", message);
+            // The exception's text, here Mono's SqlClient's for a refused connection.
+            Assert.Equal("Snix_Connect (provider: SNI_PN7, error: 40 - SNI_ERROR_40)\nSnix_Connect (provider: SNI_PN7, error: 40 - SNI_ERROR_40)", message);
+            Assert.Equal("SQL Sharper", caption);
             Assert.Null(ObjectCache.Instance.Get(Server, "Shop"));
         }
 

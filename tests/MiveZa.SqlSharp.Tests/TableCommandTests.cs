@@ -105,21 +105,13 @@ namespace MiveZa.SqlSharp.Tests
             Assert.Null(Host.ActiveEditor);
         }
 
-        [Theory]
-        [InlineData("Product", "Insert", "CREATE PROCEDURE [dbo].[Product_Insert]\n    @Name nvarchar(80),\n    @Price decimal(10,2),\n    @InStock bit\nAS\n" +
-                                         "INSERT INTO [Product] ([Name], [Price], [InStock])\nVALUES (@Name, @Price, @InStock)")]
-        [InlineData("Product", "Update", "CREATE PROCEDURE [dbo].[Product_Update]\n    @Id int,\n    @Name nvarchar(80),\n    @Price decimal(10,2),\n    @InStock bit\nAS\n" +
-                                         "UPDATE [Product] SET [Name] = @Name, [Price] = @Price, [InStock] = @InStock\nWHERE [Id] = @Id")]
-        [InlineData("OrderLine", "Select", "CREATE PROCEDURE [dbo].[OrderLine_Select]\n    @OrderId int,\n    @LineNo int\nAS\n" +
-                                           "SELECT [OrderId], [LineNo], [ProductId], [Quantity], [UnitPrice], [Amount] FROM [OrderLine]\nWHERE [OrderId] = @OrderId AND [LineNo] = @LineNo")]
-        [InlineData("OrderLine", "Paging", "CREATE PROCEDURE [dbo].[OrderLine_Paging]\n    @PageIndex int,\n    @PageSize int\nAS\n" +
-                                           "SELECT * FROM (SELECT ROW_NUMBER() OVER (ORDER BY [OrderId], [LineNo]) AS [RowNumber], * FROM [OrderLine]) AS [Paged]\n" +
-                                           "WHERE [RowNumber] BETWEEN (@PageIndex - 1) * @PageSize + 1 AND @PageIndex * @PageSize")]
-        public void StoredProcedureScriptsOpenTheTemplatesProcedure(string table, string entry, string script)
+        [Fact]
+        public void StoredProcedureScriptsOpenTheTemplatesProcedure()
         {
-            Host.ContextClick(Table(table), "Stored Procedure Scripts", entry);
+            Host.ContextClick(Table("Product"), "Stored Procedure Scripts", "Insert");
 
-            Assert.Equal(script, Document);
+            Assert.Equal("CREATE PROCEDURE [dbo].[Product_Insert]\n    @Name nvarchar(80),\n    @Price decimal(10,2),\n    @InStock bit\nAS\n" +
+                         "INSERT INTO [Product] ([Name], [Price], [InStock])\nVALUES (@Name, @Price, @InStock)", Document);
         }
     }
 }

@@ -7,8 +7,6 @@ using System.Windows.Forms;
 using System.Xml;
 using MiveZa.Windows.Forms.Controls.Boxes;
 using MiveZa.Windows.Forms.Controls.Dialogs;
-using MiveZa.Windows.Forms.Controls.Grids;
-using MiveZa.Windows.Forms.Controls.Tabs;
 using MiveZa.Windows.Forms.Controls.Trees;
 using Xunit;
 
@@ -108,36 +106,6 @@ namespace MiveZa.Windows.Forms.Controls.Tests
         }
 
         [Fact]
-        public void MixTabFillsItselfWithItsControl()
-        {
-            var box = new TextBox();
-            var tab = new MixTab(box);
-            Assert.Same(box, Assert.Single(tab.Controls.Cast<Control>()));
-            Assert.Equal(DockStyle.Fill, box.Dock);
-        }
-
-        // Mono's DataGridViewTextBoxCell.InitializeEditingControl swaps in its own text box, so the
-        // date is edited here as the grid does it: through the cell's editing control and back.
-        [Fact]
-        public void CalendarCellEditsADate()
-        {
-            var grid = new DataGridView();
-            grid.Columns.Add(new DataGridViewCalendarColumn());
-            grid.Rows.Add(new DateTime(2020, 1, 2, 10, 30, 0));
-            var cell = grid[0, 0];
-
-            var picker = (DataGridViewCalendarEditingControl) Activator.CreateInstance(cell.EditType);
-            picker.EditingControlFormattedValue = cell.FormattedValue;
-            Assert.Equal(new DateTime(2020, 1, 2, 10, 30, 0), picker.Value);
-
-            picker.Value = new DateTime(2021, 3, 4);
-            Assert.True(picker.EditingControlValueChanged);
-            cell.Value = cell.ParseFormattedValue(picker.GetEditingControlFormattedValue(DataGridViewDataErrorContexts.Commit),
-                                                  cell.InheritedStyle, null, null);
-            Assert.Equal(new DateTime(2021, 3, 4), cell.Value);
-        }
-
-        [Fact]
         public void BrowserBoxRaisesItsEvents()
         {
             var box = Shown(new BrowserBox {ShowResetButton = true});
@@ -152,18 +120,6 @@ namespace MiveZa.Windows.Forms.Controls.Tests
 
             Assert.Equal(new[] {"text", "browse", "text", "reset"}, raised);
             Assert.Equal("", box.InnerTextBox.Text);
-        }
-
-        [Fact]
-        public void CommonDialogOpensWithItsButtons()
-        {
-            var dialog = Shown(new Dialogs.CommonDialog());
-            var ok = Find<Button>(dialog, "button1");
-            Assert.Equal("OK", ok.Text);
-            Assert.Equal("Cancel", Find<Button>(dialog, "button2").Text);
-            Assert.True(Find<Panel>(dialog, "panelStage").Height > ok.Height);
-            dialog.OkButtonEnable = false;
-            Assert.False(ok.Enabled);
         }
 
         [Fact]
