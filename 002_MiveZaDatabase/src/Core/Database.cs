@@ -211,9 +211,8 @@ namespace MiveZa.Database.Core
 
         public void DropObject(string objectName, DbObjectType objectType)
         {
-            // Columns cannot be dropped with a standalone DROP statement, so they are rejected
-            // here.
-            if (objectType == DbObjectType.Column)
+            // Unkown names no object kind, so there is no DROP statement for it.
+            if (objectType == DbObjectType.Unkown)
             {
                 throw new ArgumentException("invalid object type");
             }
@@ -320,7 +319,7 @@ namespace MiveZa.Database.Core
             return null;
         }
 
-        public virtual List<Constraint> GetConstraint(string table)
+        public virtual List<Objects.Constraint> GetConstraint(string table)
         {
             return null;
         }
