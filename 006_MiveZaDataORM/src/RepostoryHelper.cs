@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
+using System.Data.Common;
 
 namespace MiveZa.Data.ORM
 {
@@ -85,23 +87,59 @@ namespace MiveZa.Data.ORM
 
 
 
+        /// <summary>
+        /// Every column's value goes as a parameter under the builder's name, e.g. "@Id"; a
+        /// statement uses those it names.
+        /// </summary>
+        private DbParameter[] GetParameters()
+        {
+            var parameters = new List<DbParameter>();
+            foreach (var col in meta.Columns)
+            {
+                var parameter = db.DbProvider.CreateParameter();
+                parameter.ParameterName = sqlBuilder.ParameterPrefix + col.Name;
+                parameter.DbType = col.ColumnInfo.DbType;
+                parameter.Value = type.GetProperty(col.Name).GetValue(instance, null);
+                parameters.Add(parameter);
+            }
+            return parameters.ToArray();
+        }
+
         public void Save()
         {
             CheckPrimaryKey();
             sql = sqlBuilder.BuildInsertSQL();
-
-
+            db.ExecuteNonQuery(sql, CommandType.Text, GetParameters());
         }
 
         public void Delete()
         {
             CheckPrimaryKey();
+            sql = sqlBuilder.BuildDeleteSQL();
+            db.ExecuteNonQuery(sql, CommandType.Text, GetParameters());
         }
 
+        /// <summary>
+        /// The condition may name the instance's values as parameters, e.g. "Id=@Id"; empty gives
+        /// every row.
+        /// </summary>
         public IList<T> Query(string condition)
         {
+            sql = sqlBuilder.BuildSelectSQL();
+            if (!string.IsNullOrEmpty(condition))
+                sql = sql.TrimEnd(';') + " WHERE " + condition + ";";
 
-            return null;
+            var list = new List<T>();
+            foreach (DataRow row in db.ExecuteDataSet(sql, CommandType.Text, GetParameters()).Tables[0].Rows)
+            {
+                var item = (T)Activator.CreateInstance(type);
+                foreach (var col in meta.Columns)
+                {
+                    type.GetProperty(col.Name).SetValue(item, row[col.Name] == DBNull.Value ? null : row[col.Name], null);
+                }
+                list.Add(item);
+            }
+            return list;
         }
     }
 }

@@ -49,6 +49,11 @@ namespace MiveZa.Data.ORM
 
         public OrmMeta Meta { get; set; }
 
+        public string ParameterPrefix
+        {
+            get { return parameterPrefix; }
+        }
+
         private string GetParameterPrefix()
         {
             // Case-insensitive: "System.Data.SqlClient" and "system.data.sqlclient" both map to

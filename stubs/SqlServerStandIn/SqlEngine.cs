@@ -1,7 +1,8 @@
 // Stand-in for SQL Server (stubs/SqlServerStandIn): a small SQL engine. It parses what the add-in sends
 // (SELECT with joins, derived tables, subqueries, CASE, LIKE, IN, EXISTS, TOP, ORDER BY;
-// TRUNCATE TABLE; EXEC of the system procedures it knows) and evaluates it against the held
-// data and the catalog views computed from it. Anything else is an error that names the statement.
+// TRUNCATE TABLE; INSERT INTO table (columns) VALUES (one row); DELETE FROM table [WHERE ...];
+// EXEC of the system procedures it knows) and evaluates it against the held data and the catalog
+// views computed from it. Anything else is an error that names the statement.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -249,6 +250,28 @@ namespace SqlServerStandIn
             {
                 Need("table");
                 Engine.Truncate(ctx, Name().ToArray());
+                return -1;
+            }
+            if (Kw("insert"))
+            {
+                Kw("into");
+                var name = Name().ToArray();
+                var columns = new List<string>();
+                Need("(");
+                do columns.Add(Ident()); while (Op(","));
+                Need(")");
+                Need("values");
+                Need("(");
+                var values = List();
+                Need(")");
+                Engine.Insert(ctx, name, columns, values.Select(v => v.F(new Scope {Ctx = ctx})).ToList());
+                return -1;
+            }
+            if (Kw("delete"))
+            {
+                Kw("from");
+                var name = Name().ToArray();
+                Engine.Delete(ctx, name, Kw("where") ? Expr() : null);
                 return -1;
             }
             // A procedure is called by EXEC, or by its bare name as the batch's first statement.
@@ -783,6 +806,36 @@ namespace SqlServerStandIn
             if (db.Objects.Any(o => o.Type == "F" && string.Equals(o.RefTable, table.Name, StringComparison.OrdinalIgnoreCase)))
                 throw new SqlError(4712, $"Cannot truncate table '{table.Name}' because it is being referenced by a FOREIGN KEY constraint.");
             table.Rows.Clear();
+        }
+
+        static DbObject Table(Ctx ctx, string[] name)
+        {
+            var db = name.Length > 2 && name[name.Length - 3] != "" ? ctx.Srv.Find(name[name.Length - 3]) : ctx.Db;
+            return db?.Find(name.Last(), "U") ?? throw new SqlError(208, $"Invalid object name '{string.Join(".", name)}'.");
+        }
+
+        /// <summary>One row; columns left out are NULL (defaults, identities and computed columns are not filled).</summary>
+        public static void Insert(Ctx ctx, string[] name, List<string> columns, List<object> values)
+        {
+            var table = Table(ctx, name);
+            if (columns.Count != values.Count)
+                throw new SqlError(109, "The number of values in the VALUES clause must match the number of columns specified in the INSERT statement.");
+            var row = new object[table.Columns.Count];
+            for (int i = 0; i < columns.Count; i++)
+            {
+                int c = table.Columns.FindIndex(x => Eq(x.Name, columns[i]));
+                if (c < 0) throw new SqlError(207, $"Invalid column name '{columns[i]}'.");
+                row[c] = values[i] == null ? null : Convert.ChangeType(values[i], Rowset.ClrType(table.Columns[c].Code), Inv);
+            }
+            table.Rows.Add(row);
+        }
+
+        public static void Delete(Ctx ctx, string[] name, Ex where)
+        {
+            var table = Table(ctx, name);
+            var rowset = Database.TableRowset(table);
+            table.Rows.RemoveAll(row => where == null ||
+                Equals(where.F(new Scope {Ctx = ctx, Sets = new[] {rowset}, Aliases = new[] {name.Last()}, Cur = new[] {row}}), true));
         }
 
         public static Rowset CallProc(Ctx ctx, string[] name, Dictionary<string, object> named, List<object> positional)
