@@ -4,6 +4,7 @@ namespace MiveZa.SqlSharp.CodeGen.Commands
     using Controls;
     using Database.Objects;
     using Database.Core;
+    using Database = MiveZa.Database.Objects.Database;
     using System;
     using System.Reflection;
     using SSMS.Interface;

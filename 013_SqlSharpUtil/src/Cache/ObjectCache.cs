@@ -3,6 +3,7 @@ using System.Linq;
 using MiveZa.Database.Core;
 using MiveZa.Database.MsSql;
 using MiveZa.Database.Objects;
+using Database = MiveZa.Database.Objects.Database;
 using SqlSharp.Util;
 
 namespace SqlSharp.Util.Cache
