@@ -1,42 +1,36 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Windows.Forms;
+
 namespace MiveZa.SqlSharp.Components.QueryResultTools
 {
-    using System;
-    using System.Data;
-    using System.IO;
-    using System.Linq;
-    using System.Text;
-    using System.Windows.Forms;
-
     /// <summary>
     /// Shows the result sets of a query and saves the chosen one as a CSV file, or all of them as
     /// one XML file.
     /// </summary>
-    public class FormExport : BaseDialog
+    public partial class FormExport : BaseDialog
     {
         private readonly DataSet _data;
-        private readonly TabControl _tabs = new TabControl {Dock = DockStyle.Fill};
-        private readonly SaveFileDialog _save = new SaveFileDialog {Filter = "CSV (*.csv)|*.csv|XML (*.xml)|*.xml"};
 
         public FormExport(DataSet data)
         {
+            InitializeComponent();
             _data = data;
-            Text = "Export Query Result";
-            Width = 640;
-            Height = 400;
             foreach (DataTable table in data.Tables)
             {
                 var page = new TabPage("Sheet" + Counter.SheetCounter);
                 page.Controls.Add(new DataGridView {Dock = DockStyle.Fill, ReadOnly = true, DataSource = table});
-                _tabs.TabPages.Add(page);
+                tabControlResults.TabPages.Add(page);
             }
-            var export = new Button {Text = "Export...", Dock = DockStyle.Bottom};
-            export.Click += (sender, e) =>
-            {
-                if (_save.ShowDialog(this) == DialogResult.OK)
-                    Export(_save.FileName, _tabs.SelectedIndex);
-            };
-            Controls.Add(_tabs);
-            Controls.Add(export);
+        }
+
+        private void btnExport_Click(object sender, EventArgs e)
+        {
+            if (saveFileDialogExport.ShowDialog(this) == DialogResult.OK)
+                Export(saveFileDialogExport.FileName, tabControlResults.SelectedIndex);
         }
 
         /// <summary>

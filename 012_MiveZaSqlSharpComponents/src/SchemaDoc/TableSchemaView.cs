@@ -1,27 +1,21 @@
+using System.Linq;
+using System.Windows.Forms;
+using MiveZa.Database.Objects;
+using SqlSharp.Util;
+
 namespace MiveZa.SqlSharp.Components.SchemaDoc
 {
-    using System.Linq;
-    using System.Windows.Forms;
-    using Database.Objects;
-    using global::SqlSharp.Util;
-
     /// <summary>
     /// Shows a table's structure: its description, a row for each column, and below them its keys
     /// and indexes as the Table holds them.
     /// </summary>
-    public class TableSchemaView : UserControl
+    public partial class TableSchemaView : UserControl
     {
-        private readonly Label _description = new Label {Dock = DockStyle.Top, AutoSize = false, Height = 24};
-        private readonly DataGridView _columns = Grid(DockStyle.Fill);
-        private readonly DataGridView _keys = Grid(DockStyle.Bottom);
         private Table _table;
 
         public TableSchemaView()
         {
-            _keys.Height = 120;
-            Controls.Add(_columns);
-            Controls.Add(_keys);
-            Controls.Add(_description);
+            InitializeComponent();
         }
 
         public DbObjectContext Context { get; set; }
@@ -32,8 +26,8 @@ namespace MiveZa.SqlSharp.Components.SchemaDoc
             set
             {
                 _table = value;
-                _description.Text = value == null ? "" : value.Name + "  " + value.Description;
-                _columns.DataSource = value == null ? null : value.Columns.Select(c => new
+                lblDescription.Text = value == null ? "" : value.Name + "  " + value.Description;
+                gridColumns.DataSource = value == null ? null : value.Columns.Select(c => new
                 {
                     c.Name,
                     Type = c.ColumnType ?? c.DataType,
@@ -43,7 +37,7 @@ namespace MiveZa.SqlSharp.Components.SchemaDoc
                     Default = c.DefaultValue,
                     c.Description
                 }).ToList();
-                _keys.DataSource = value == null ? null : value.Indices.Select(i => new
+                gridKeys.DataSource = value == null ? null : value.Indices.Select(i => new
                 {
                     Kind = i.IsPrimaryKey ? "Primary key" : i.IsUnique ? "Unique index" : "Index",
                     i.Name,
@@ -57,17 +51,6 @@ namespace MiveZa.SqlSharp.Components.SchemaDoc
                     References = k.RefTableName + "." + k.RefColumnName
                 })).ToList();
             }
-        }
-
-        private static DataGridView Grid(DockStyle dock)
-        {
-            return new DataGridView
-            {
-                Dock = dock,
-                ReadOnly = true,
-                AllowUserToAddRows = false,
-                AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.AllCells
-            };
         }
     }
 }

@@ -1,7 +1,5 @@
 using System;
-using System.Drawing;
 using System.Net;
-using System.Windows.Forms;
 using MiveZa.SqlSharp.Components;
 using MiveZa.SqlSharp.SSMS.Language;
 
@@ -11,26 +9,20 @@ namespace MiveZa.SqlSharp.SSMS.Updating
     /// Asks the update server (SettingItems.UpdateUrl) for the latest version when it opens, and
     /// says whether a newer one exists, this one is current, or the server can't be reached.
     /// </summary>
-    public class CheckUpdatesForm : BaseDialog
+    public partial class CheckUpdatesForm : BaseDialog
     {
-        private readonly Label _result = new Label {Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleCenter};
-
         public CheckUpdatesForm()
         {
-            Text = "Check Updates";
-            Size = new Size(360, 120);
-            StartPosition = FormStartPosition.CenterScreen;
-            Controls.Add(_result);
+            InitializeComponent();
         }
 
         public string Result
         {
-            get { return _result.Text; }
+            get { return lblResult.Text; }
         }
 
-        protected override void OnLoad(EventArgs e)
+        private void CheckUpdatesForm_Load(object sender, EventArgs e)
         {
-            base.OnLoad(e);
             Check();
         }
 
@@ -49,10 +41,10 @@ namespace MiveZa.SqlSharp.SSMS.Updating
             }
             catch (WebException)
             {
-                _result.Text = en_us.ConnectServerFailed;
+                lblResult.Text = en_us.ConnectServerFailed;
                 return;
             }
-            _result.Text = new Version(latest) > GetType().Assembly.GetName().Version
+            lblResult.Text = new Version(latest) > GetType().Assembly.GetName().Version
                 ? string.Format(en_us.CheckUpdates_Version, latest)
                 : en_us.NoUpdates;
         }
