@@ -1,8 +1,8 @@
+using System.Collections.Generic;
+using System.IO;
+
 namespace MiveZa.SqlSharp.CodeGen
 {
-    using System.Collections.Generic;
-    using System.IO;
-
     /// <summary>
     /// A configured folder of code templates; each object kind has its group folder in it.
     /// </summary>
@@ -39,28 +39,6 @@ namespace MiveZa.SqlSharp.CodeGen
             {
                 Directory.CreateDirectory(Path.Combine(Location, group));
             }
-        }
-    }
-
-    public class TemplateFile
-    {
-        public string Location { get; set; }
-
-        public TemplateFolder Folder { get; set; }
-    }
-
-    public static class Util
-    {
-        public static readonly ConfigManager ConfigManager = new ConfigManager();
-
-        public static readonly MiveZa.CodeGenerator.IGenerator CodeGenerator = new MiveZa.CodeGenerator.XsltGenerator();
-
-        /// <summary>
-        /// The folder of the group's templates in a template folder.
-        /// </summary>
-        public static string GetCodeTemplateDir(string location, string group)
-        {
-            return Path.Combine(location, TemplateFolder.Groups[group]);
         }
     }
 }

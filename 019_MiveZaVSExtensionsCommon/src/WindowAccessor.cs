@@ -3,16 +3,6 @@ using EnvDTE80;
 
 namespace MiveZa.VS.Extensions.Common
 {
-    public interface IWindowAccessor
-    {
-        Windows2 Windows { get; set; }
-        AddIn AddIn { get; set; }
-        Window FindWindowByGuid(string guid);
-        Window FindWindowByCaption(string caption);
-        object AddWindow(WindowInfo window);
-        void WriteToOutputWindow(string paneName, string message);
-    }
-
     /// <summary>
     /// Finds and creates the host's windows through its Windows collection, for the add-in AddIn.
     /// </summary>

@@ -1,7 +1,6 @@
+using System.Runtime.InteropServices;
+
 namespace EnvDTE {
-    using System.Runtime.InteropServices;
-
-
     [ComImport]
     [Guid("134170F8-93B1-42DD-9F89-A2AC7010BA07")]
     public interface Events {
@@ -13,16 +12,4 @@ namespace EnvDTE {
         [return: MarshalAs(UnmanagedType.Interface)]
         CommandEvents get_CommandEvents([In()] [MarshalAs(UnmanagedType.BStr)] string Guid = "{00000000-0000-0000-0000-000000000000}", [In()] int ID = 0);
     }
-
-    [ComImport]
-    [Guid("A79FC678-0D0A-496A-B9DC-0D5B9E1CA9FC")]
-    public interface CommandEvents {
-
-        /// <summary>
-        /// Raised after the host has run the command.
-        /// </summary>
-        event _dispCommandEvents_AfterExecuteEventHandler AfterExecute;
-    }
-
-    public delegate void _dispCommandEvents_AfterExecuteEventHandler(string Guid, int ID, object CustomIn, object CustomOut);
 }

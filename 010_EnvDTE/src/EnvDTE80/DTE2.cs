@@ -1,8 +1,7 @@
+using System.Reflection;
+using System.Runtime.InteropServices;
+
 namespace EnvDTE80 {
-    using System.Reflection;
-    using System.Runtime.InteropServices;
-
-
     /// <summary>
     /// The host object the add-in receives in OnConnection; its members are _DTE's.
     /// </summary>

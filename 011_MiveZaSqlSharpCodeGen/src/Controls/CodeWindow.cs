@@ -1,8 +1,8 @@
+using System.Windows.Forms;
+using MiveZa.WinForm.Editor;
+
 namespace MiveZa.SqlSharp.CodeGen.Controls
 {
-    using System.Windows.Forms;
-    using MiveZa.WinForm.Editor;
-
     /// <summary>
     /// A document window that shows generated code in an editor highlighted for its language.
     /// </summary>

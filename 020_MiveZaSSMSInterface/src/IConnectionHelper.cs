@@ -1,0 +1,7 @@
+namespace MiveZa.SSMS.Interface
+{
+    public interface IConnectionHelper
+    {
+        string GetConnString();
+    }
+}

@@ -1,0 +1,9 @@
+using System.Data;
+
+namespace MiveZa.SSMS.Interface
+{
+    public interface IResultsGridAccessor
+    {
+        DataSet GetDataSet();
+    }
+}
