@@ -1,7 +1,7 @@
 namespace SqlSharp.Util
 {
     /// <summary>
-    /// Where the add-in writes its log entries.
+    /// 日志对象
     /// </summary>
     public interface ILogger
     {
