@@ -61,6 +61,15 @@ namespace Microsoft.SqlServer.Management.UI.VSIntegration.Editors
             split.Panel1.Controls.Add(Editor);
             split.Panel2.Controls.Add(m_sqlResultsControl);
             Controls.Add(split);
+            // SSMS's editor breaks lines with "\r\n"; Mono's text box stores a typed Enter as "\n".
+            Editor.KeyDown += (s, e) =>
+            {
+                if (e.KeyCode == Keys.Enter)
+                {
+                    Editor.SelectedText = "\r\n";
+                    e.SuppressKeyPress = true;
+                }
+            };
         }
 
         public UIConnectionInfo Connection { get; }

@@ -2,6 +2,7 @@
 // private members under the names that 013's ResultsGridHelper reads by reflection.
 using System.Collections;
 using System.Data;
+using System.Globalization;
 using System.Windows.Forms;
 using Microsoft.SqlServer.Management.QueryExecution;
 
@@ -68,12 +69,19 @@ namespace Microsoft.SqlServer.Management.UI.VSIntegration.Editors
         }
 
         /// <summary>
-        /// The text of the cell as the grid copies it; NULL for a null value.
+        /// The text of the cell as SSMS's grid shows and copies it, whatever the machine's culture:
+        /// NULL, 2026-12-01 00:00:00.000, 1 or 0 for a bit, 0x0A1B for binary, 12.50.
         /// </summary>
         private string GetTextBasedColumnStringForClipboardText(int rowIndex, int columnIndex)
         {
-            var value = _data.Rows[rowIndex][columnIndex - 1];
-            return value is System.DBNull ? "NULL" : System.Convert.ToString(value);
+            switch (_data.Rows[rowIndex][columnIndex - 1])
+            {
+                case System.DBNull _: return "NULL";
+                case System.DateTime date: return date.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture);
+                case bool bit: return bit ? "1" : "0";
+                case byte[] bytes: return "0x" + System.BitConverter.ToString(bytes).Replace("-", "");
+                case var value: return System.Convert.ToString(value, CultureInfo.InvariantCulture);
+            }
         }
     }
 

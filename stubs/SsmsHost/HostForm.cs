@@ -40,6 +40,21 @@ namespace SsmsHost
         private int _queries;
 
         /// <summary>
+        /// As .NET's default does, an exception from an event handler is shown and the host goes
+        /// on; Abort ends it. (Mono's default, with no interactive user, ends the host.)
+        /// </summary>
+        static HostForm()
+        {
+            Application.ThreadException += (s, e) =>
+            {
+                if (new ThreadExceptionDialog(e.Exception).ShowDialog() == DialogResult.Abort)
+                {
+                    Application.Exit();
+                }
+            };
+        }
+
+        /// <summary>
         /// Opens on the server of the connection string and fills Object Explorer from it.
         /// </summary>
         public HostForm(string connectionString)

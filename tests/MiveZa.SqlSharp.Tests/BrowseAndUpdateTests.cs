@@ -63,5 +63,25 @@ namespace MiveZa.SqlSharp.Tests
 
             Assert.Equal("Can not connect to server, make sure you have internet access.", CheckUpdates());
         }
+
+        [Fact]
+        public void AnExceptionFromAnAddInWindowIsShownAndTheHostGoesOn()
+        {
+            var file = Path.GetTempFileName();
+            File.WriteAllText(file, "not a version");
+            string shown = null;
+            using (var server = UpdateServer.Start(file))
+            {
+                SettingItems.Instance.UpdateUrl = server.VersionUrl;
+                Dialogs.OnModal(f => { shown = Dialogs.Find<Label>(f, l => l.Text.StartsWith("Version string"))?.Text; f.Close(); });
+
+                Click("Check Updates");
+            }
+            File.Delete(file);
+
+            Assert.StartsWith("Version string portion was too short or too long.", shown);
+            Assert.True(Host.Visible);
+            Application.OpenForms.OfType<CheckUpdatesForm>().Single().Close();
+        }
     }
 }

@@ -1,3 +1,6 @@
+using System;
+using System.Reflection;
+using System.Windows.Forms;
 using Xunit;
 
 namespace MiveZa.SqlSharp.Tests
@@ -62,6 +65,27 @@ namespace MiveZa.SqlSharp.Tests
             editor.Select(0, 0);
             Click("Format as IN list");
             Assert.Equal(" (\r\n '1',\r\n'2' \r\n)", editor.Text);
+        }
+
+        [Fact]
+        public void FormatAsInListTakesTypedLines()
+        {
+            var editor = Host.NewQuery(null).Editor;
+            var wndProc = typeof(TextBox).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
+            // What typing sends the text box: each key's WM_KEYDOWN, then its WM_CHAR (the key
+            // codes of digits and Enter are their characters).
+            foreach (var key in "3\r5\r12")
+            {
+                foreach (var message in new[] {0x100, 0x102})
+                {
+                    wndProc.Invoke(editor, new object[] {Message.Create(editor.Handle, message, (IntPtr)key, IntPtr.Zero)});
+                }
+            }
+            editor.SelectAll();
+
+            Click("Format as IN list");
+
+            Assert.Equal(" (\r\n 3,\r\n5,\r\n12 \r\n)", editor.Text);
         }
     }
 }
