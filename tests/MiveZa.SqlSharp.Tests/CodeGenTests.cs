@@ -56,6 +56,16 @@ namespace MiveZa.SqlSharp.Tests
         }
 
         [Fact]
+        public void DocumentTemplateListsTheDatabasesTablesAndColumns()
+        {
+            Sub(Sub(GenerateCode(""), "Document"), "doc").PerformClick();
+
+            var code = ((CodeWindow)Host.Windows.Single(w => w.Caption == "Shop-doc").Object).CodeText;
+            Assert.Contains("<h2>OrderLine</h2>", code);
+            Assert.Contains("<td>UnitPrice</td>", code);
+        }
+
+        [Fact]
         public void SqlTemplateOpensAQueryDocument()
         {
             Sub(Sub(GenerateCode(Customer), "Sql"), "Select").PerformClick();

@@ -78,13 +78,15 @@ namespace MiveZa.SqlSharp.Tests
         }
 
         [Fact]
-        public void SearchStoredProcedureFindsWordsOfTheBody()
+        public void SearchStoredProcedureFindsWordsOfTheBodyAndOpensTheHit()
         {
             Host.SelectNode(Database("Shop"));
             Click("Search Stored Procedure");
             var finder = Window<SpFindControl>("Search Stored Procedure");
 
             Assert.Equal(new[] {"AddProduct"}, Search(finder, "scope_identity"));
+            Open(finder, "AddProduct");
+            Assert.StartsWith("ALTER PROCEDURE [dbo].[AddProduct]", Host.ActiveEditor.Editor.Text);
             Assert.Equal(new[] {"GetCustomerOrders"}, Search(finder, "GetCustomer"));
         }
 

@@ -88,5 +88,18 @@ namespace MiveZa.SqlSharp.Tests
             Assert.Equal(new[] {"Name", "Price"}, data.Tables[1].Columns.Cast<DataColumn>().Select(c => c.ColumnName));
             Assert.Equal(new[] {"Notebook|3.50", "Pencil|0.75", "Slide rule|24.00"}, data.Tables[1].Rows.Cast<DataRow>().Select(r => string.Join("|", r.ItemArray)));
         }
+
+        [Fact]
+        public void ExportOfNoResultSetOffersNoExport()
+        {
+            Execute(Host.NewQuery(null).Editor, "TRUNCATE TABLE OrderLine");
+
+            Click("Export Query Result");
+
+            var form = Application.OpenForms.OfType<FormExport>().Single();
+            var enabled = Dialogs.Find<Button>(form).Enabled;
+            form.Close();
+            Assert.False(enabled);
+        }
     }
 }

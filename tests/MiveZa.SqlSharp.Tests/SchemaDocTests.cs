@@ -97,6 +97,7 @@ namespace MiveZa.SqlSharp.Tests
             Assert.Contains("<td>Email</td><td>varchar(100)</td><td>Yes</td>", html);
             Assert.Contains("<td>InStock</td><td>bit</td><td></td><td>1</td>", html);
             Assert.Contains(@"InnerTemplate\Database\Document\key.png", html);
+            Assert.Contains("charset=utf-8", html);
             Assert.DoesNotContain("Orders", html);
         }
 

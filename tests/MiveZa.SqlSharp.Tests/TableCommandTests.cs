@@ -110,14 +110,16 @@ namespace MiveZa.SqlSharp.Tests
                                          "INSERT INTO [Product] ([Name], [Price], [InStock])\nVALUES (@Name, @Price, @InStock)")]
         [InlineData("Product", "Update", "CREATE PROCEDURE [dbo].[Product_Update]\n    @Id int,\n    @Name nvarchar(80),\n    @Price decimal(10,2),\n    @InStock bit\nAS\n" +
                                          "UPDATE [Product] SET [Name] = @Name, [Price] = @Price, [InStock] = @InStock\nWHERE [Id] = @Id")]
+        [InlineData("ImportLog", "Update", "CREATE PROCEDURE [dbo].[ImportLog_Update]\n    @Line nvarchar(200),\n    @LoggedOn datetime\nAS\n" +
+                                           "UPDATE [ImportLog] SET [LoggedOn] = @LoggedOn\nWHERE [Line] = @Line", "Archive")]
         [InlineData("OrderLine", "Select", "CREATE PROCEDURE [dbo].[OrderLine_Select]\n    @OrderId int,\n    @LineNo int\nAS\n" +
                                            "SELECT [OrderId], [LineNo], [ProductId], [Quantity], [UnitPrice], [Amount] FROM [OrderLine]\nWHERE [OrderId] = @OrderId AND [LineNo] = @LineNo")]
         [InlineData("OrderLine", "Paging", "CREATE PROCEDURE [dbo].[OrderLine_Paging]\n    @PageIndex int,\n    @PageSize int\nAS\n" +
                                            "SELECT * FROM (SELECT ROW_NUMBER() OVER (ORDER BY [OrderId], [LineNo]) AS [RowNumber], * FROM [OrderLine]) AS [Paged]\n" +
                                            "WHERE [RowNumber] BETWEEN (@PageIndex - 1) * @PageSize + 1 AND @PageIndex * @PageSize")]
-        public void StoredProcedureScriptsOpenTheTemplatesProcedure(string table, string entry, string script)
+        public void StoredProcedureScriptsOpenTheTemplatesProcedure(string table, string entry, string script, string database = "Shop")
         {
-            Host.ContextClick(Table(table), "Stored Procedure Scripts", entry);
+            Host.ContextClick(Table(table, database), "Stored Procedure Scripts", entry);
 
             Assert.Equal(script, Document);
         }

@@ -293,7 +293,7 @@ namespace MiveZa.SqlSharp.Components.ObjectFinder
 
         private void OpenScriptDocument(ResultItem item)
         {
-            var mssql = new MsSql(_connString);
+            var mssql = new MsSql(_connString ?? DbNode.ConnectionString);
             item.Definition = mssql.GetObjectScript(item.Text, ObjectTypeMapper.ToDbObjectType(item.ShortObjectType));
             // Only the first occurrence is replaced, ignoring case. Scripts without CREATE
             // PROCEDURE pass through unchanged.

@@ -29,7 +29,7 @@ namespace MiveZa.SqlSharp.Components.QueryResultTools
                 page.Controls.Add(new DataGridView {Dock = DockStyle.Fill, ReadOnly = true, DataSource = table});
                 _tabs.TabPages.Add(page);
             }
-            var export = new Button {Text = "Export...", Dock = DockStyle.Bottom};
+            var export = new Button {Text = "Export...", Dock = DockStyle.Bottom, Enabled = data.Tables.Count > 0};
             export.Click += (sender, e) =>
             {
                 if (_save.ShowDialog(this) == DialogResult.OK)

@@ -1,6 +1,6 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- Schema documentation: the input is a serialized CodeMeta of a table list; the KeyImage option
-     is the path of the picture that marks primary key columns. -->
+<!-- Schema documentation: the input is a serialized CodeMeta of a table list, or the CodeInfo of a
+     database; the KeyImage option is the path of the picture that marks primary key columns. -->
 <xsl:stylesheet version="1.0" xmlns:xsl="http://www.w3.org/1999/XSL/Transform">
   <xsl:output method="html" encoding="utf-8"/>
   <xsl:variable name="key" select="/*/Options/OutputOption[Name='KeyImage']/Value"/>
@@ -8,7 +8,7 @@
     <html>
       <head><title>Schema Document</title></head>
       <body>
-        <xsl:for-each select="/*/Meta/Table">
+        <xsl:for-each select="/*/Meta/Table | /*/Meta/Tables/Table">
           <h2><xsl:value-of select="Name"/></h2>
           <p><xsl:value-of select="Description"/></p>
           <table border="1" cellspacing="0" cellpadding="3">

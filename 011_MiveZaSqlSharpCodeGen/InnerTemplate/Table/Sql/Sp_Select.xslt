@@ -1,9 +1,9 @@
 <?xml version="1.0" encoding="utf-8"?>
-<!-- Stored Procedure Scripts, Select (by primary key): the input is a serialized CodeInfo of a table. -->
+<!-- Stored Procedure Scripts, Select (by primary key, the first column when there is none): the input is a serialized CodeInfo of a table. -->
 <xsl:stylesheet version="1.0" xmlns:xsl="http://www.w3.org/1999/XSL/Transform">
   <xsl:output method="text"/>
   <xsl:template match="/*/Meta">
-    <xsl:variable name="keys" select="Columns/Column[IsPrimaryKey='true']"/>CREATE PROCEDURE [dbo].[<xsl:value-of select="Name"/>_Select]<xsl:for-each select="$keys">&#10;    @<xsl:value-of select="Name"/><xsl:text> </xsl:text><xsl:value-of select="ColumnType"/><xsl:if test="position() != last()">,</xsl:if></xsl:for-each>
+    <xsl:variable name="keys" select="Columns/Column[IsPrimaryKey='true'] | Columns/Column[1][not(../Column[IsPrimaryKey='true'])]"/>CREATE PROCEDURE [dbo].[<xsl:value-of select="Name"/>_Select]<xsl:for-each select="$keys">&#10;    @<xsl:value-of select="Name"/><xsl:text> </xsl:text><xsl:value-of select="ColumnType"/><xsl:if test="position() != last()">,</xsl:if></xsl:for-each>
 AS
 SELECT <xsl:for-each select="Columns/Column">[<xsl:value-of select="Name"/>]<xsl:if test="position() != last()">, </xsl:if></xsl:for-each> FROM [<xsl:value-of select="Name"/>]
 WHERE <xsl:for-each select="$keys">[<xsl:value-of select="Name"/>] = @<xsl:value-of select="Name"/><xsl:if test="position() != last()"> AND </xsl:if></xsl:for-each>
