@@ -105,13 +105,16 @@ namespace MiveZa.SqlSharp.Tests
             Assert.Null(Host.ActiveEditor);
         }
 
-        [Fact]
-        public void StoredProcedureScriptsOpenTheTemplatesProcedure()
+        [Theory]
+        [InlineData("Product", "Insert", "CREATE PROCEDURE [dbo].[Product_Insert]\n    @Name nvarchar(80),\n    @Price decimal(10,2),\n    @InStock bit\nAS\n" +
+                                         "INSERT INTO [Product] ([Name], [Price], [InStock])\nVALUES (@Name, @Price, @InStock)")]
+        [InlineData("ImportLog", "Update", "CREATE PROCEDURE [dbo].[ImportLog_Update]\n    @Line nvarchar(200),\n    @LoggedOn datetime\nAS\n" +
+                                           "UPDATE [ImportLog] SET [LoggedOn] = @LoggedOn\nWHERE [Line] = @Line", "Archive")]
+        public void StoredProcedureScriptsOpenTheTemplatesProcedure(string table, string entry, string script, string database = "Shop")
         {
-            Host.ContextClick(Table("Product"), "Stored Procedure Scripts", "Insert");
+            Host.ContextClick(Table(table, database), "Stored Procedure Scripts", entry);
 
-            Assert.Equal("CREATE PROCEDURE [dbo].[Product_Insert]\n    @Name nvarchar(80),\n    @Price decimal(10,2),\n    @InStock bit\nAS\n" +
-                         "INSERT INTO [Product] ([Name], [Price], [InStock])\nVALUES (@Name, @Price, @InStock)", Document);
+            Assert.Equal(script, Document);
         }
     }
 }

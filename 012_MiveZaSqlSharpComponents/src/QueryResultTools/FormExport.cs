@@ -25,6 +25,7 @@ namespace MiveZa.SqlSharp.Components.QueryResultTools
                 page.Controls.Add(new DataGridView {Dock = DockStyle.Fill, ReadOnly = true, DataSource = table});
                 tabControlResults.TabPages.Add(page);
             }
+            btnExport.Enabled = data.Tables.Count > 0;
         }
 
         private void btnExport_Click(object sender, EventArgs e)
