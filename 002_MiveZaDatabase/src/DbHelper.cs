@@ -26,6 +26,8 @@ namespace MiveZa.Data
         {
             this.dbProviderFactory = dbProviderFactory;
             this.connectionString = connectionString;
+            // The framework's providers are registered under their factory's namespace, e.g. System.Data.SqlClient.
+            DbProviderName = dbProviderFactory?.GetType().Namespace;
         }
 
         public DbHelper(string providerName, string connectionString)

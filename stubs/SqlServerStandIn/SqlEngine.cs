@@ -265,14 +265,13 @@ namespace SqlServerStandIn
                 var values = List();
                 Need(")");
                 Engine.Insert(ctx, name, columns, values.Select(v => v.F(new Scope {Ctx = ctx})).ToList());
-                return -1;
+                return ((ushort) 0xC3, 1);
             }
             if (Kw("delete"))
             {
                 Kw("from");
                 var name = Name().ToArray();
-                Engine.Delete(ctx, name, Kw("where") ? Expr() : null);
-                return -1;
+                return ((ushort) 0xC4, Engine.Delete(ctx, name, Kw("where") ? Expr() : null));
             }
             // A procedure is called by EXEC, or by its bare name as the batch's first statement.
             if (Kw("exec") || Kw("execute") || first && P.K == 'i' && !IsReserved(P))
@@ -830,11 +829,11 @@ namespace SqlServerStandIn
             table.Rows.Add(row);
         }
 
-        public static void Delete(Ctx ctx, string[] name, Ex where)
+        public static int Delete(Ctx ctx, string[] name, Ex where)
         {
             var table = Table(ctx, name);
             var rowset = Database.TableRowset(table);
-            table.Rows.RemoveAll(row => where == null ||
+            return table.Rows.RemoveAll(row => where == null ||
                 Equals(where.F(new Scope {Ctx = ctx, Sets = new[] {rowset}, Aliases = new[] {name.Last()}, Cur = new[] {row}}), true));
         }
 

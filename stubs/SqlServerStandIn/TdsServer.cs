@@ -170,10 +170,13 @@ namespace SqlServerStandIn
             }
             for (int i = 0; i < results.Count; i++)
             {
+                // A Rowset, the command and row count of an INSERT or DELETE, or -1
                 var rows = results[i] as Rowset;
+                var count = results[i] as (ushort Command, int Rows)?;
                 if (rows != null) w.Rows(rows);
                 bool more = rpc || i < results.Count - 1 || error != null;
-                w.Done(rpc ? (byte) 0xFF : (byte) 0xFD, (ushort) ((more ? 1 : 0) | (rows != null ? 0x10 : 0)), (ushort) (rows != null ? 0xC1 : 0), rows?.Rows.Count ?? 0);
+                w.Done(rpc ? (byte) 0xFF : (byte) 0xFD, (ushort) ((more ? 1 : 0) | (rows != null || count != null ? 0x10 : 0)),
+                    rows != null ? (ushort) 0xC1 : count?.Command ?? 0, rows?.Rows.Count ?? count?.Rows ?? 0);
             }
             if (error != null) w.Fail(rpc ? (byte) 0xFE : (byte) 0xFD, error);
             else if (rpc)
@@ -228,9 +231,51 @@ namespace SqlServerStandIn
                     if (t == 0x68) return r.ReadByte() != 0;
                     return n == 1 ? r.ReadByte() : n == 2 ? r.ReadInt16() : n == 4 ? r.ReadInt32() : (object) r.ReadInt64();
                 }
+                case 0x6F: case 0x6D: case 0x6E: case 0x24:
+                {
+                    // datetime/smalldatetime, float/real, money/smallmoney and uniqueidentifier
+                    r.ReadByte();
+                    int n = r.ReadByte();
+                    if (n == 0) return null;
+                    if (t == 0x6F) return n == 4 ? new DateTime(1900, 1, 1).AddDays(r.ReadUInt16()).AddMinutes(r.ReadUInt16())
+                        : new DateTime(1900, 1, 1).AddDays(r.ReadInt32()).AddTicks(r.ReadUInt32() * TimeSpan.TicksPerSecond / 300);
+                    if (t == 0x6D) return n == 4 ? r.ReadSingle() : r.ReadDouble();
+                    if (t == 0x6E) return (n == 4 ? r.ReadInt32() : (long) r.ReadInt32() << 32 | r.ReadUInt32()) / 10000m;
+                    return new Guid(r.ReadBytes(16)).ToString().ToUpperInvariant();
+                }
+                case 0x6A: case 0x6C:
+                {
+                    // decimal/numeric: precision and scale, then a sign byte and the magnitude
+                    r.ReadBytes(2);
+                    byte scale = r.ReadByte();
+                    int n = r.ReadByte();
+                    if (n == 0) return null;
+                    bool negative = r.ReadByte() == 0;
+                    var b = new byte[16];
+                    r.Read(b, 0, n - 1);
+                    if (BitConverter.ToInt32(b, 12) != 0) throw new OverflowException("The decimal parameter is too large.");
+                    return new decimal(BitConverter.ToInt32(b, 0), BitConverter.ToInt32(b, 4), BitConverter.ToInt32(b, 8), negative, scale);
+                }
+                case 0x28: case 0x29: case 0x2A:
+                {
+                    // date (days since 0001-01-01), time (units of 10^-scale seconds), datetime2 (time, then date)
+                    byte scale = t == 0x28 ? (byte) 0 : r.ReadByte();
+                    int n = r.ReadByte();
+                    if (n == 0) return null;
+                    var time = t == 0x28 ? 0 : (long) UInt(r, t == 0x29 ? n : n - 3) * (long) Math.Pow(10, 7 - scale);
+                    if (t == 0x29) return new TimeSpan(time).ToString(@"hh\:mm\:ss\.fffffff");
+                    return new DateTime(TimeSpan.TicksPerDay * (long) UInt(r, 3) + time);
+                }
                 default:
                     throw new SqlError(50000, $"SqlServerStandIn does not understand parameter type 0x{t:X2}.");
             }
+        }
+
+        static ulong UInt(BinaryReader r, int bytes)
+        {
+            ulong v = 0;
+            for (int i = 0; i < bytes; i++) v |= (ulong) r.ReadByte() << 8 * i;
+            return v;
         }
 
         static byte[] Receive(Stream s, out byte type)

@@ -1,4 +1,6 @@
+using System;
 using System.Data;
+using System.Data.SqlClient;
 using MiveZa.Data;
 using MiveZa.Data.ORM;
 using Xunit;
@@ -6,7 +8,8 @@ using Xunit;
 namespace MiveZa.Database.Tests
 {
     /// <summary>
-    /// RepostoryHelper on the stand-in's Archive.OldOrder.
+    /// RepostoryHelper on the stand-in's Archive.OldOrder, with a DbHelper made from the provider's
+    /// factory as the add-in makes it.
     /// </summary>
     public class OrmTests : IClassFixture<MsSqlStandInTests.Server>
     {
@@ -17,26 +20,38 @@ namespace MiveZa.Database.Tests
 
             [Column("Note", DbType.String, true, 200)]
             public string Note { get; set; }
+
+            [Column("JoinedOn", DbType.DateTime, true, 0)]
+            public DateTime? JoinedOn { get; set; }
+
+            [Column("Fee", DbType.Decimal, true, 0, 8, 2)]
+            public decimal? Fee { get; set; }
         }
 
         private readonly DbHelper db;
 
         public OrmTests(MsSqlStandInTests.Server fixture)
         {
-            db = new DbHelper("System.Data.SqlClient", fixture.StandIn.ConnectionString("Archive"));
+            db = new DbHelper(SqlClientFactory.Instance, fixture.StandIn.ConnectionString("Archive"));
         }
 
         [Fact]
         public void SavesQueriesAndDeletes()
         {
-            var orm = new RepostoryHelper<OldOrder>(db, new OldOrder {Id = 7, Note = "Moved"});
+            var joined = new DateTime(2020, 2, 29, 14, 15, 0);
+            var orm = new RepostoryHelper<OldOrder>(db, new OldOrder {Id = 7, Note = "Moved", JoinedOn = joined, Fee = 19.99m});
             orm.Save();
+            new RepostoryHelper<OldOrder>(db, new OldOrder {Id = 8, Note = "Moved too", JoinedOn = joined.AddDays(1), Fee = 0.5m}).Save();
+
             var found = Assert.Single(orm.Query("Id=@Id"));
-            Assert.Equal("Moved", found.Note);
+            Assert.Equal(("Moved", joined, 19.99m), (found.Note, found.JoinedOn, found.Fee));
+            Assert.Equal(7, Assert.Single(orm.Query("JoinedOn=@JoinedOn")).Id);
+            Assert.Equal(7, Assert.Single(orm.Query("Fee=@Fee")).Id);
 
             orm.Delete();
             Assert.Empty(orm.Query("Id=@Id"));
-            Assert.Equal(2, orm.Query(null).Count);
+            Assert.Equal(2, db.ExecuteNonQuery("DELETE FROM OldOrder WHERE Id > 1"));
+            Assert.Equal(1, Assert.Single(orm.Query(null)).Id);
         }
 
         [Fact]
