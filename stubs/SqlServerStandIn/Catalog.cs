@@ -1,6 +1,7 @@
 // Stand-in for SQL Server (stubs/SqlServerStandIn): the databases it holds, read from its XML data
 // file, and the system catalog views (sysobjects, syscolumns, sys.*, INFORMATION_SCHEMA.*) and system
-// procedures (sp_helpdb, sp_helpindex, sp_procedure_params_100_managed) computed from them on each call.
+// procedures (sp_helpdb, sp_helpindex, sp_procedure_params_100_managed) computed from them on each call;
+// fn_listextendedproperty and sp_addextendedproperty/sp_updateextendedproperty on tables' and views' descriptions.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -17,7 +18,8 @@ namespace SqlServerStandIn
         static readonly Dictionary<char, Type> Clr = new Dictionary<char, Type>
         {
             {'s', typeof(string)}, {'i', typeof(int)}, {'h', typeof(short)}, {'b', typeof(byte)}, {'l', typeof(long)},
-            {'x', typeof(bool)}, {'d', typeof(decimal)}, {'t', typeof(DateTime)}, {'f', typeof(double)}, {'y', typeof(byte[])}
+            {'x', typeof(bool)}, {'d', typeof(decimal)}, {'t', typeof(DateTime)}, {'f', typeof(double)}, {'y', typeof(byte[])},
+            {'g', typeof(Guid)}, {'k', typeof(TimeSpan)}
         };
 
         public readonly string[] Names;
@@ -38,6 +40,12 @@ namespace SqlServerStandIn
 
         public static Type ClrType(char code) => Clr[code];
 
+        /// <summary>A value as the type of the code; Guid and TimeSpan are parsed from their text.</summary>
+        public static object Cast(object v, char code) => v == null || v.GetType() == Clr[code] ? v
+            : code == 'g' ? Guid.Parse(Convert.ToString(v, CultureInfo.InvariantCulture))
+            : code == 'k' ? TimeSpan.Parse(Convert.ToString(v, CultureInfo.InvariantCulture), CultureInfo.InvariantCulture)
+            : Convert.ChangeType(v, Clr[code], CultureInfo.InvariantCulture);
+
         public int IndexOf(string name) =>
             Array.FindIndex(Names, n => string.Equals(n, name, StringComparison.OrdinalIgnoreCase));
 
@@ -52,8 +60,8 @@ namespace SqlServerStandIn
             "date 40 3 10 0 t|datetime 61 8 23 3 t|datetime2 42 8 27 7 t|decimal 106 17 38 0 d|float 62 8 53 - f|" +
             "image 34 16 0 - y|int 56 4 10 0 i|money 60 8 19 4 d|nchar 239 0 0 - s|ntext 99 16 0 - s|" +
             "numeric 108 17 38 0 d|nvarchar 231 0 0 - s|real 59 4 24 - f|smalldatetime 58 4 16 0 t|smallint 52 2 5 0 h|" +
-            "smallmoney 122 4 10 4 d|sql_variant 98 8016 0 - s|text 35 16 0 - s|time 41 5 16 7 s|tinyint 48 1 3 0 b|" +
-            "uniqueidentifier 36 16 0 - s|varbinary 165 0 0 - y|varchar 167 0 0 - s|xml 241 -1 0 - s")
+            "smallmoney 122 4 10 4 d|sql_variant 98 8016 0 - s|text 35 16 0 - s|time 41 5 16 7 k|tinyint 48 1 3 0 b|" +
+            "uniqueidentifier 36 16 0 - g|varbinary 165 0 0 - y|varchar 167 0 0 - s|xml 241 -1 0 - s")
             .Split('|').Select(t => t.Split(' ')).ToArray();
 
         public string Name, Type, Default, Computed, Description;
@@ -114,7 +122,7 @@ namespace SqlServerStandIn
                 case 's': return text;
                 case 'x': return text == "1" || text.Equals("true", StringComparison.OrdinalIgnoreCase);
                 case 'y': return Convert.FromBase64String(text);
-                default: return Convert.ChangeType(text, Rowset.ClrType(Code), CultureInfo.InvariantCulture);
+                default: return Rowset.Cast(text, Code);
             }
         }
     }
@@ -205,12 +213,9 @@ namespace SqlServerStandIn
             {
                 if (t.Columns[i].Computed == null) continue;
                 var expression = new Parser(t.Columns[i].Computed).Expr();
-                var type = Rowset.ClrType(t.Columns[i].Code);
                 foreach (var row in t.Rows)
-                {
-                    var value = expression.F(new Scope {Ctx = new Ctx {Db = this}, Sets = new[] {rowset}, Aliases = new[] {t.Name}, Cur = new[] {row}});
-                    row[i] = value == null ? null : Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
-                }
+                    row[i] = Rowset.Cast(expression.F(new Scope {Ctx = new Ctx {Db = this}, Sets = new[] {rowset}, Aliases = new[] {t.Name}, Cur = new[] {row}}),
+                        t.Columns[i].Code);
             }
         }
 
@@ -372,6 +377,33 @@ namespace SqlServerStandIn
                 default:
                     return null;
             }
+        }
+
+        /// <summary>fn_listextendedproperty(property, level 0 type and name, level 1 type and name, level 2 type and
+        /// name), empty for NULL: the MS_Description of the table or view that level 1 names, if it has one.</summary>
+        public Rowset ExtendedProperties(string[] a)
+        {
+            if (a.Length != 7) throw new SqlError(216, "Parameters were not supplied for the function 'fn_listextendedproperty'.");
+            if (a[5] != "") throw new SqlError(50000, "SqlServerStandIn lists the descriptions of tables and views only.");
+            var r = new Rowset("objtype:s objname:s name:s value:s");
+            var o = Find(a[4], "U", "V");
+            if (o?.Description != null && (a[0] == "" || Engine.Eq(a[0], "MS_Description"))) r.Add("TABLE", o.Name, "MS_Description", o.Description);
+            return r;
+        }
+
+        /// <summary>sp_addextendedproperty (add) or sp_updateextendedproperty: a table's or view's MS_Description,
+        /// held in memory.</summary>
+        public void SetDescription(bool add, string property, string value, string name, string level2Type)
+        {
+            if (!Engine.Eq(property, "MS_Description") || level2Type != "")
+                throw new SqlError(50000, "SqlServerStandIn keeps only the MS_Description of tables and views.");
+            var o = Find(name, "U", "V") ?? throw new SqlError(15135,
+                $"Object is invalid. Extended properties are not permitted on 'dbo.{name}', or the object does not exist.");
+            if (add && o.Description != null)
+                throw new SqlError(15233, $"Property cannot be added. Property '{property}' already exists for 'dbo.{o.Name}'.");
+            if (!add && o.Description == null)
+                throw new SqlError(15217, $"Property cannot be updated or deleted. Property '{property}' does not exist for 'dbo.{o.Name}'.");
+            o.Description = value;
         }
 
         /// <summary>sp_helpindex: one row per index of the table with its kind and key columns.</summary>

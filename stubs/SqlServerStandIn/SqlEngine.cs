@@ -1,8 +1,9 @@
 // Stand-in for SQL Server (stubs/SqlServerStandIn): a small SQL engine. It parses what the add-in sends
-// (SELECT with joins, derived tables, subqueries, CASE, LIKE, IN, EXISTS, TOP, ORDER BY;
+// (SELECT with joins, derived tables, subqueries, CASE, LIKE, IN, EXISTS, TOP, ORDER BY, count(*);
 // TRUNCATE TABLE; INSERT INTO table (columns) VALUES (one row); DELETE FROM table [WHERE ...];
-// EXEC of the system procedures it knows) and evaluates it against the held data and the catalog
-// views computed from it. Anything else is an error that names the statement.
+// EXEC of the system procedures it knows; IF ... [ELSE ...]; SET SHOWPLAN_ALL ON|OFF) and evaluates
+// it against the held data and the catalog views computed from it. Anything else is an error that
+// names the statement.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -37,6 +38,7 @@ namespace SqlServerStandIn
     {
         public readonly Func<Scope, object> F;
         public string Qual, Col;
+        public bool Aggregate;
 
         public Ex(Func<Scope, object> f)
         {
@@ -47,6 +49,7 @@ namespace SqlServerStandIn
     class Source
     {
         public string[] Name;
+        public List<Ex> Args;
         public Select Sub;
         public string Alias;
         public bool Left;
@@ -74,6 +77,7 @@ namespace SqlServerStandIn
     {
         public Catalog Srv;
         public Database Db;
+        public bool ShowPlan;
         public readonly Dictionary<string, object> Params = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
         public readonly Dictionary<string, Rowset> Cache = new Dictionary<string, Rowset>();
 
@@ -94,6 +98,7 @@ namespace SqlServerStandIn
         public object[][] Cur = new object[0][];
         public Rowset OutSet;
         public object[] Out;
+        public int Count;
 
         public object Get(string qual, string col)
         {
@@ -116,7 +121,7 @@ namespace SqlServerStandIn
     {
         static readonly HashSet<string> Reserved = new HashSet<string>(("select from where order by group having join inner left right " +
             "outer full cross on and or not as with when then else end is null like in exists between case asc desc top distinct " +
-            "union into values set exec execute truncate table insert update delete use").Split(' '), StringComparer.OrdinalIgnoreCase);
+            "union into values set exec execute truncate table insert update delete use if").Split(' '), StringComparer.OrdinalIgnoreCase);
 
         readonly string sql;
         readonly List<Tok> t;
@@ -231,9 +236,20 @@ namespace SqlServerStandIn
                 while (Op(";")) { }
                 if (End) return;
                 int start = P.Pos;
+                // While SHOWPLAN_ALL is on, a statement other than SET is not run but answered with its plan's
+                // statement row: Parent 0 and the statement's type.
+                bool plan = ctx.ShowPlan && !IsKw("set");
+                var type = IsKw("exec") || IsKw("execute") || P.K == 'i' && !IsReserved(P) ? "EXECUTE" : P.T.ToUpperInvariant();
                 try
                 {
-                    results.Add(Statement(ctx, first));
+                    var result = Statement(ctx, first, !plan);
+                    if (plan)
+                    {
+                        var row = new Rowset("StmtText:s Parent:i Type:s");
+                        row.Add(sql.Substring(start, P.Pos - start).Trim(), 0, type);
+                        result = row;
+                    }
+                    results.Add(result);
                 }
                 catch (SqlError e) when (e.Number == 102)
                 {
@@ -243,13 +259,35 @@ namespace SqlServerStandIn
             }
         }
 
-        object Statement(Ctx ctx, bool first)
+        /// <summary>Parses one statement and, when <paramref name="run"/> is set, runs it.</summary>
+        object Statement(Ctx ctx, bool first, bool run)
         {
-            if (IsKw("select")) return Engine.Run(SelectStmt(), new Scope {Ctx = ctx});
+            if (IsKw("select"))
+            {
+                var q = SelectStmt();
+                return run ? Engine.Run(q, new Scope {Ctx = ctx}) : null;
+            }
+            if (IsKw("set") && Engine.Eq(At(1).T, "showplan_all"))
+            {
+                p += 2;
+                bool on = Kw("on");
+                if (!on) Need("off");
+                if (run) ctx.ShowPlan = on;
+                return -1;
+            }
+            if (Kw("if"))
+            {
+                var condition = Expr();
+                bool yes = run && Equals(condition.F(new Scope {Ctx = ctx}), true);
+                var then = Statement(ctx, false, yes);
+                var otherwise = Kw("else") ? Statement(ctx, false, run && !yes) : -1;
+                return yes ? then : otherwise;
+            }
             if (Kw("truncate"))
             {
                 Need("table");
-                Engine.Truncate(ctx, Name().ToArray());
+                var table = Name().ToArray();
+                if (run) Engine.Truncate(ctx, table);
                 return -1;
             }
             if (Kw("insert"))
@@ -264,14 +302,15 @@ namespace SqlServerStandIn
                 Need("(");
                 var values = List();
                 Need(")");
-                Engine.Insert(ctx, name, columns, values.Select(v => v.F(new Scope {Ctx = ctx})).ToList());
+                if (run) Engine.Insert(ctx, name, columns, values.Select(v => v.F(new Scope {Ctx = ctx})).ToList());
                 return ((ushort) 0xC3, 1);
             }
             if (Kw("delete"))
             {
                 Kw("from");
                 var name = Name().ToArray();
-                return ((ushort) 0xC4, Engine.Delete(ctx, name, Kw("where") ? Expr() : null));
+                var where = Kw("where") ? Expr() : null;
+                return ((ushort) 0xC4, run ? Engine.Delete(ctx, name, where) : 0);
             }
             // A procedure is called by EXEC, or by its bare name as the batch's first statement.
             if (Kw("exec") || Kw("execute") || first && P.K == 'i' && !IsReserved(P))
@@ -291,7 +330,7 @@ namespace SqlServerStandIn
                         }
                         else positional.Add(Expr().F(scope));
                     } while (Op(","));
-                return Engine.CallProc(ctx, name, named, positional);
+                return run ? Engine.CallProc(ctx, name, named, positional) : null;
             }
             throw Syntax();
         }
@@ -383,8 +422,15 @@ namespace SqlServerStandIn
             }
             else
             {
+                // "::" goes before a system table-valued function's name in older scripts.
+                if (Op(":")) Need(":");
                 s.Name = Name().ToArray();
                 s.Alias = s.Name.Last();
+                if (Op("("))
+                {
+                    s.Args = IsOp(")") ? new List<Ex>() : List();
+                    Need(")");
+                }
             }
             Kw("as");
             if (P.K == 'i' && !IsReserved(P)) s.Alias = t[p++].T;
@@ -560,12 +606,18 @@ namespace SqlServerStandIn
                 Need(")");
                 return e;
             }
-            if (Kw("null")) return new Ex(s => null);
+            // DEFAULT as a function's argument stands for NULL.
+            if (Kw("null") || Kw("default")) return new Ex(s => null);
             if (Kw("case")) return Case();
             if (k.K != 'i' || IsReserved(k)) throw Syntax();
             var name = Name();
             if (Op("("))
             {
+                if (Engine.Eq(name.Last(), "count") && Op("*"))
+                {
+                    Need(")");
+                    return new Ex(s => s.Count) {Aggregate = true};
+                }
                 var args = IsOp(")") ? new List<Ex>() : List();
                 Need(")");
                 return Function(name.Last(), args);
@@ -660,6 +712,8 @@ namespace SqlServerStandIn
         {
             if (a == null || b == null) return null;
             if (a is string x && b is string y) return string.Compare(x.TrimEnd(), y.TrimEnd(), StringComparison.OrdinalIgnoreCase);
+            if (a is Guid || b is Guid || a is TimeSpan || b is TimeSpan)
+                return string.Compare(Convert.ToString(a, Inv), Convert.ToString(b, Inv), StringComparison.OrdinalIgnoreCase);
             if (a is DateTime || b is DateTime) return Convert.ToDateTime(a, Inv).CompareTo(Convert.ToDateTime(b, Inv));
             if (a is double || b is double) return Convert.ToDouble(a, Inv).CompareTo(Convert.ToDouble(b, Inv));
             return Number(a).CompareTo(Number(b));
@@ -704,6 +758,10 @@ namespace SqlServerStandIn
         {
             if (f.Sub != null) return Run(f.Sub, new Scope {Ctx = ctx});
             var n = f.Name;
+            if (f.Args != null)
+                return Eq(n.Last(), "fn_listextendedproperty")
+                    ? ctx.Db.ExtendedProperties(f.Args.Select(a => Convert.ToString(a.F(new Scope {Ctx = ctx}), Inv)).ToArray())
+                    : throw new SqlError(208, $"Invalid object name '{string.Join(".", n)}'.");
             string name = n[n.Length - 1], schema = n.Length > 1 ? n[n.Length - 2].ToLowerInvariant() : "", dbName = n.Length > 2 ? n[n.Length - 3] : "";
             var db = dbName == "" ? ctx.Db : ctx.Srv.Find(dbName) ?? throw new SqlError(911, $"Database '{dbName}' does not exist.");
             var key = (schema == "sys" || schema == "information_schema" ? schema + "." : "") + name.ToLowerInvariant();
@@ -725,7 +783,8 @@ namespace SqlServerStandIn
             var ctx = outer.Ctx;
             var sets = q.From.Select(f => Load(f, ctx)).ToArray();
             var aliases = q.From.Select(f => f.Alias).ToArray();
-            Func<object[][], Scope> scope = cur => new Scope {Outer = outer, Ctx = ctx, Sets = sets, Aliases = aliases, Cur = cur};
+            int count = 0;
+            Func<object[][], Scope> scope = cur => new Scope {Outer = outer, Ctx = ctx, Sets = sets, Aliases = aliases, Cur = cur, Count = count};
 
             // Joins, left to right; a row missing on the outer join's side stays null.
             var combos = new List<object[][]> {new object[sets.Length][]};
@@ -748,6 +807,12 @@ namespace SqlServerStandIn
                 combos = next;
             }
             if (q.Where != null) combos = combos.Where(c => Equals(q.Where.F(scope(c)), true)).ToList();
+            // count(*) makes one row of the rows found.
+            if (q.Items.Any(i => i.E?.Aggregate == true))
+            {
+                count = combos.Count;
+                combos = new List<object[][]> {new object[sets.Length][]};
+            }
 
             var columns = new List<Tuple<string, Func<Scope, object>, Type>>();
             foreach (var item in q.Items)
@@ -824,7 +889,7 @@ namespace SqlServerStandIn
             {
                 int c = table.Columns.FindIndex(x => Eq(x.Name, columns[i]));
                 if (c < 0) throw new SqlError(207, $"Invalid column name '{columns[i]}'.");
-                row[c] = values[i] == null ? null : Convert.ChangeType(values[i], Rowset.ClrType(table.Columns[c].Code), Inv);
+                row[c] = Rowset.Cast(values[i], table.Columns[c].Code);
             }
             table.Rows.Add(row);
         }
@@ -848,6 +913,11 @@ namespace SqlServerStandIn
                 case "sp_helpdb": return ctx.Srv.HelpDb();
                 case "sp_helpindex": return db.HelpIndex(arg("@objname", 0));
                 case "sp_procedure_params_100_managed": return db.ProcedureParameters(arg("@procedure_name", 0));
+                case "sp_addextendedproperty":
+                case "sp_updateextendedproperty":
+                    db.SetDescription(name.Last().ToLowerInvariant() == "sp_addextendedproperty", arg("@name", 0), arg("@value", 1),
+                        arg("@level1name", 5), arg("@level2type", 6));
+                    return null;
             }
             if (db.Find(name.Last(), "P") != null)
                 throw new SqlError(50000, $"SqlServerStandIn holds procedure '{name.Last()}' but does not run procedures.");

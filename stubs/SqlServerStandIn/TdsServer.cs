@@ -91,7 +91,7 @@ namespace SqlServerStandIn
                     var w = new Tokens();
                     if (type == 0x12) w.Prelogin();
                     else if (type == 0x10) Login(message, session, w);
-                    else if (type == 0x01 || type == 0x03) Request(type == 0x03, message, session.Db, w);
+                    else if (type == 0x01 || type == 0x03) Request(type == 0x03, message, session, w);
                     else if (type == 0x06) w.Done(0xFD, 0x20, 0, 0); // attention: nothing runs in the background
                     else w.Fail(0xFD, new SqlError(50000, $"SqlServerStandIn does not understand TDS message type 0x{type:X2}."));
                     Send(stream, w.ToArray());
@@ -125,11 +125,12 @@ namespace SqlServerStandIn
             w.Done(0xFD, 0, 0, 0);
         }
 
-        void Request(bool rpc, byte[] m, Database db, Tokens w)
+        void Request(bool rpc, byte[] m, Ctx session, Tokens w)
         {
             var r = new BinaryReader(new MemoryStream(m));
             r.BaseStream.Position = r.ReadInt32(); // ALL_HEADERS
-            var ctx = new Ctx {Srv = data, Db = db};
+            // SHOWPLAN_ALL stays set for the connection.
+            var ctx = new Ctx {Srv = data, Db = session.Db, ShowPlan = session.ShowPlan};
             var results = new List<object>();
             SqlError error = null;
             try
@@ -168,9 +169,10 @@ namespace SqlServerStandIn
             {
                 error = new SqlError(50000, "SqlServerStandIn: " + e.Message);
             }
+            session.ShowPlan = ctx.ShowPlan;
             for (int i = 0; i < results.Count; i++)
             {
-                // A Rowset, the command and row count of an INSERT or DELETE, or -1
+                // A Rowset, the command and row count of an INSERT or DELETE, or -1 or null for neither
                 var rows = results[i] as Rowset;
                 var count = results[i] as (ushort Command, int Rows)?;
                 if (rows != null) w.Rows(rows);
@@ -241,7 +243,7 @@ namespace SqlServerStandIn
                         : new DateTime(1900, 1, 1).AddDays(r.ReadInt32()).AddTicks(r.ReadUInt32() * TimeSpan.TicksPerSecond / 300);
                     if (t == 0x6D) return n == 4 ? r.ReadSingle() : r.ReadDouble();
                     if (t == 0x6E) return (n == 4 ? r.ReadInt32() : (long) r.ReadInt32() << 32 | r.ReadUInt32()) / 10000m;
-                    return new Guid(r.ReadBytes(16)).ToString().ToUpperInvariant();
+                    return new Guid(r.ReadBytes(16));
                 }
                 case 0x6A: case 0x6C:
                 {
@@ -263,7 +265,7 @@ namespace SqlServerStandIn
                     int n = r.ReadByte();
                     if (n == 0) return null;
                     var time = t == 0x28 ? 0 : (long) UInt(r, t == 0x29 ? n : n - 3) * (long) Math.Pow(10, 7 - scale);
-                    if (t == 0x29) return new TimeSpan(time).ToString(@"hh\:mm\:ss\.fffffff");
+                    if (t == 0x29) return new TimeSpan(time);
                     return new DateTime(TimeSpan.TicksPerDay * (long) UInt(r, 3) + time);
                 }
                 default:
@@ -413,7 +415,7 @@ namespace SqlServerStandIn
             }
 
             /// <summary>COLMETADATA and a ROW token for each row. Strings and binaries go as (max) types,
-            /// decimals with the largest scale of their column.</summary>
+            /// decimals with the largest scale of their column, times with 7 decimals.</summary>
             public void Rows(Rowset r)
             {
                 var scales = new byte[r.Names.Length];
@@ -429,6 +431,8 @@ namespace SqlServerStandIn
                     else if (t == typeof(bool)) w.Write(new byte[] {0x68, 1});
                     else if (t == typeof(DateTime)) w.Write(new byte[] {0x6F, 8});
                     else if (t == typeof(double) || t == typeof(float)) w.Write(new byte[] {0x6D, 8});
+                    else if (t == typeof(Guid)) w.Write(new byte[] {0x24, 16});
+                    else if (t == typeof(TimeSpan)) w.Write(new byte[] {0x29, 7});
                     else if (t == typeof(decimal))
                     {
                         scales[i] = r.Rows.Where(row => row[i] != null).Select(row => (byte) (decimal.GetBits(Convert.ToDecimal(row[i]))[3] >> 16)).DefaultIfEmpty().Max();
@@ -474,6 +478,16 @@ namespace SqlServerStandIn
                 {
                     w.Write((byte) 8);
                     w.Write(Convert.ToDouble(v));
+                }
+                else if (t == typeof(Guid))
+                {
+                    w.Write((byte) 16);
+                    w.Write(((Guid) v).ToByteArray());
+                }
+                else if (t == typeof(TimeSpan))
+                {
+                    w.Write((byte) 5);
+                    w.Write(BitConverter.GetBytes(((TimeSpan) v).Ticks), 0, 5);
                 }
                 else if (t == typeof(decimal))
                 {

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using MiveZa.Database.Core;
@@ -22,11 +23,12 @@ namespace MiveZa.Database.Tests
             public void Dispose() => StandIn.Dispose();
         }
 
-        private readonly MsSql.MsSql db;
+        private readonly MsSql.MsSql db, archive;
 
         public MsSqlStandInTests(Server fixture)
         {
             db = new MsSql.MsSql(fixture.StandIn.ConnectionString("Shop"));
+            archive = new MsSql.MsSql(fixture.StandIn.ConnectionString("Archive"));
         }
 
         [Fact]
@@ -94,6 +96,25 @@ namespace MiveZa.Database.Tests
             Assert.Equal(ParameterDirection.ReturnValue, derived[0].Direction);
             Assert.Equal("nvarchar", derived[1].DataType);
             Assert.Equal(80, derived[1].Size);
+        }
+
+        [Fact]
+        public void QueryGivesTheRowsOfASelectAndTheCountOfADelete()
+        {
+            var rows = archive.Query("SELECT Note FROM OldOrder WHERE Id < 3 ORDER BY Id", out _).Tables[0].Rows;
+            Assert.Equal(new object[] {"Archived", "Archived too"}, rows.Cast<DataRow>().Select(r => r[0]));
+            Assert.Null(archive.Query("DELETE FROM ImportLog", out var count));
+            Assert.Equal(1, count);
+        }
+
+        [Fact]
+        public void UpdatesTableDescriptions()
+        {
+            Assert.Equal("", archive.GetTableDesc("ImportLog"));
+            archive.UpdateTableDescription("ImportLog", "Lines of old imports");
+            archive.UpdateTableDescription("OldOrder", "Shop's old orders");
+            Assert.Equal(("Lines of old imports", "Shop's old orders"), (archive.GetTableDesc("ImportLog"), archive.GetTableDesc("OldOrder")));
+            Assert.Throws<SqlException>(() => archive.UpdateTableDescription("Missing", "None"));
         }
 
         [Fact]
