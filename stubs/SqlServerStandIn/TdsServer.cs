@@ -86,8 +86,11 @@ namespace SqlServerStandIn
             try
             {
                 var stream = client.GetStream();
-                for (byte[] message; (message = Receive(stream, out var type)) != null;)
+                for (byte[] message; (message = Receive(stream, out var type, out var status)) != null;)
                 {
+                    // The reset-connection statuses (0x08, and 0x10 keeping the transaction) of a pooled connection's
+                    // next use set the session's options back to their defaults; its database stays the login's.
+                    if ((status & 0x18) != 0) session.ShowPlan = false;
                     var w = new Tokens();
                     if (type == 0x12) w.Prelogin();
                     else if (type == 0x10) Login(message, session, w);
@@ -280,15 +283,18 @@ namespace SqlServerStandIn
             return v;
         }
 
-        static byte[] Receive(Stream s, out byte type)
+        /// <summary>One message; <paramref name="status"/> is the status of its first packet.</summary>
+        static byte[] Receive(Stream s, out byte type, out byte status)
         {
             var message = new MemoryStream();
             type = 0;
+            status = 0;
             while (true)
             {
                 var header = ReadExactly(s, 8);
                 var body = header == null ? null : ReadExactly(s, (header[2] << 8 | header[3]) - 8);
                 if (body == null) return null;
+                if (message.Length == 0) status = header[1];
                 type = header[0];
                 message.Write(body, 0, body.Length);
                 if ((header[1] & 1) != 0) return message.ToArray();

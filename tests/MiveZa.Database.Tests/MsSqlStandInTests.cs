@@ -105,6 +105,8 @@ namespace MiveZa.Database.Tests
             Assert.Equal(new object[] {"Archived", "Archived too"}, rows.Cast<DataRow>().Select(r => r[0]));
             Assert.Null(archive.Query("DELETE FROM ImportLog", out var count));
             Assert.Equal(1, count);
+            Assert.Throws<SqlException>(() => archive.Query("SELEC Note FROM OldOrder", out _));
+            Assert.Equal(new[] {"Id", "Note", "JoinedOn", "Fee"}, archive.GetColumns("OldOrder").Select(c => c.Name));
         }
 
         [Fact]
