@@ -62,12 +62,13 @@ namespace SsmsHost
             _server = new SqlConnectionStringBuilder(connectionString);
             Text = "SQL Server Management Studio (stand-in)";
             Size = new System.Drawing.Size(1100, 750);
+            // Shortcut keys are set as properties: Mono's constructor that takes them drops them.
             MenuBar.Items.Add(new ToolStripMenuItem("&File", null,
-                new ToolStripMenuItem("&New Query", null, (s, e) => NewQuery(null), Keys.Control | Keys.N),
+                new ToolStripMenuItem("&New Query", null, (s, e) => NewQuery(null)) { ShortcutKeys = Keys.Control | Keys.N },
                 new ToolStripMenuItem("&Open Project...", null, (s, e) => ChooseProject()),
                 new ToolStripMenuItem("E&xit", null, (s, e) => Close())));
-            MenuBar.Items.Add(new ToolStripMenuItem("&View", null, new ToolStripMenuItem("&Template Browser", null, (s, e) => ShowTemplateBrowser(), Keys.Control | Keys.Alt | Keys.T)));
-            MenuBar.Items.Add(new ToolStripMenuItem("&Query", null, new ToolStripMenuItem("&Execute", null, (s, e) => Execute(), Keys.F5)));
+            MenuBar.Items.Add(new ToolStripMenuItem("&View", null, new ToolStripMenuItem("&Template Browser", null, (s, e) => ShowTemplateBrowser()) { ShortcutKeys = Keys.Control | Keys.Alt | Keys.T }));
+            MenuBar.Items.Add(new ToolStripMenuItem("&Query", null, new ToolStripMenuItem("&Execute", null, (s, e) => Execute()) { ShortcutKeys = Keys.F5 }));
             MenuBar.Items.Add(new ToolStripMenuItem("&Tools"));
             var contextService = new ContextService();
             ObjectExplorer = new ObjectExplorerService(contextService);
