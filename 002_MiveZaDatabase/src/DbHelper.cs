@@ -39,6 +39,7 @@ namespace MiveZa.Data
         public DbHelper(DbConnection connection)
         {
             externalConnection = connection;
+            dbProviderFactory = DbProviderFactories.GetFactory(connection);
         }
 
         public string DbProviderName { get; }
@@ -141,8 +142,7 @@ namespace MiveZa.Data
         }
 
         /// <summary>
-        /// Uses the factory, so with only an external connection dbProviderFactory is null and this
-        /// throws.
+        /// Uses the factory, which an external connection's helper takes from its connection.
         /// </summary>
         public DataSet ExecuteDataSet(DbCommand cmd)
         {
@@ -157,6 +157,7 @@ namespace MiveZa.Data
 
         public DataSet ExecuteDataSet(DbCommand cmd, DbTransaction t)
         {
+            if (cmd.Connection != t.Connection) cmd.Connection.Close();
             cmd.Connection = t.Connection;
             cmd.Transaction = t;
             using (var da = dbProviderFactory.CreateDataAdapter())
@@ -205,8 +206,8 @@ namespace MiveZa.Data
         public int ExecuteNonQuery(DbCommand cmd, DbTransaction t)
         {
             // The command's own connection is closed before switching to the transaction's
-            // connection, so the transaction's statement does not run on the command's connection.
-            cmd.Connection.Close();
+            // connection, unless it is that connection, whose close would end the transaction.
+            if (cmd.Connection != t.Connection) cmd.Connection.Close();
             cmd.Connection = t.Connection;
             cmd.Transaction = t;
             return cmd.ExecuteNonQuery();
@@ -256,7 +257,7 @@ namespace MiveZa.Data
 
         public DbDataReader ExecuteReader(DbCommand cmd, DbTransaction t)
         {
-            cmd.Connection.Close();
+            if (cmd.Connection != t.Connection) cmd.Connection.Close();
             cmd.Connection = t.Connection;
             cmd.Transaction = t;
             return cmd.ExecuteReader();
@@ -300,7 +301,7 @@ namespace MiveZa.Data
 
         public object ExecuteScalar(DbCommand cmd, DbTransaction t)
         {
-            cmd.Connection.Close();
+            if (cmd.Connection != t.Connection) cmd.Connection.Close();
             cmd.Connection = t.Connection;
             cmd.Transaction = t;
             return cmd.ExecuteScalar();
@@ -521,13 +522,13 @@ namespace MiveZa.Data
         }
 
         /// <summary>
-        /// Any text that has one of these keywords followed by whitespace counts as a non-select,
-        /// even inside a string or a column name such as "created ".
+        /// Any text that has one of these keywords as a whole word followed by whitespace counts as
+        /// a non-select, even inside a string.
         /// </summary>
         private static bool IsSelect(string sql)
         {
             return !Regex.IsMatch(sql,
-                @"(insert|update|delete|truncate|print|create|drop|alter)\s+", RegexOptions.IgnoreCase);
+                @"\b(insert|update|delete|truncate|print|create|drop|alter)\s+", RegexOptions.IgnoreCase);
         }
 
         private static void PrepareCommand(
@@ -755,8 +756,8 @@ namespace MiveZa.Data
         {
             using var cmd = conn.CreateCommand();
             PrepareCommand(cmd, conn, transaction, commandType, commandText, commandParameters);
-            // The adapter comes from the factory, so this path needs the factory constructor even
-            // when an external connection is used.
+            // The adapter comes from the factory, which an external connection's helper takes
+            // from its connection.
             using var adapter = dbProviderFactory.CreateDataAdapter();
             var ds = new DataSet();
             adapter.SelectCommand = cmd;

@@ -1,7 +1,8 @@
 // Stand-in for SQL Server (stubs/SqlServerStandIn): listens on 127.0.0.1 and speaks TDS 7.4 to
 // System.Data.SqlClient: PRELOGIN without encryption, LOGIN7 with a SQL login (any user and password),
 // SQL batches and RPC calls (sp_executesql with parameters, and the system procedures), answering from
-// the databases of its data file. Errors go back as TDS ERROR tokens.
+// the databases of its data file, and transaction requests (acknowledged; nothing is undone). Errors go
+// back as TDS ERROR tokens.
 // Run alone: SqlServerStandIn.exe --data <file> --port <n>
 using System;
 using System.Collections.Generic;
@@ -96,6 +97,7 @@ namespace SqlServerStandIn
                     else if (type == 0x10) Login(message, session, w);
                     else if (type == 0x01 || type == 0x03) Request(type == 0x03, message, session, w);
                     else if (type == 0x06) w.Done(0xFD, 0x20, 0, 0); // attention: nothing runs in the background
+                    else if (type == 0x0E) w.Transaction(BitConverter.ToUInt16(message, BitConverter.ToInt32(message, 0)));
                     else w.Fail(0xFD, new SqlError(50000, $"SqlServerStandIn does not understand TDS message type 0x{type:X2}."));
                     Send(stream, w.ToArray());
                 }
@@ -404,6 +406,23 @@ namespace SqlServerStandIn
                     w.Write(1);
                 });
                 Done(doneToken, 2, 0, 0);
+            }
+
+            /// <summary>
+            /// The reply to a transaction manager request after its ALL_HEADERS: begin (5) gives the transaction 1, commit (7)
+            /// and rollback (8) end it. Nothing is undone: statements take effect as they run.
+            /// </summary>
+            public void Transaction(ushort request)
+            {
+                Sized(0xE3, () =>
+                {
+                    w.Write(request == 5 ? (byte) 8 : request == 7 ? (byte) 9 : (byte) 10);
+                    if (request != 5) w.Write((byte) 0);
+                    w.Write((byte) 8);
+                    w.Write(1L);
+                    if (request == 5) w.Write((byte) 0);
+                });
+                Done(0xFD, 0, 0, 0);
             }
 
             public void Done(byte token, ushort status, ushort command, long count)

@@ -218,10 +218,10 @@ namespace MiveZa.Database.Core
             }
 
             // The enum member name becomes the SQL keyword, e.g. DbObjectType.Table gives "DROP
-            // Table Orders"; the object name is inserted exactly as given, without quoting.
+            // Table Orders"; the object name is quoted as TruncateTable quotes it.
             dbHelper.ExecuteNonQuery(string.Format("DROP {0} {1}",
                                                    Enum.GetName(typeof (DbObjectType), objectType),
-                                                   objectName));
+                                                   FormatDbObjectWithQuot(objectName)));
         }
 
         protected virtual void ExecuteBatch(string queryText)
@@ -310,8 +310,8 @@ namespace MiveZa.Database.Core
 
         public virtual string FormatDbObjectWithQuot(string objectName)
         {
-            // Only names containing a space get bracketed; this ignores the dbObjectQuot field.
-            return objectName.Contains(" ") ? String.Format("[{0}]", objectName) : objectName;
+            // Only names containing a space get quoted, in the dbObjectQuot format.
+            return objectName.Contains(" ") ? String.Format(dbObjectQuot, objectName) : objectName;
         }
 
         public virtual List<Column> GetColumns(string table)

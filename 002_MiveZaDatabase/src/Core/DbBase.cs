@@ -207,7 +207,7 @@ namespace MiveZa.Database.Core
             // The enum member name is used as the SQL keyword, so DbObjectType names must match
             // the server's DROP syntax.
             dbHelper.ExecuteNonQuery(string.Format("DROP {0} {1}", Enum.GetName(typeof (DbObjectType), objectType),
-                                                   objectName));
+                                                   FormatDbObjectWithQuot(objectName)));
         }
 
         public virtual void ExecuteBatch(string queryText)
@@ -279,9 +279,9 @@ namespace MiveZa.Database.Core
 
         public virtual string FormatDbObjectWithQuot(string objectName)
         {
-            // Only names containing a space are bracketed.
+            // Only names containing a space are quoted, in the dbObjectQuot format.
             if (objectName.Contains(" "))
-                return string.Format("[{0}]", objectName);
+                return string.Format(dbObjectQuot, objectName);
             return objectName;
         }
 

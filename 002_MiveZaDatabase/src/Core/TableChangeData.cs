@@ -259,8 +259,8 @@ namespace MiveZa.Database.Core
                     columns.Add(newColumn);
                     continue;
                 }
-                var oldName = newColumn.Name;
-                // Columns with a same-named original column are copied too, so changed-type
+                var oldName = newColumn.OriginalName;
+                // Columns whose original name is an original column are copied too, so changed-type
                 // columns keep their data.
                 var existing = OrigTable.Columns.Exists(c => string.Compare(c.Name, oldName, true) == 0);
                 if (existing)
@@ -282,12 +282,12 @@ namespace MiveZa.Database.Core
                    
                      if (c.OriginalName != c.Name && !string.IsNullOrEmpty(c.OriginalName))
                      {
-                         // Lookup is case-sensitive, so an OriginalName differing from the stored
-                         // name only in case finds nothing.
-                         var o = OrigTable.Columns.FirstOrDefault(oc => oc.Name == c.OriginalName);
+                         // Lookup ignores case, as the other column matches do; an OriginalName that
+                         // names no original column is no rename.
+                         var o = OrigTable.Columns.FirstOrDefault(oc => string.Compare(oc.Name, c.OriginalName, true) == 0);
                          // Description is not compared, so a column whose description also changed
                          // still counts as renamed only.
-                         if (IsColumnRenamedOnly(c, o))
+                         if (o != null && IsColumnRenamedOnly(c, o))
                              columns.Add(c);
                      }
                  });

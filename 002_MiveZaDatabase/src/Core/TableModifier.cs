@@ -68,9 +68,30 @@ namespace MiveZa.Database.Core
             {
                 sb.Add(clauseBuilder.DescTableClause(data.NewTable));
             }
+            //Drop fk
+            var dropFKs=data.GetDropingFKs();
+            if (dropFKs!=null)
+            {
+                dropFKs.ForEach(
+                    k =>
+                        {
+                            sb.Add(clauseBuilder.DropFKClause(data.OrigTable.Name, k.Name));
+                        });
+            }
+
+            //Drop indexes
+            var dropIndex = data.GetDropingIndex();
+            if (dropIndex != null)
+                dropIndex.ForEach(
+                    c =>
+                        {
+                            sb.Add(clauseBuilder.DropIndexClause(data.OrigTable.Name,c.Name));
+                        });
+            
             //Drop 列
             var dropCols = data.GetDropingColumns();
-            // Drops come before adds so a new column may reuse a dropped column's name.
+            // Foreign keys and indexes are dropped before the columns they may hold, and drops come
+            // before adds so a new column may reuse a dropped column's name.
             if (dropCols != null)
                 dropCols.ForEach(c =>
                 {
@@ -94,17 +115,6 @@ namespace MiveZa.Database.Core
             if (renameCols != null)
                 sb.AddRange(renameCols.Select(c => clauseBuilder.RenameColumnClause(data.TableName, c)));
 
-            //Drop fk
-            var dropFKs=data.GetDropingFKs();
-            if (dropFKs!=null)
-            {
-                dropFKs.ForEach(
-                    k =>
-                        {
-                            sb.Add(clauseBuilder.DropFKClause(data.OrigTable.Name, k.Name));
-                        });
-            }
-
             //Create fk
             var addingFks = data.GetAddingFKs();
             if (addingFks != null)
@@ -114,15 +124,6 @@ namespace MiveZa.Database.Core
                         sb.Add(clauseBuilder.CreateFKClause(k));
                     });
             
-            
-            //Drop indexes
-            var dropIndex = data.GetDropingIndex();
-            if (dropIndex != null)
-                dropIndex.ForEach(
-                    c =>
-                        {
-                            sb.Add(clauseBuilder.DropIndexClause(data.OrigTable.Name,c.Name));
-                        });
             
             //Create indexes
             var addingIndex = data.GetAddingIndex();

@@ -2,6 +2,7 @@
 
 using System;
 using System.Data;
+using System.Globalization;
 using System.Text;
 using MiveZa.Database.Core.Helpers;
 using MiveZa.Database.Objects;
@@ -171,15 +172,15 @@ namespace MiveZa.Database.Core.Clause
                              || table.Columns[i].DataType == typeof (float)
                              || table.Columns[i].DataType == typeof (byte))
                     {
-                        // Numeric values are written without quotes, using the current culture's
-                        // ToString.
-                        itemValues.Append(row[i].ToString());
+                        // Numeric values are written without quotes, with the invariant culture's
+                        // decimal point.
+                        itemValues.Append(Convert.ToString(row[i], CultureInfo.InvariantCulture));
                     }
                     else
                     {
-                        // Every other type is quoted; backslashes are doubled first, then single
-                        // quotes doubled, so O'Brien becomes 'O''Brien'.
-                        itemValues.AppendFormat("'{0}'", row[i].ToString().Replace("\\", "\\\\").Replace("'", "''"));
+                        // Every other type is quoted with single quotes doubled, so O'Brien becomes
+                        // 'O''Brien'; a backslash is no escape and stays as it is.
+                        itemValues.AppendFormat("'{0}'", row[i].ToString().Replace("'", "''"));
                     }
                 }
                 builder.AppendFormat(insertString, itemValues);
@@ -202,8 +203,7 @@ namespace MiveZa.Database.Core.Clause
         #region Help Functions
 
         /// <summary>
-        /// Returns '' for empty input, wraps text without quotes in quotes, and returns text
-        /// already containing a quote unchanged.
+        /// Returns '' for empty input and wraps other text in quotes, doubling any quote it holds.
         /// </summary>
         protected string GetFormatedText(string description)
         {
@@ -211,7 +211,7 @@ namespace MiveZa.Database.Core.Clause
                 return "''";
             if (!description.Contains("'"))
                 return string.Format("'{0}'", description);
-            return description;
+            return string.Format("'{0}'", description.Replace("'", "''"));
         }
 
         #endregion

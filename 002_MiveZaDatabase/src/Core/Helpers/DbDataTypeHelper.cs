@@ -8,11 +8,11 @@ namespace MiveZa.Database.Core.Helpers
     public static class DbDataTypeHelper
     {
         /// <summary>
-        /// Cache of loaded type lists keyed by server type only, so the first version loaded for a
-        /// type is reused for every version.
+        /// Cache of loaded type lists keyed by server type and main version (0 for the file
+        /// without a version).
         /// </summary>
-        private static readonly SynchronizedDictionary<Type, List<DbDataType>> dbDataTypes =
-            new SynchronizedDictionary<Type, List<DbDataType>>();
+        private static readonly SynchronizedDictionary<(Type, int), List<DbDataType>> dbDataTypes =
+            new SynchronizedDictionary<(Type, int), List<DbDataType>>();
 
         public static string FormatDataColumnWithQuotMarks(Type dbType, int mainVersion, string columnDataType, object value)
         {
@@ -36,26 +36,26 @@ namespace MiveZa.Database.Core.Helpers
         {
             // Check then add is not atomic; two threads may both load the file and the second Add
             // may fail on a duplicate key.
-            if (!dbDataTypes.ContainsKey(type))
+            if (!dbDataTypes.ContainsKey((type, mainVersion)))
             {
                 // A main version above zero adds two digits to the file name, so type MsSql with
                 // version 9 reads MsSql09.xml.
                 var file = string.Format("{0}\\DataTypes\\{1}{2}.xml", AppDomain.CurrentDomain.BaseDirectory, type.Name, mainVersion >0?mainVersion.ToString("00"):"");
                 var list = XmlSerializerHelper.LoadObjectFromXml<List<DbDataType>>(file);
-                dbDataTypes.Add(type, list);
+                dbDataTypes.Add((type, mainVersion), list);
             }
-            return dbDataTypes[type];
+            return dbDataTypes[(type, mainVersion)];
         }
 
         internal static List<DbDataType> GetDataTypes(Type type)
         {
-            if (!dbDataTypes.ContainsKey(type))
+            if (!dbDataTypes.ContainsKey((type, 0)))
             {
                 var file = string.Format("{0}\\DataTypes\\{1}.xml", AppDomain.CurrentDomain.BaseDirectory, type.Name);
                 var list = XmlSerializerHelper.LoadObjectFromXml<List<DbDataType>>(file);
-                dbDataTypes.Add(type, list);
+                dbDataTypes.Add((type, 0), list);
             }
-            return dbDataTypes[type];
+            return dbDataTypes[(type, 0)];
         }
     }
 }
