@@ -29,10 +29,12 @@ namespace MiveZa.Database.Tests
         }
 
         private readonly DbHelper db;
+        private readonly string archive;
 
         public OrmTests(MsSqlStandInTests.Server fixture)
         {
-            db = new DbHelper(SqlClientFactory.Instance, fixture.StandIn.ConnectionString("Archive"));
+            archive = fixture.StandIn.ConnectionString("Archive");
+            db = new DbHelper(SqlClientFactory.Instance, archive);
         }
 
         [Fact]
@@ -59,6 +61,37 @@ namespace MiveZa.Database.Tests
         {
             var orm = new RepostoryHelper<OldOrder>(db, new OldOrder {Note = "No key"});
             Assert.Equal("Id", Assert.Throws<PrimaryKeyNotAssignedException>(() => orm.Save()).PropertyName);
+        }
+
+        [Fact]
+        public void ExternalConnectionRunsInItsTransactionAndQueries()
+        {
+            using (var connection = new SqlConnection(archive))
+            {
+                var external = new DbHelper(connection);
+                var t = external.BeginTransaction();
+                Assert.Equal("Archived", external.ExecuteScalar(external.GetSqlStringCommand("SELECT Note FROM OldOrder WHERE Id = 1"), t));
+                t.Commit();
+                Assert.Equal(1, external.Query("SELECT Note FROM OldOrder WHERE Id = 1", out _));
+            }
+        }
+
+        [Fact]
+        public void CommandInATransactionLetsItsOwnConnectionGo()
+        {
+            var t = db.BeginTransaction();
+            var cmd = db.GetSqlStringCommand("SELECT Note FROM OldOrder WHERE Id = 1");
+            var own = cmd.Connection;
+            Assert.Equal("Archived", db.ExecuteDataSet(cmd, t).Tables[0].Rows[0][0]);
+            Assert.Equal(ConnectionState.Closed, own.State);
+            t.Connection.Close();
+        }
+
+        [Fact]
+        public void QueryTellsASelectByWholeKeywords()
+        {
+            Assert.Equal(1, db.Query("SELECT Note AS LastUpdate FROM OldOrder WHERE Id = 1", out var ds));
+            Assert.Equal("Archived", ds.Tables[0].Rows[0][0]);
         }
     }
 }

@@ -1,5 +1,8 @@
 using System;
+using System.Data;
+using System.Globalization;
 using MiveZa.Database.Core;
+using MiveZa.Database.Core.Clause;
 using MiveZa.Database.Core.Helpers;
 using MiveZa.Database.Objects;
 using Xunit;
@@ -55,6 +58,60 @@ namespace MiveZa.Database.Tests
             Assert.Matches(@"SET IDENTITY_INSERT \[Customer\w+\] ON;\r\nINSERT INTO Customer\w+\(Id,Mail,Name,CreatedOn\) SELECT Id,Email,Name,CreatedOn FROM Customer WITH \(HOLDLOCK TABLOCKX\);", script);
             Assert.Matches(@"DROP TABLE \[Customer\];\r\nEXEC sp_rename 'Customer\w+','Customer';\r\nALTER TABLE \[Customer\] ADD CONSTRAINT \[PK_Customer\] PRIMARY KEY \(\[Id\]\);", script);
             Assert.Contains("CREATE INDEX [IX_Customer_Name] ON [Customer] ([Name] ASC)", script);
+        }
+
+        [Fact]
+        public void RenameWhoseFirstNameDiffersInCaseIsARename()
+        {
+            var data = Change("Customer");
+            data.NewTable.Columns[2].OriginalName = "EMAIL";
+            data.NewTable.Columns[2].Name = "Mail";
+
+            Assert.Contains("EXEC sp_rename 'Customer.EMAIL','Mail','column'", new TableModifier(data).GenerateScript());
+        }
+
+        [Fact]
+        public void RebuildCopiesARenamedColumnWhoseLengthChanged()
+        {
+            var data = Change("Customer");
+            data.NewTable.Columns.Reverse(1, 2);
+            data.NewTable.Columns[1].Name = "Mail";
+            data.NewTable.Columns[1].Length = 200;
+
+            Assert.Matches(@"INSERT INTO Customer\w+\(Id,Mail,Name,CreatedOn\) SELECT Id,Email,Name,CreatedOn ", new TableModifier(data).GenerateScript());
+        }
+
+        [Fact]
+        public void IndexIsDroppedBeforeItsColumnAndDescriptionIsQuoted()
+        {
+            var data = Change("Orders");
+            data.NewTable.Columns.RemoveAll(c => c.Name == "OrderDate");
+            data.NewTable.Indices.RemoveAll(i => !i.IsPrimaryKey);
+            data.NewTable.Description = "Customers' orders";
+
+            var script = new TableModifier(data).GenerateScript();
+
+            Assert.Contains("DROP INDEX Orders.IX_Orders_OrderDate;\r\nALTER TABLE [Orders] DROP COLUMN [OrderDate]", script);
+            Assert.Contains("N'MS_Description', 'Customers'' orders'", script);
+        }
+
+        [Fact]
+        public void DataIsScriptedWithAPointAndPlainBackslashes()
+        {
+            var table = new DataTable("Files");
+            table.Columns.Add("Size", typeof(decimal));
+            table.Columns.Add("Path", typeof(string));
+            table.Rows.Add(1.5m, @"C:\Temp");
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.StartsWith("INSERT INTO [Files]([Size],[Path]) \r\nVALUES(1.5, 'C:\\Temp');", ClauseFactory.GetBuilder(db).ScriptDataAsInsertStatements(table));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
