@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using MiveZa.Database.Meta;
@@ -202,9 +203,9 @@ namespace MiveZa.Database
         }
 
         /// <summary>
-        /// Null and DBNull become NULL, bit becomes 1 or 0, numeric CLR types are written bare, and
-        /// everything else is quoted with inner quotes doubled, for example O'Brien becomes
-        /// 'O''Brien'.
+        /// Null and DBNull become NULL, bit becomes 1 or 0, numeric CLR types are written bare with a
+        /// decimal point, and everything else is quoted with inner quotes doubled, for example
+        /// O'Brien becomes 'O''Brien'.
         /// </summary>
         public virtual string FormatColumnValue(Column col, object value)
         {
@@ -224,7 +225,7 @@ namespace MiveZa.Database
                 return $"'{value.ToString().Replace("'", "''")}'";
             }
 
-            return value.ToString();
+            return Convert.ToString(value, CultureInfo.InvariantCulture);
         }
 
         /// <summary>

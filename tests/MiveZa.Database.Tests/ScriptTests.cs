@@ -96,6 +96,16 @@ namespace MiveZa.Database.Tests
         }
 
         [Fact]
+        public void PrimaryKeyChangesOnATableWithoutIndexList()
+        {
+            var data = Change("Customer");
+            data.OrigTable.Indices = data.NewTable.Indices = null;
+            data.NewTable.Columns[1].IsPrimaryKey = true;
+
+            Assert.Contains("PRIMARY KEY CLUSTERED", new TableModifier(data).GenerateScript());
+        }
+
+        [Fact]
         public void DataIsScriptedWithAPointAndPlainBackslashes()
         {
             var table = new DataTable("Files");
@@ -107,6 +117,7 @@ namespace MiveZa.Database.Tests
             try
             {
                 Assert.StartsWith("INSERT INTO [Files]([Size],[Path]) \r\nVALUES(1.5, 'C:\\Temp');", ClauseFactory.GetBuilder(db).ScriptDataAsInsertStatements(table));
+                Assert.Equal("1.5", db.FormatColumnValue(new Column {DataType = "decimal"}, 1.5m));
             }
             finally
             {

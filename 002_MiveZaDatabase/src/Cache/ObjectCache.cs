@@ -68,16 +68,20 @@ namespace MiveZa.Database.Cache
         public void Cache(string server, string dbName,Func<Meta.Database> funcGetDb)
         {
             var key = GetKey(server, dbName);
-            if (ProcessingDbs.Contains(key))
-                return;
-            ProcessingDbs.Add(key);
+            lock (ProcessingDbs)
+            {
+                if (ProcessingDbs.Contains(key))
+                    return;
+                ProcessingDbs.Add(key);
+            }
             try
             {
                 _databases[key] = funcGetDb();
             }
             finally
             {
-                ProcessingDbs.Remove(key);
+                lock (ProcessingDbs)
+                    ProcessingDbs.Remove(key);
             }
         }
 

@@ -139,7 +139,7 @@ namespace MiveZa.Database.Core
             {
                 // The old primary key is removed through its index entry before the new key is
                 // created.
-                var tp = data.OrigTable.Indices.FirstOrDefault(i => i.IsPrimaryKey);
+                var tp = data.OrigTable.Indices?.FirstOrDefault(i => i.IsPrimaryKey);
                 if (tp != null)
                     sb.Add(clauseBuilder.DropIndexClause(data.OrigTable.Name, tp.Name));
                 sb.Add(clauseBuilder.CreatePKClause(data.NewTable));

@@ -227,17 +227,17 @@ namespace MiveZa.Database.DDL
             var renameOnlyColumns = GetRenameOnlyColumns();
             foreach (var newColumn in NewTable.Columns)
             {
-                // This matches the original name of a rename-only column against the new column's
-                // current name.
+                // Rename-only columns are copied from their original name.
                 if ((from column in renameOnlyColumns
-                     where String.Compare(column.OriginalName, newColumn.Name, true) == 0
+                     where String.Compare(column.Name, newColumn.Name, true) == 0
                      select column).FirstOrDefault() != null)
                 {
                     list.Add(newColumn);
                 }
                 else
                 {
-                    var newName = newColumn.Name;
+                    // Matched by the original name, so a renamed column whose type changed keeps its data.
+                    var newName = newColumn.OriginalName;
                     var origColumn = OrigTable.Columns.Find(c => string.Compare(c.Name, newName, true) == 0);
                     if (origColumn != null)
                         list.Add(newColumn);
@@ -253,12 +253,13 @@ namespace MiveZa.Database.DDL
             {
                 if (c.OriginalName != c.Name && !string.IsNullOrEmpty(c.OriginalName))
                 {
-                    // Exact, case-sensitive match, unlike most lookups in this class.
+                    // Matched ignoring case, like most lookups in this class; an OriginalName that
+                    // names no original column is no rename.
                     var origColumn = (from oc in OrigTable.Columns
-                                      where oc.Name == c.OriginalName
+                                      where String.Compare(oc.Name, c.OriginalName, true) == 0
                                       select oc).FirstOrDefault();
-                    if (IsColumnRenamedOnly(c, origColumn))
-                        columns.Add(origColumn);
+                    if (origColumn != null && IsColumnRenamedOnly(c, origColumn))
+                        columns.Add(c);
                 }
             });
             return columns;
@@ -365,8 +366,18 @@ namespace MiveZa.Database.DDL
             var sb = new List<string>();
             if (data.OrigTable.Description != data.NewTable.Description)
                 sb.Add(StatementBuilder.DescTableStatement(data.NewTable));
-            // Columns are dropped before others are added, so a dropped name can be reused by a
-            // new column.
+            //drop foreign key
+            var fkList = data.GetDroppingFKs();
+            if (fkList != null)
+                fkList.ForEach(k => sb.Add(StatementBuilder.DropFKStatement(data.OrigTable.Name, k.Name)));
+
+            //drop indices
+            var idxList = data.GetDroppingIndex();
+            if (idxList != null)
+                idxList.ForEach(i => sb.Add(StatementBuilder.DropIndexStatement(data.OrigTable.Name, i.Name)));
+
+            // Columns are dropped after the foreign keys and indices that may hold them, and
+            // before others are added, so a dropped name can be reused by a new column.
             var droppingList = data.GetDroppingColumns();
             if (droppingList != null)
                 droppingList.ForEach(c => sb.Add(StatementBuilder.DropColumnStatement(data.TableName, c)));
@@ -386,20 +397,10 @@ namespace MiveZa.Database.DDL
             if (renameOnly != null)
                 sb.AddRange(renameOnly.Select(c => StatementBuilder.RenameColumnStatement(data.TableName, c)));
 
-            //drop foreign key
-            var fkList = data.GetDroppingFKs();
-            if (fkList != null)
-                fkList.ForEach(k => sb.Add(StatementBuilder.DropFKStatement(data.OrigTable.Name, k.Name)));
-
             //add foreign key
             fkList = data.GetAddingFKs();
             if (fkList != null)
                 fkList.ForEach(k => sb.Add(StatementBuilder.CreateFKStatement(k)));
-
-            //drop indices
-            var idxList = data.GetDroppingIndex();
-            if (idxList != null)
-                idxList.ForEach(i => sb.Add(StatementBuilder.DropIndexStatement(data.OrigTable.Name, i.Name)));
 
             //add indices
             idxList = data.GetAddingIndex();
@@ -411,7 +412,7 @@ namespace MiveZa.Database.DDL
             {
                 // The old primary key index is dropped before the new key is created, since a
                 // table holds only one.
-                var pk = data.OrigTable.Indices.FirstOrDefault(i => i.IsPrimaryKey);
+                var pk = data.OrigTable.Indices?.FirstOrDefault(i => i.IsPrimaryKey);
                 if (pk != null)
                     sb.Add(StatementBuilder.DropIndexStatement(data.OrigTable.Name, pk.Name));
                 sb.Add(StatementBuilder.CreatePKStatement(data.NewTable));

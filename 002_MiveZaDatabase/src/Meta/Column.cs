@@ -7,7 +7,7 @@ namespace MiveZa.Database.Meta
     [Serializable]
     public class Column : DbObject
     {
-        private const string RegexDefaultValue = @"\((.+)\)";
+        private const string RegexDefaultValue = @"^\(((?>'[^']*'|[^()']+|\((?<d>)|\)(?<-d>))*(?(d)(?!)))\)$";
 
         private string defaultValue;
         private string dataType;
@@ -89,8 +89,9 @@ namespace MiveZa.Database.Meta
         }
 
         /// <summary>
-        /// Peels nested parentheses, so "((0))" becomes "0", and drops quotes when the rest is an
-        /// integer, so "('5')" becomes "5".
+        /// Peels parentheses that wrap the whole value, so "((0))" becomes "0" and
+        /// "(dateadd(day,(1),getdate()))" becomes "dateadd(day,(1),getdate())", and drops quotes
+        /// when the rest is an integer, so "('5')" becomes "5".
         /// </summary>
         private static string FormatDefaultValue(string value)
         {

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.Text;
 using MiveZa.Database.DDL;
 using MiveZa.Database.Meta;
@@ -177,13 +178,13 @@ namespace MiveZa.Database.Statements
                              || table.Columns[j].DataType == typeof(long) || table.Columns[j].DataType == typeof(double) ||
                              table.Columns[j].DataType == typeof(float) || table.Columns[j].DataType == typeof(byte))
                     {
-                        values.Append(row[j].ToString());
+                        values.Append(Convert.ToString(row[j], CultureInfo.InvariantCulture));
                     }
                     else
                     {
-                        // Single quotes are doubled and backslashes doubled, e.g. O'Brien becomes
-                        // 'O''Brien'.
-                        values.AppendFormat("'{0}'", row[j].ToString().Replace(@"\", @"\\").Replace("'", "''"));
+                        // Single quotes are doubled, e.g. O'Brien becomes 'O''Brien'; a backslash is
+                        // no escape and stays as it is.
+                        values.AppendFormat("'{0}'", row[j].ToString().Replace("'", "''"));
                     }
                 }
                 // The INSERT text is used as a format string, so a brace in a table or column name
@@ -206,8 +207,8 @@ namespace MiveZa.Database.Statements
         #endregion
 
         /// <summary>
-        /// Empty or null gives '' and quote-free text is wrapped in quotes; text that already holds
-        /// a quote is returned unchanged.
+        /// Empty or null gives '' and other text is wrapped in quotes, with any quote it holds
+        /// doubled.
         /// </summary>
         protected string GetFormatedText(string value)
         {
@@ -219,7 +220,7 @@ namespace MiveZa.Database.Statements
             {
                 return "'" + value + "'";
             }
-            return value;
+            return "'" + value.Replace("'", "''") + "'";
         }
     }
 }

@@ -21,7 +21,7 @@ namespace MiveZa.Database.Utilities
         private static readonly Regex WhiteSpaceRegex = new Regex(@"\s+", RegexOptions.Compiled);
 
         /// <summary>
-        /// Capacity bounds the list; the two-argument constructor leaves it at 0.
+        /// Capacity bounds the list; the two-argument constructor leaves it at 0, which is no bound.
         /// </summary>
         public QueryHistoryManager(string baseDir, int capacity, string databaseUri)
             : this(baseDir, databaseUri)
@@ -30,8 +30,7 @@ namespace MiveZa.Database.Utilities
         }
 
         /// <summary>
-        /// Without a capacity, AddQuery finds Count &gt;= 0 true, so each call drops the last
-        /// record before inserting the new one.
+        /// Without a capacity, AddQuery keeps every record.
         /// </summary>
         public QueryHistoryManager(string baseDir,string databaseUri)
         {
@@ -58,7 +57,7 @@ namespace MiveZa.Database.Utilities
             var record = new QueryRecord {QueryTime = DateTime.Now, Sql = sql};
             // Trims only one record per call, so a file loaded with more records than the capacity
             // stays over the cap.
-            if (_queryHistory.Records.Count >= _capacity)
+            if (_capacity > 0 && _queryHistory.Records.Count >= _capacity)
             {
                 _queryHistory.Records.RemoveAt(_queryHistory.Records.Count - 1);
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using MiveZa.Extensions.Collections;
 using MiveZa.Xml;
 
@@ -23,13 +24,13 @@ namespace MiveZa.Database.Core.Helpers
                 if (string.Compare(dataType.Name, columnDataType, true) == 0)
                 {
                     var text = string.IsNullOrEmpty(dataType.ValueQuotMark)
-                                   ? value.ToString()
+                                   ? Convert.ToString(value, CultureInfo.InvariantCulture)
                                    : value.ToString().Replace(dataType.ValueQuotMark, dataType.ValueQuotMark + dataType.ValueQuotMark);
                     return string.Format("{0}{1}{0}", dataType.ValueQuotMark, text);
                 }
             }
-            // Types not found in the list are written with plain ToString and no quotes.
-            return value.ToString();
+            // Types not found in the list are written as invariant text with no quotes.
+            return Convert.ToString(value, CultureInfo.InvariantCulture);
         }
 
         public static List<DbDataType> GetDataTypes(Type type, int mainVersion)
