@@ -29,6 +29,7 @@ namespace MiveZa.Database
 
         public MsSql(string server, bool windowsAuthenticate, string db) : base(server, windowsAuthenticate)
         {
+            Init();
             Init(db);
         }
 
@@ -57,29 +58,29 @@ namespace MiveZa.Database
         /// updated when it exists and added otherwise, always under schema dbo.
         /// </summary>
         private const string AddOrUpdateTableDescriptionSql
-            = "if(SELECT count(*) FROM ::fn_listextendedproperty \r\n(\'MS_Description\', \'user\', \'dbo\', \'table\', \'{0}\', null, default)) > 0\r\n\tEXECUTE sp_updateextendedproperty N\'MS_Description\', \'{1}\', N\'user\', N\'dbo\', N\'table\', N\'{0}\', NULL, NULL\r\nelse\r\n\tEXECUTE sp_addextendedproperty N\'MS_Description\', \'{1}\', N\'user\', N\'dbo\', N\'table\', N\'{0}\', NULL, NULL\r\n";
+            = "if(SELECT count(*) FROM ::fn_listextendedproperty \r\n(\'MS_Description\', \'user\', \'dbo\', \'table\', N\'{0}\', null, default)) > 0\r\n\tEXECUTE sp_updateextendedproperty N\'MS_Description\', N\'{1}\', N\'user\', N\'dbo\', N\'table\', N\'{0}\', NULL, NULL\r\nelse\r\n\tEXECUTE sp_addextendedproperty N\'MS_Description\', N\'{1}\', N\'user\', N\'dbo\', N\'table\', N\'{0}\', NULL, NULL\r\n";
 
         private const string GetCheckConstraintSql
-            = "SELECT cc.name,c.name columnName,cc.definition FROM sys.check_constraints cc \r\njoin sys.objects o on cc.parent_object_id=o.object_id \r\njoin syscolumns c on cc.parent_column_id=c.colid and c.id=o.object_id\r\nwhere o.name=\'{0}\'";
+            = "SELECT cc.name,c.name columnName,cc.definition FROM sys.check_constraints cc \r\njoin sys.objects o on cc.parent_object_id=o.object_id \r\njoin syscolumns c on cc.parent_column_id=c.colid and c.id=o.object_id\r\nwhere o.name=N\'{0}\'";
 
         private const string GetColumnSql
-            = "SELECT  \r\n\t    colOrder   = a.colorder,\r\n\t    colName     = a.name,\r\n\t    isIdentity       =  COLUMNPROPERTY( a.id,a.name,\'IsIdentity\') ,\r\n\t    isPK       = case when exists(SELECT 1 FROM sysobjects where xtype=\'PK\' and parent_obj=a.id and name in (\r\n\t                     SELECT name FROM sysindexes WHERE indid in(\r\n\t                        SELECT indid FROM sysindexkeys WHERE id = a.id AND colid=a.colid))) then 1 else 0 end,\r\n\t    typeName       = b.name,\r\n\t    colLen = a.length,\r\n\t    prec       = COLUMNPROPERTY(a.id,a.name,\'PRECISION\'),\r\n\t    sca   = isnull(COLUMNPROPERTY(a.id,a.name,\'Scale\'),0),\r\n\t    nullable     = case when a.isnullable=1 then 1 else 0 end,\r\n\t    defvalue     = isnull(e.text,\'\'),\r\n\t    colDesp   = isnull(g.[value],\'\')\r\n\tFROM     syscolumns a\r\n\tleft join     systypes b \r\n\ton     a.xusertype=b.xusertype\r\n\tinner join     sysobjects d \r\n\ton     a.id=d.id  and d.xtype=\'U\' and  d.name=\'{0}\'\r\n\tleft join     syscomments e \r\n\ton     a.cdefault=e.id\r\n\t\tleft join     sysproperties g \r\n\ton    a.id=g.id and a.colid=g.smallid  and g.name=\'MS_Description\'\r\n\torder by   a.colorder\r\n";
+            = "SELECT  \r\n\t    colOrder   = a.colorder,\r\n\t    colName     = a.name,\r\n\t    isIdentity       =  COLUMNPROPERTY( a.id,a.name,\'IsIdentity\') ,\r\n\t    isPK       = case when exists(SELECT 1 FROM sysobjects where xtype=\'PK\' and parent_obj=a.id and name in (\r\n\t                     SELECT name FROM sysindexes WHERE indid in(\r\n\t                        SELECT indid FROM sysindexkeys WHERE id = a.id AND colid=a.colid))) then 1 else 0 end,\r\n\t    typeName       = b.name,\r\n\t    colLen = a.length,\r\n\t    prec       = COLUMNPROPERTY(a.id,a.name,\'PRECISION\'),\r\n\t    sca   = isnull(COLUMNPROPERTY(a.id,a.name,\'Scale\'),0),\r\n\t    nullable     = case when a.isnullable=1 then 1 else 0 end,\r\n\t    defvalue     = isnull(e.text,\'\'),\r\n\t    colDesp   = isnull(g.[value],\'\')\r\n\tFROM     syscolumns a\r\n\tleft join     systypes b \r\n\ton     a.xusertype=b.xusertype\r\n\tinner join     sysobjects d \r\n\ton     a.id=d.id  and d.xtype=\'U\' and  d.name=N\'{0}\'\r\n\tleft join     syscomments e \r\n\ton     a.cdefault=e.id\r\n\t\tleft join     sysproperties g \r\n\ton    a.id=g.id and a.colid=g.smallid  and g.name=\'MS_Description\'\r\n\torder by   a.colorder\r\n";
 
         /// <summary>
         /// Same as GetColumnSql except that descriptions come from sys.extended_properties, keyed
         /// by major_id and minor_id.
         /// </summary>
         private const string GetColumnSql2005
-            = "SELECT  \r\n\t    colOrder   = a.colorder,\r\n\t    colName     = a.name,\r\n\t    isIdentity       =  COLUMNPROPERTY( a.id,a.name,\'IsIdentity\') ,\r\n\t    isPK       = case when exists(SELECT 1 FROM sysobjects where xtype=\'PK\' and parent_obj=a.id and name in (\r\n\t                     SELECT name FROM sysindexes WHERE indid in(\r\n\t                        SELECT indid FROM sysindexkeys WHERE id = a.id AND colid=a.colid))) then 1 else 0 end,\r\n\t    typeName       = b.name,\r\n\t    colLen = a.length,\r\n\t    prec       = COLUMNPROPERTY(a.id,a.name,\'PRECISION\'),\r\n\t    sca   = isnull(COLUMNPROPERTY(a.id,a.name,\'Scale\'),0),\r\n\t    nullable     = case when a.isnullable=1 then 1 else 0 end,\r\n\t    defvalue     = isnull(e.text,\'\'),\r\n\t    colDesp   = isnull(g.[value],\'\')\r\n\tFROM     syscolumns a\r\n\tleft join     systypes b \r\n\ton     a.xusertype=b.xusertype\r\n\tinner join     sysobjects d \r\n\ton     a.id=d.id  and d.xtype=\'U\' and  d.name=\'{0}\'\r\n\tleft join     syscomments e \r\n\ton     a.cdefault=e.id\r\n\tleft join     sys.extended_properties g \r\n\ton    a.id=g.major_id and a.colid=g.minor_id  and g.name=\'MS_Description\'\r\n\torder by   a.colorder\r\n";
+            = "SELECT  \r\n\t    colOrder   = a.colorder,\r\n\t    colName     = a.name,\r\n\t    isIdentity       =  COLUMNPROPERTY( a.id,a.name,\'IsIdentity\') ,\r\n\t    isPK       = case when exists(SELECT 1 FROM sysobjects where xtype=\'PK\' and parent_obj=a.id and name in (\r\n\t                     SELECT name FROM sysindexes WHERE indid in(\r\n\t                        SELECT indid FROM sysindexkeys WHERE id = a.id AND colid=a.colid))) then 1 else 0 end,\r\n\t    typeName       = b.name,\r\n\t    colLen = a.length,\r\n\t    prec       = COLUMNPROPERTY(a.id,a.name,\'PRECISION\'),\r\n\t    sca   = isnull(COLUMNPROPERTY(a.id,a.name,\'Scale\'),0),\r\n\t    nullable     = case when a.isnullable=1 then 1 else 0 end,\r\n\t    defvalue     = isnull(e.text,\'\'),\r\n\t    colDesp   = isnull(g.[value],\'\')\r\n\tFROM     syscolumns a\r\n\tleft join     systypes b \r\n\ton     a.xusertype=b.xusertype\r\n\tinner join     sysobjects d \r\n\ton     a.id=d.id  and d.xtype=\'U\' and  d.name=N\'{0}\'\r\n\tleft join     syscomments e \r\n\ton     a.cdefault=e.id\r\n\tleft join     sys.extended_properties g \r\n\ton    a.id=g.major_id and a.colid=g.minor_id  and g.name=\'MS_Description\'\r\n\torder by   a.colorder\r\n";
 
         private const string GetDefaultValueConstraintSql
-            = "SELECT cc.name,c.name columnName,cc.definition FROM sys.default_constraints cc \r\njoin sys.objects o on cc.parent_object_id=o.object_id \r\njoin syscolumns c on cc.parent_column_id=c.colid and c.id=o.object_id\r\nwhere o.name=\'{0}\'";
+            = "SELECT cc.name,c.name columnName,cc.definition FROM sys.default_constraints cc \r\njoin sys.objects o on cc.parent_object_id=o.object_id \r\njoin syscolumns c on cc.parent_column_id=c.colid and c.id=o.object_id\r\nwhere o.name=N\'{0}\'";
 
         private const string GetForeignKeysSql
-            = "select d.name as keyname ,\t\r\nobject_name(rkeyid) as parent_table ,c.name as parent_reference_column ,\r\nobject_name(fkeyid) as child_table ,b.name as child_foreign_column  \r\n\tfrom dbo.sysforeignkeys a join  syscolumns b\r\n\ton a.fkeyid=b.id and a.fkey=b.colid\r\n\tjoin  syscolumns c\r\n\ton a.rkeyid=c.id and a.rkey=c.colid\r\n\tjoin sysobjects d\r\n\ton d.xtype=\'F\' and a.constid=d.id\r\n\twhere object_name(fkeyid)=\'{0}\'";
+            = "select d.name as keyname ,\t\r\nobject_name(rkeyid) as parent_table ,c.name as parent_reference_column ,\r\nobject_name(fkeyid) as child_table ,b.name as child_foreign_column  \r\n\tfrom dbo.sysforeignkeys a join  syscolumns b\r\n\ton a.fkeyid=b.id and a.fkey=b.colid\r\n\tjoin  syscolumns c\r\n\ton a.rkeyid=c.id and a.rkey=c.colid\r\n\tjoin sysobjects d\r\n\ton d.xtype=\'F\' and a.constid=d.id\r\n\twhere object_name(fkeyid)=N\'{0}\'";
 
         private const string GetPkSql
-            = "SELECT a.NAME,b.Name\r\n  FROM sysobjects  a\r\n JOIN sysobjects b ON a.parent_obj=b.id\r\n WHERE a.TYPE=\'K\' AND b.NAME=\'{0}\'\r\n ORDER by a.name\r\n";
+            = "SELECT a.NAME,c.name\r\n  FROM sysobjects  a\r\n JOIN sysobjects b ON a.parent_obj=b.id\r\n JOIN sysindexes i ON i.id=b.id AND i.name=a.name\r\n JOIN sysindexkeys k ON k.id=i.id AND k.indid=i.indid\r\n JOIN syscolumns c ON c.id=k.id AND c.colid=k.colid\r\n WHERE a.TYPE=\'K\' AND b.NAME=N\'{0}\'\r\n ORDER by a.name,k.keyno\r\n";
 
         /// <summary>
         /// {0} is the sysobjects xtype, "P" or "FN". Rows are ordered by name then
@@ -100,7 +101,7 @@ namespace MiveZa.Database
 
         private const string GetTablesSql2000
             =
-            "SELECT\r\n\td.NAME,\r\n\ttableDesp = isnull(f.value,\'\')\r\nFROM sysobjects d \r\n\tleft join   sysproperties f \r\n\ton     d.id=f.major_id and f.minor_id=0 and f.name=\'MS_Description\'\r\nWHERE d.xtype = \'U\'\r\n\tAND d.NAME <> \'dtproperties\'\r\n\tAND d.NAME NOT LIKE \'sys%\'\r\n\tAND d.NAME NOT LIKE \'Msmerge_%\'\r\nORDER BY d.NAME\r\n";
+            "SELECT\r\n\td.NAME,\r\n\ttableDesp = isnull(f.value,\'\')\r\nFROM sysobjects d \r\n\tleft join   sysproperties f \r\n\ton     d.id=f.id and f.smallid=0 and f.name=\'MS_Description\'\r\nWHERE d.xtype = \'U\'\r\n\tAND d.NAME <> \'dtproperties\'\r\n\tAND d.NAME NOT LIKE \'sys%\'\r\n\tAND d.NAME NOT LIKE \'Msmerge_%\'\r\nORDER BY d.NAME\r\n";
 
         private const string GetTableColumnSql
             =
@@ -112,11 +113,11 @@ namespace MiveZa.Database
 
         private const string GetTableDescriptionSql
             =
-            "SELECT \r\n   tableDesp     =  isnull(f.value,\'\')\r\n\tFROM   sysobjects d \r\n\tleft join    sys.extended_properties f \r\n\ton     d.id=f.major_id and f.minor_id=0 and f.name=\'MS_Description\'\r\n\twhere   d.name=\'{0}\'\r\n";
+            "SELECT \r\n   tableDesp     =  isnull(f.value,\'\')\r\n\tFROM   sysobjects d \r\n\tleft join    sys.extended_properties f \r\n\ton     d.id=f.major_id and f.minor_id=0 and f.name=\'MS_Description\'\r\n\twhere   d.name=N\'{0}\'\r\n";
 
         private const string GetTableDescriptionSql2000
             =
-            "SELECT \r\n   tableDesp     =  isnull(f.value,\'\')  \r\n\tFROM   sysobjects d \t\r\n\tleft join    sysproperties f \r\n\ton     d.id=f.major_id and f.minor_id=0 and f.name=\'MS_Description\'\r\n\twhere    d.name=\'{0}\'\r\n";
+            "SELECT \r\n   tableDesp     =  isnull(f.value,\'\')  \r\n\tFROM   sysobjects d \t\r\n\tleft join    sysproperties f \r\n\ton     d.id=f.id and f.smallid=0 and f.name=\'MS_Description\'\r\n\twhere    d.name=N\'{0}\'\r\n";
 
         private const string GetViewsSql
             =
@@ -124,7 +125,7 @@ namespace MiveZa.Database
 
         private const string GetViewSql
             =
-            "select COLUMN_NAME,DATA_TYPE,CHARACTER_MAXIMUM_LENGTH,NUMERIC_PRECISION,NUMERIC_SCALE,IS_NULLABLE\r\nfrom sysobjects so join INFORMATION_SCHEMA.COLUMNS sc on so.name=sc.TABLE_NAME\r\nwhere so.xtype ='V'  and  so.status >=0 \r\nand so.name = \'{0}\' \r\norder by  sc.ORDINAL_POSITION";
+            "select COLUMN_NAME,DATA_TYPE,CHARACTER_MAXIMUM_LENGTH,NUMERIC_PRECISION,NUMERIC_SCALE,IS_NULLABLE\r\nfrom sysobjects so join INFORMATION_SCHEMA.COLUMNS sc on so.name=sc.TABLE_NAME\r\nwhere so.xtype ='V'  and  so.status >=0 \r\nand so.name = N\'{0}\' \r\norder by  sc.ORDINAL_POSITION";
 
         /// <summary>
         /// Each read opens a new connection that the caller owns and must dispose, as the using
@@ -143,7 +144,8 @@ namespace MiveZa.Database
 
         /// <summary>
         /// A case-insensitive match with the current database leaves everything unchanged.
-        /// Otherwise a Database=name entry is rewritten or appended, e.g. "Server=s;Database=a;"
+        /// Otherwise a Database= or Initial Catalog= entry, in any case and up to its ';', is rewritten
+        /// as Database=name, or that entry is appended after a ';', e.g. "Server=s;Database=a;"
         /// becomes "Server=s;Database=b;", and the helper is rebuilt on the new string. Without a
         /// connection string, it is built again from the stored parts.
         /// </summary>
@@ -160,13 +162,13 @@ namespace MiveZa.Database
                 {
                     return;
                 }
-                if (Regex.IsMatch(connectionString, @"Database=\w+;?"))
+                if (Regex.IsMatch(connectionString, @"(Database|Initial Catalog)\s*=[^;]*;?", RegexOptions.IgnoreCase))
                 {
-                    connectionString = Regex.Replace(connectionString, @"Database=\w+;?", string.Format("Database={0};", db), RegexOptions.IgnoreCase | RegexOptions.Multiline);
+                    connectionString = Regex.Replace(connectionString, @"(Database|Initial Catalog)\s*=[^;]*;?", string.Format("Database={0};", db), RegexOptions.IgnoreCase | RegexOptions.Multiline);
                 }
                 else
                 {
-                    connectionString += string.Format("Database={0};", db);
+                    connectionString += string.Format(connectionString.EndsWith(";") ? "Database={0};" : ";Database={0};", db);
                 }
                 currentDb = db;
             }
@@ -323,7 +325,7 @@ namespace MiveZa.Database
         {
             // sp_helpindex returns name, description and key list. Uniqueness and primary key are
             // read from the description text, so both checks depend on its wording.
-            string sql = string.Format("sp_helpindex @objname='{0}'", EscapeSqlLiteral(table));
+            string sql = string.Format("sp_helpindex @objname=N'{0}'", EscapeSqlLiteral(table));
             List<Index> indices = new List<Index>();
             using (var dr = DbHelper.ExecuteReader(sql))
             {
@@ -351,7 +353,7 @@ namespace MiveZa.Database
         /// </summary>
         public override string GetObjectScript(string objectName, DbObjectType objectType)
         {
-            var sql = "select b.text   from sysobjects a,syscomments b \r\nwhere a.xtype ='{1}'  and a.id = b.id and a.status >=0\r\nand a.name='{0}'";
+            var sql = "select b.text   from sysobjects a,syscomments b \r\nwhere a.xtype ='{1}'  and a.id = b.id and a.status >=0\r\nand a.name=N'{0}'";
             var type = string.Empty;
             switch (objectType)
             {
@@ -523,7 +525,7 @@ namespace MiveZa.Database
             // name in the text.
             using (
                 var dr = DbHelper.ExecuteReader(sql, CommandType.Text,
-                    new SqlParameter("tableName", SqlDbType.VarChar) { Value = name }))
+                    new SqlParameter("tableName", SqlDbType.NVarChar) { Value = name }))
             {
                 while (dr.Read())
                 {
@@ -550,7 +552,7 @@ namespace MiveZa.Database
                             AutoIncrement = Convert.ToBoolean(dr["isIdentity"]),
                             Nullable = Convert.ToBoolean(dr["nullable"])
                         };
-                        FormatColumnType(col);
+                        FormatColumnTypeFromDb(col);
                         t.Columns.Add(col);
                     }
 
@@ -641,6 +643,7 @@ namespace MiveZa.Database
             // session setting and would not carry over to another connection.
             using (DbTransaction conn = DbHelper.BeginTransaction())
             {
+                bool analysed = false;
                 try
                 {
                     // SET SHOWPLAN_ALL has to stand alone in its batch, which is why it is sent as
@@ -651,6 +654,7 @@ namespace MiveZa.Database
                     // This must be switched off before the real run. Otherwise the second
                     // execution would again return only plan rows.
                     DbHelper.ExecuteNonQuery(conn, "Set ShowPlan_All Off");
+                    analysed = true;
                     // Plan rows with Parent 0 are the top-level statements. One SELECT among them
                     // sends the whole text through ExecuteDataSet.
                     if (ContainsSelectCommand(dsAnalysis))
@@ -662,11 +666,17 @@ namespace MiveZa.Database
                         rowCount = DbHelper.ExecuteNonQuery(conn, queryText);
                     }
                 }
-                catch
+                catch when (!analysed)
                 {
-                    // When the plan pass throws, the text is treated as a command and executed
-                    // directly for its row count.
-                    rowCount = DbHelper.ExecuteNonQuery(conn, queryText);
+                    // When the plan pass throws, plan mode may still be on, so it is switched off
+                    // and the text runs once, keeping the rows of any select in it. An error of the
+                    // real run is not caught: it reaches the caller and nothing is committed.
+                    DbHelper.ExecuteNonQuery(conn, "Set ShowPlan_All Off");
+                    ds = DbHelper.ExecuteDataSet(conn, queryText);
+                    if (ds.Tables.Count == 0)
+                    {
+                        ds = null;
+                    }
                 }
                 conn.Commit();
                 return ds;
@@ -787,12 +797,12 @@ namespace MiveZa.Database
 
         /// <summary>
         /// Keys arrive comma separated, and a "(-)" suffix marks a descending key, e.g. "Id(-)"
-        /// becomes Id with SortDirection false. True means ascending. Names are used as split,
-        /// without trimming.
+        /// becomes Id with SortDirection false. True means ascending. Names are trimmed of the space
+        /// that follows each comma.
         /// </summary>
         private static IEnumerable<IndexColumn> GetIndexColumns(string columnString)
         {
-            string[] columns = columnString.Split(',');
+            string[] columns = Array.ConvertAll(columnString.Split(','), s => s.Trim());
             foreach (string s in columns)
             {
                 var c = new IndexColumn { Name = s, SortDirection = true };

@@ -41,7 +41,7 @@ namespace MiveZa.Database
                 // The description starts on its own line after the ALTER. The caller receives both
                 // statements in a single string.
                 sb.AppendFormat(
-                    " EXECUTE sp_addextendedproperty N'MS_Description', '{2}', N'user', N'dbo', N'table', N'{0}', N'column', N'{1}';",
+                    " EXECUTE sp_addextendedproperty N'MS_Description', N{2}, N'user', N'dbo', N'table', N'{0}', N'column', N'{1}';",
                     table, column.Name, GetFormatedText(column.Description));
             }
             return sb.ToString();
@@ -93,7 +93,7 @@ namespace MiveZa.Database
         {
             // Updates the table description if one already exists and adds it otherwise. The add
             // procedure fails when the property is already there.
-            return string.Format("IF EXISTS (SELECT* FROM ::fn_listextendedproperty('MS_Description', 'user', 'dbo', 'table', '{0}', null, default) \r\n\tEXECUTE sp_updateextendedproperty N'MS_Description', '{1}', N'user', N'dbo', N'table', N'{0}', NULL, NULL;\r\nELSE\r\n\tEXECUTE sp_addextendedproperty N'MS_Description', '{1}', N'user', N'dbo', N'table', N'{0}', NULL, NULL;\r\n", 
+            return string.Format("IF EXISTS (SELECT* FROM ::fn_listextendedproperty('MS_Description', 'user', 'dbo', 'table', N'{0}', null, default)) \r\n\tEXECUTE sp_updateextendedproperty N'MS_Description', N{1}, N'user', N'dbo', N'table', N'{0}', NULL, NULL;\r\nELSE\r\n\tEXECUTE sp_addextendedproperty N'MS_Description', N{1}, N'user', N'dbo', N'table', N'{0}', NULL, NULL;\r\n", 
             table.Name, GetFormatedText(table.Description));
         }
 
@@ -150,10 +150,11 @@ namespace MiveZa.Database
             var sb = new StringBuilder();
             // ALTER COLUMN is emitted only when the type or the identity flag changes. A
             // description-only change therefore yields text starting with a line break, and no
-            // change at all yields an empty string.
+            // change at all yields an empty string. It names the nullability, which ALTER COLUMN
+            // otherwise sets to NULL.
             if (newColumn.ColumnType != orgColumn.ColumnType || newColumn.AutoIncrement != orgColumn.AutoIncrement)
-                sb.AppendFormat("ALTER TABLE [{0}] ALTER COLUMN [{1}] {2} {3}", 
-                    table, newColumn.Name, newColumn.ColumnType, newColumn.AutoIncrement ? "IDENTITY" : "");
+                sb.AppendFormat("ALTER TABLE [{0}] ALTER COLUMN [{1}] {2} {3}{4}", 
+                    table, newColumn.Name, newColumn.ColumnType, newColumn.AutoIncrement ? "IDENTITY" : "", newColumn.Nullable ? " NULL" : " NOT NULL");
 
             // Defaults are compared by reference equality on the values as typed. Only a real
             // change emits the drop and add pair.
@@ -183,7 +184,7 @@ namespace MiveZa.Database
                 // Updates the column description when one already exists and adds it otherwise.
                 // The existence check filters on objname because the property lookup lists every
                 // column's description in the table.
-                sb.AppendFormat("IF EXISTS(SELECT * FROM ::fn_listextendedproperty('MS_Description', 'user', 'dbo', 'table', '{0}', 'column', default) where objname='{1}')\r\n\tEXECUTE sp_updateextendedproperty N'MS_Description', '{2}', N'SCHEMA', N'dbo', N'table', N'{0}', N'column', N'{1}';\r\nELSE\r\n\tEXECUTE sp_addextendedproperty N'MS_Description', '{2}', N'SCHEMA', N'dbo', N'table', N'{0}', N'column', N'{1}';", 
+                sb.AppendFormat("IF EXISTS(SELECT * FROM ::fn_listextendedproperty('MS_Description', 'user', 'dbo', 'table', N'{0}', 'column', default) where objname=N'{1}')\r\n\tEXECUTE sp_updateextendedproperty N'MS_Description', N{2}, N'SCHEMA', N'dbo', N'table', N'{0}', N'column', N'{1}';\r\nELSE\r\n\tEXECUTE sp_addextendedproperty N'MS_Description', N{2}, N'SCHEMA', N'dbo', N'table', N'{0}', N'column', N'{1}';", 
                     table, newColumn.Name, GetFormatedText(newColumn.Description));
             }
             return sb.ToString();

@@ -348,6 +348,11 @@ namespace SqlServerStandIn
                     var names = new[] {"public", "dbo", "guest", "INFORMATION_SCHEMA", "sys"};
                     for (int i = 0; i < names.Length; i++) r.Add((short) i, names[i]);
                     return r;
+                case "sys.schemas":
+                    // The held objects all belong to dbo.
+                    r = new Rowset("name:s schema_id:i");
+                    foreach (var name in new[] {"dbo", "guest", "INFORMATION_SCHEMA", "sys"}) r.Add(name, r.Rows.Count + 1);
+                    return r;
                 case "information_schema.columns":
                     r = new Rowset("TABLE_CATALOG:s TABLE_SCHEMA:s TABLE_NAME:s COLUMN_NAME:s ORDINAL_POSITION:i COLUMN_DEFAULT:s IS_NULLABLE:s " +
                                    "DATA_TYPE:s CHARACTER_MAXIMUM_LENGTH:i NUMERIC_PRECISION:b NUMERIC_SCALE:i");

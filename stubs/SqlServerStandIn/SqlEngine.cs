@@ -201,7 +201,10 @@ namespace SqlServerStandIn
                     }
                     i++;
                     bool name = close != '\'';
-                    r.Add(new Tok {K = name ? 'i' : 's', T = text.ToString(), V = text.ToString(), Quoted = name, Pos = start});
+                    // A literal without N is varchar in the Latin1 code page of the default collation, which turns
+                    // other characters into '?'.
+                    var value = c == '\'' ? new string(text.ToString().Select(x => x > '\u00ff' ? '?' : x).ToArray()) : text.ToString();
+                    r.Add(new Tok {K = name ? 'i' : 's', T = text.ToString(), V = value, Quoted = name, Pos = start});
                 }
                 else if (char.IsDigit(c) || c == '.' && char.IsDigit(n))
                 {

@@ -55,7 +55,7 @@ namespace MiveZa.Database.Tests
             Assert.Equal(new[] {"Orders.Id", "Product.Id"}, line.ForeignKeys.Select(f => f.RefTableName + "." + f.RefColumnName));
             var pk = line.Indices.Single();
             Assert.True(pk.IsPrimaryKey && pk.IsUnique);
-            Assert.Equal(new[] {"OrderId", "LineNo"}, pk.Columns.Select(c => c.Name.Trim()));
+            Assert.Equal(new[] {"OrderId", "LineNo"}, pk.Columns.Select(c => c.Name));
             Assert.Equal("((1))", line.Constraints.Single(c => c.Type == ConstraintType.DefaultValue && c.ColumnName == "Quantity").Definition);
 
             var child = db.GetChildren("Orders").Single();
@@ -63,6 +63,32 @@ namespace MiveZa.Database.Tests
             Assert.Equal(Relationship.One2One, child.Relationship);
             Assert.Equal("CK_Product_Price", db.GetConstraint("Product").Single(c => c.Type == ConstraintType.Check).Name);
             Assert.Equal("PK_Customer", db.GetPrimaryKeys("Customer").Single().Name);
+            Assert.Equal(new[] {"OrderId", "LineNo"}, db.GetPrimaryKeys("OrderLine").Select(k => k.ColumnName));
+        }
+
+        [Fact]
+        public void ReadsATableWithAChineseName()
+        {
+            var file = Path.GetTempFileName();
+            File.WriteAllText(file, "<sqlserver><database name='Shop'><table name='客户'><column name='编号' type='int' /></table></database></sqlserver>");
+            using (var server = TdsServer.Start(file))
+                Assert.Equal("编号", new MsSql.MsSql(server.ConnectionString("Shop")).GetTable("客户").Columns.Single().Name);
+            File.Delete(file);
+        }
+
+        [Fact]
+        public void ChangesTheDatabaseThatTheConnectionStringNames()
+        {
+            var shop = new MsSql.MsSql(db.ConnectionString.Replace("Database=", "Initial Catalog="));
+            shop.ChangeDB("Archive");
+            Assert.Equal(new[] {"ImportLog", "OldOrder"}, shop.GetTables(TableItemOptions.Column).Select(t => t.Name));
+        }
+
+        [Fact]
+        public void ReadsSchemas()
+        {
+            db.GetSchemas();
+            Assert.Equal(new[] {"dbo", "guest", "INFORMATION_SCHEMA", "sys"}, db.Schemas);
         }
 
         [Fact]
@@ -110,6 +136,13 @@ namespace MiveZa.Database.Tests
         }
 
         [Fact]
+        public void QueryRunsATextThatFailsOnce()
+        {
+            Assert.Throws<SqlException>(() => archive.Query("INSERT INTO OldOrder (Id, Note) VALUES (9, 'Once'); SELECT 1/0", out _));
+            Assert.Single(archive.Query("SELECT Note FROM OldOrder WHERE Id = 9", out _).Tables[0].Rows);
+        }
+
+        [Fact]
         public void UpdatesTableDescriptions()
         {
             Assert.Equal("", archive.GetTableDesc("ImportLog"));
@@ -117,6 +150,8 @@ namespace MiveZa.Database.Tests
             archive.UpdateTableDescription("OldOrder", "Shop's old orders");
             Assert.Equal(("Lines of old imports", "Shop's old orders"), (archive.GetTableDesc("ImportLog"), archive.GetTableDesc("OldOrder")));
             Assert.Throws<SqlException>(() => archive.UpdateTableDescription("Missing", "None"));
+            archive.UpdateTableDescription("OldOrder", "旧订单");
+            Assert.Equal("旧订单", archive.GetTableDesc("OldOrder"));
         }
 
         [Fact]

@@ -41,6 +41,21 @@ namespace MiveZa.Database.Tests
         }
 
         [Fact]
+        public void ChangedTypeAndDescriptionKeepNullabilityAndText()
+        {
+            var data = Change("Customer");
+            data.NewTable.Description = "顾客";
+            data.NewTable.Columns[1].Length = 160;
+            data.NewTable.Columns[1].ColumnType = "nvarchar(80)";
+
+            var script = new TableModifier(data).GenerateScript();
+
+            Assert.StartsWith("IF EXISTS (SELECT* FROM ::fn_listextendedproperty('MS_Description', 'user', 'dbo', 'table', N'Customer', null, default)) ", script);
+            Assert.Contains("EXECUTE sp_updateextendedproperty N'MS_Description', N'顾客',", script);
+            Assert.Matches(@"ALTER TABLE \[Customer\] ALTER COLUMN \[Name\] nvarchar\(80\) +NOT NULL", script);
+        }
+
+        [Fact]
         public void ChangedColumnOrderRebuildsTheTableAndCopiesItsData()
         {
             var data = Change("Customer");

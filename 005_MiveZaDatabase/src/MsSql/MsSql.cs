@@ -94,7 +94,7 @@ namespace MiveZa.Database.MsSql
 	on     a.id=d.id  and d.xtype='U' and  d.name<>'dtproperties' AND d.NAME NOT LIKE 'sys%' AND d.NAME NOT LIKE 'Msmerge_%'
 	left join    sys.extended_properties f 
 	on     d.id=f.major_id and f.minor_id=0 and f.name='MS_Description'
-	where   d.name='{0}'
+	where   d.name=N'{0}'
 ";
 
         private const string GetTableDescSql2000 = @"SELECT 
@@ -106,15 +106,18 @@ namespace MiveZa.Database.MsSql
 	on     a.id=d.id  and d.xtype='U' and  d.name<>'dtproperties' AND d.NAME NOT LIKE 'sys%' AND d.NAME NOT LIKE 'Msmerge_%'		
 	left join    sysproperties f 
 	on     d.id=f.id and f.smallid=0 and f.name='MS_Description'
-	where    d.name='{0}'
+	where    d.name=N'{0}'
 ";
 
 
-        private const string GetPkSql = @"SELECT a.NAME,b.Name
+        private const string GetPkSql = @"SELECT a.NAME,c.name
   FROM sysobjects  a
  JOIN sysobjects b ON a.parent_obj=b.id
- WHERE a.TYPE='K' AND b.NAME='{0}'
- ORDER by a.name
+ JOIN sysindexes i ON i.id=b.id AND i.name=a.name
+ JOIN sysindexkeys k ON k.id=i.id AND k.indid=i.indid
+ JOIN syscolumns c ON c.id=k.id AND c.colid=k.colid
+ WHERE a.TYPE='K' AND b.NAME=N'{0}'
+ ORDER by a.name,k.keyno
 ";
         private const string GetForeignKeysSql = @"select d.name as keyname ,	
 object_name(rkeyid) as parent_table ,c.name as parent_reference_column ,
@@ -125,7 +128,7 @@ object_name(fkeyid) as child_table ,b.name as child_foreign_column
 	on a.rkeyid=c.id and a.rkey=c.colid
 	join sysobjects d
 	on d.xtype='F' and a.constid=d.id
-	where object_name(fkeyid)='{0}'";
+	where object_name(fkeyid)=N'{0}'";
 
         private const string GetChildrenSql = @"SELECT  d.name AS keyname ,
         OBJECT_NAME(rkeyid) AS parent_table ,
@@ -144,7 +147,7 @@ FROM    dbo.sysforeignkeys a
         JOIN sysobjects d ON d.xtype = 'F'
                              AND a.constid = d.id
      
-WHERE   OBJECT_NAME(rkeyid) = '{0}'";
+WHERE   OBJECT_NAME(rkeyid) = N'{0}'";
 
         private const string GetViewSql = @"select  so.name,COLUMN_NAME,DATA_TYPE,CHARACTER_MAXIMUM_LENGTH,NUMERIC_PRECISION,NUMERIC_SCALE
 from sysobjects so join INFORMATION_SCHEMA.COLUMNS sc on so.name=sc.TABLE_NAME
@@ -155,7 +158,7 @@ order by  so.name,sc.ORDINAL_POSITION";
         private const string GetViewColumnsSql = @"select COLUMN_NAME,DATA_TYPE,CHARACTER_MAXIMUM_LENGTH,NUMERIC_PRECISION,NUMERIC_SCALE,IS_NULLABLE
 from sysobjects so join INFORMATION_SCHEMA.COLUMNS sc on so.name=sc.TABLE_NAME
 where so.xtype ='V'  and  so.status >=0 
-and so.name = '{0}' 
+and so.name = N'{0}' 
 order by  sc.ORDINAL_POSITION";
 
         private const string GetProgramScript = @"select  so.name,PARAMETER_NAME,DATA_TYPE,CHARACTER_MAXIMUM_LENGTH,
@@ -172,12 +175,12 @@ order by  name,ORDINAL_POSITION";
         private const string GetCheckConstraintSql = @"SELECT cc.name,c.name columnName,cc.definition FROM sys.check_constraints cc 
 join sys.objects o on cc.parent_object_id=o.object_id 
 join syscolumns c on cc.parent_column_id=c.colid and c.id=o.object_id
-where o.name='{0}'";
+where o.name=N'{0}'";
 
         private const string GetDefaultValueConstraintSql = @"SELECT cc.name,c.name columnName,cc.definition FROM sys.default_constraints cc 
 join sys.objects o on cc.parent_object_id=o.object_id 
 join syscolumns c on cc.parent_column_id=c.colid and c.id=o.object_id
-where o.name='{0}'";
+where o.name=N'{0}'";
 
         #endregion Sql_Text
 
@@ -273,14 +276,14 @@ where o.name='{0}'";
                 // keeps the existing connection string and helper.
                 if (string.Compare(currentDb, db, true) == 0)
                     return;
-                // The pattern only matches "Database=" followed by word characters, so a database
-                // name with spaces, dashes or dots in the existing string is not matched and a
-                // second Database entry is appended instead.
-                if (Regex.IsMatch(connectionString, "Database=\\w+;?"))
-                    connectionString = Regex.Replace(connectionString, "Database=\\w+;?", string.Format("Database={0};", db),
+                // The pattern matches a "Database" or "Initial Catalog" entry in any case up to its
+                // ';', so the whole old name is replaced, spaces, dashes or dots included; a string
+                // without one gets the entry appended after a ';'.
+                if (Regex.IsMatch(connectionString, "(Database|Initial Catalog)\\s*=[^;]*;?", RegexOptions.IgnoreCase))
+                    connectionString = Regex.Replace(connectionString, "(Database|Initial Catalog)\\s*=[^;]*;?", string.Format("Database={0};", db),
                                                      RegexOptions.IgnoreCase | RegexOptions.Multiline);
                 else
-                    connectionString += string.Format("Database={0};", db);
+                    connectionString += string.Format(connectionString.EndsWith(";") ? "Database={0};" : ";Database={0};", db);
                 currentDb = db;
             }
             // The helper is rebuilt after every switch so later queries use the new database.
@@ -478,7 +481,7 @@ where o.name='{0}'";
         /// </summary>
         public override List<Index> GetIndices(string table)
         {
-            string sql = string.Format("sp_helpindex @objname='{0}'", EscapeSqlLiteral(table));
+            string sql = string.Format("sp_helpindex @objname=N'{0}'", EscapeSqlLiteral(table));
             var indeces = new List<Index>();
             using (DbDataReader rdr = dbHelper.ExecuteReader(sql))
             {
@@ -504,7 +507,7 @@ where o.name='{0}'";
         {
             string sqlGetScript = @"select b.text   from sysobjects a,syscomments b 
 where a.xtype ='{1}'  and a.id = b.id and a.status >=0
-and a.name='{0}'";
+and a.name=N'{0}'";
             string xtype = string.Empty;
             switch (objectType)
             {
@@ -560,7 +563,8 @@ and a.name='{0}'";
 
         public override void GetSchemas()
         {
-            string strSQL = "SELECT name FROM sys.sysusers";
+            // Later versions list sys.schemas; SQL Server 2000 has none, and its owners are its users.
+            string strSQL = IsVersionAbove2000() ? GetSchemaSql : GetSchemaSql2000;
             Schemas = GetArrayFromSQL(strSQL).ToArray();
         }
 
@@ -693,6 +697,7 @@ and a.name='{0}'";
             {
                 var serverConnection = new ServerConnection(conn);
                 var server = new Server(serverConnection);
+                bool analysed = false;
                 try
                 {
                     // SHOWPLAN_ALL makes the server return plan rows instead of running the
@@ -703,14 +708,20 @@ and a.name='{0}'";
                     // The plan setting must be switched off on this connection; any statement sent
                     // while it is on would only be analysed.
                     server.ConnectionContext.ExecuteNonQuery("Set ShowPlan_All   Off");
+                    analysed = true;
                     if (ContainsSelectCommand(dsAnalysis))
                         ds = ExecuteDataSet(queryText);
                     else
                         rowCount = ExecuteNonQuery(queryText);
                 }
-                catch
+                catch when (!analysed)
                 {
-                    rowCount = ExecuteNonQuery(queryText);
+                    // No plan could be made (the text may use a temp table that it creates), so the
+                    // text runs once, keeping the rows of any select in it; an error of the real run
+                    // is not caught, so the text never runs twice.
+                    ds = ExecuteDataSet(queryText);
+                    if (ds.Tables.Count == 0)
+                        ds = null;
                 }
 
                 // Null is returned for non-query statements; callers then rely on rowCount.
@@ -728,10 +739,10 @@ and a.name='{0}'";
             // The extended property is updated when it already exists and added otherwise, under
             // the dbo schema only; both the name and the description are escaped as literals.
             const string sqlAddOrUpdate = @"if(SELECT count(*) FROM ::fn_listextendedproperty 
-('MS_Description', 'user', 'dbo', 'table', '{0}', null, default)) > 0
-	EXECUTE sp_updateextendedproperty N'MS_Description', '{1}', N'user', N'dbo', N'table', N'{0}', NULL, NULL
+('MS_Description', 'user', 'dbo', 'table', N'{0}', null, default)) > 0
+	EXECUTE sp_updateextendedproperty N'MS_Description', N'{1}', N'user', N'dbo', N'table', N'{0}', NULL, NULL
 else
-	EXECUTE sp_addextendedproperty N'MS_Description', '{1}', N'user', N'dbo', N'table', N'{0}', NULL, NULL
+	EXECUTE sp_addextendedproperty N'MS_Description', N'{1}', N'user', N'dbo', N'table', N'{0}', NULL, NULL
 ";
             string sql = string.Format(sqlAddOrUpdate, EscapeSqlLiteral(table), EscapeSqlLiteral(description));
             dbHelper.ExecuteNonQuery(sql);
@@ -875,10 +886,9 @@ else
 
         private static IEnumerable<IndexColumn> GetIndexColumns(string columnString)
         {
-            // sp_helpindex lists key columns separated by commas, with "(-)" marking descending
-            // ones; for "Id, Name(-)" this yields Id ascending and " Name" descending, leading
-            // space kept.
-            string[] columns = columnString.Split(',');
+            // sp_helpindex lists key columns separated by a comma and a space, with "(-)" marking
+            // descending ones; for "Id, Name(-)" this yields Id ascending and Name descending.
+            string[] columns = Array.ConvertAll(columnString.Split(','), c => c.Trim());
             foreach (string column in columns)
             {
                 var indexColumn = new IndexColumn
@@ -1060,7 +1070,7 @@ iscomputed    = a.iscomputed
 	left join     systypes b 
 	on     a.xusertype=b.xusertype
 	inner join     sysobjects d 
-	on     a.id=d.id  and d.xtype='U' and  d.name='{0}'
+	on     a.id=d.id  and d.xtype='U' and  d.name=N'{0}'
 	left join     syscomments e 
 	on     a.cdefault=e.id
 		left join     sysproperties g 
@@ -1087,7 +1097,7 @@ iscomputed    = a.iscomputed
 	left join     systypes b 
 	on     a.xusertype=b.xusertype
 	inner join     sysobjects d 
-	on     a.id=d.id  and d.xtype='U' and  d.name='{0}'
+	on     a.id=d.id  and d.xtype='U' and  d.name=N'{0}'
 	left join     syscomments e 
 	on     a.cdefault=e.id
 	left join     sys.extended_properties g 

@@ -38,7 +38,7 @@ namespace MiveZa.Database.MsSql
                 // The description call goes on its own line after the ADD, so both run in one
                 // batch.
                 stb.AppendLine();
-                stb.AppendFormat(@" EXECUTE sp_addextendedproperty N'MS_Description', {2}, N'user', N'dbo', N'table', N'{0}', N'column', N'{1}';", 
+                stb.AppendFormat(@" EXECUTE sp_addextendedproperty N'MS_Description', N{2}, N'user', N'dbo', N'table', N'{0}', N'column', N'{1}';", 
                     table, column.Name, GetFormatedText(column.Description));
             }
                 
@@ -76,10 +76,10 @@ namespace MiveZa.Database.MsSql
             // Passing null for the column level limits the existence check to the table's own
             // description, not its columns'.
             return string.Format(
-                @"IF EXISTS (SELECT* FROM ::fn_listextendedproperty('MS_Description', 'user', 'dbo', 'table', '{0}', null, default) 
-	EXECUTE sp_updateextendedproperty N'MS_Description', {1}, N'user', N'dbo', N'table', N'{0}', NULL, NULL;
+                @"IF EXISTS (SELECT* FROM ::fn_listextendedproperty('MS_Description', 'user', 'dbo', 'table', N'{0}', null, default)) 
+	EXECUTE sp_updateextendedproperty N'MS_Description', N{1}, N'user', N'dbo', N'table', N'{0}', NULL, NULL;
 ELSE
-	EXECUTE sp_addextendedproperty N'MS_Description', {1}, N'user', N'dbo', N'table', N'{0}', NULL, NULL;
+	EXECUTE sp_addextendedproperty N'MS_Description', N{1}, N'user', N'dbo', N'table', N'{0}', NULL, NULL;
 "                
                 ,table.Name, GetFormatedText(table.Description));
         }
@@ -112,11 +112,12 @@ ELSE
             StringBuilder stb = new StringBuilder();
 
             // A change to either type or identity rewrites the whole column, since both come from
-            // the same ALTER COLUMN statement.
+            // the same ALTER COLUMN statement; it names the nullability, which ALTER COLUMN
+            // otherwise sets to NULL.
             if (newC.ColumnType != oldC.ColumnType || newC.AutoIncrement != oldC.AutoIncrement)
             {
-                stb.AppendFormat("ALTER TABLE [{0}] ALTER COLUMN [{1}] {2} {3}", 
-                    table, newC.Name, newC.ColumnType, newC.AutoIncrement ? "IDENTITY" : "");
+                stb.AppendFormat("ALTER TABLE [{0}] ALTER COLUMN [{1}] {2} {3}{4}", 
+                    table, newC.Name, newC.ColumnType, newC.AutoIncrement ? "IDENTITY" : "", newC.Nullable ? " NULL" : " NOT NULL");
             }
             // When the default is removed, only the drop runs; if no constraint object was
             // supplied, nothing at all is emitted for the change.
@@ -140,10 +141,10 @@ ELSE
                 stb.AppendLine();
                 // Column descriptions are updated when present and added otherwise, since
                 // sp_addextendedproperty fails if the property already exists.
-                stb.AppendFormat(@"IF EXISTS(SELECT * FROM ::fn_listextendedproperty('MS_Description', 'user', 'dbo', 'table', '{0}', 'column', default) where objname='{1}')
-	EXECUTE sp_updateextendedproperty N'MS_Description', {2}, N'SCHEMA', N'dbo', N'table', N'{0}', N'column', N'{1}';
+                stb.AppendFormat(@"IF EXISTS(SELECT * FROM ::fn_listextendedproperty('MS_Description', 'user', 'dbo', 'table', N'{0}', 'column', default) where objname=N'{1}')
+	EXECUTE sp_updateextendedproperty N'MS_Description', N{2}, N'SCHEMA', N'dbo', N'table', N'{0}', N'column', N'{1}';
 ELSE
-	EXECUTE sp_addextendedproperty N'MS_Description', {2}, N'SCHEMA', N'dbo', N'table', N'{0}', N'column', N'{1}';",
+	EXECUTE sp_addextendedproperty N'MS_Description', N{2}, N'SCHEMA', N'dbo', N'table', N'{0}', N'column', N'{1}';",
                     table, newC.Name, GetFormatedText(newC.Description)); ;
             }
             return stb.ToString();
