@@ -139,7 +139,7 @@ namespace SqlServerStandIn
     class DbObject
     {
         public int Id, ParentId;
-        public string Name, Type, Definition, Description, ColumnName, RefTable;
+        public string Name, Type, Definition, Description, ColumnName, RefTable, Schema = "dbo";
         public string[] Keys, RefKeys;
         public List<Column> Columns = new List<Column>();
         public Column Returns;
@@ -165,6 +165,7 @@ namespace SqlServerStandIn
                 var o = Add(kind == "table" ? "U" : kind == "view" ? "V" : kind == "procedure" ? "P" : (string) e.Attribute("type") ?? "FN",
                     (string) e.Attribute("name"), 0);
                 o.Description = (string) e.Attribute("description");
+                o.Schema = (string) e.Attribute("schema") ?? o.Schema;
                 o.Definition = (string) e.Element("definition");
                 o.Columns = e.Elements(kind == "table" || kind == "view" ? "column" : "parameter").Select(c => new Column(c)).ToList();
                 if (e.Attribute("returns") != null) o.Returns = new Column(e, "returns");
@@ -232,6 +233,8 @@ namespace SqlServerStandIn
         public DbObject Find(string name, params string[] types) => Objects.FirstOrDefault(o =>
             string.Equals(o.Name, name, StringComparison.OrdinalIgnoreCase) && (types.Length == 0 || types.Contains(o.Type)));
 
+        string[] Principals => new[] {"public", "dbo", "guest", "INFORMATION_SCHEMA", "sys"}.Concat(Objects.Select(o => o.Schema)).Distinct().ToArray();
+
         public DbObject ById(int id) => Objects.FirstOrDefault(o => o.Id == id);
 
         static int ColId(DbObject table, string column) =>
@@ -273,7 +276,8 @@ namespace SqlServerStandIn
             {
                 case "sysobjects":
                     r = new Rowset("name:s id:i xtype:s uid:h type:s parent_obj:i status:i crdate:t");
-                    foreach (var o in Objects) r.Add(o.Name, o.Id, o.Type, (short) 1, o.Type == "PK" ? "K" : o.Type, o.ParentId, 0, Created);
+                    var uids = Principals;
+                    foreach (var o in Objects) r.Add(o.Name, o.Id, o.Type, (short) Array.IndexOf(uids, o.Schema), o.Type == "PK" ? "K" : o.Type, o.ParentId, 0, Created);
                     return r;
                 case "sys.objects":
                     r = new Rowset("name:s object_id:i schema_id:i parent_object_id:i type:s");
@@ -343,9 +347,9 @@ namespace SqlServerStandIn
                         r.Add(o.Name, o.Id, o.ParentId, o.ColumnName == null ? 0 : ColId(ById(o.ParentId), o.ColumnName), o.Definition);
                     return r;
                 case "sysusers":
-                    // The principals every database has; the held objects all belong to dbo.
+                    // The principals every database has, then the other schemas of the held objects.
                     r = new Rowset("uid:h name:s");
-                    var names = new[] {"public", "dbo", "guest", "INFORMATION_SCHEMA", "sys"};
+                    var names = Principals;
                     for (int i = 0; i < names.Length; i++) r.Add((short) i, names[i]);
                     return r;
                 case "information_schema.columns":

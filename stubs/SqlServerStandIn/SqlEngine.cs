@@ -865,7 +865,8 @@ namespace SqlServerStandIn
         public static void Truncate(Ctx ctx, string[] name)
         {
             var db = name.Length > 2 && name[name.Length - 3] != "" ? ctx.Srv.Find(name[name.Length - 3]) : ctx.Db;
-            var table = db?.Find(name.Last(), "U") ?? throw new SqlError(4701,
+            var schema = name.Length > 1 && name[name.Length - 2] != "" ? name[name.Length - 2] : "dbo";
+            var table = db?.Objects.FirstOrDefault(o => o.Type == "U" && Eq(o.Name, name.Last()) && Eq(o.Schema, schema)) ?? throw new SqlError(4701,
                 $"Cannot find the object \"{string.Join(".", name)}\" because it does not exist or you do not have permissions.");
             if (db.Objects.Any(o => o.Type == "F" && string.Equals(o.RefTable, table.Name, StringComparison.OrdinalIgnoreCase)))
                 throw new SqlError(4712, $"Cannot truncate table '{table.Name}' because it is being referenced by a FOREIGN KEY constraint.");

@@ -65,6 +65,42 @@ namespace MiveZa.SqlSharp.Tests
         }
 
         [Fact]
+        public void FindObjectFindsFunctions()
+        {
+            Host.SelectNode(Database("Shop"));
+            Click("Find Object");
+            var finder = Window<FindControl>("Find Object - " + Server);
+            foreach (var box in new[] {"chbTable", "chbView", "chbSP"})
+                ((CheckBox)finder.Controls.Find(box, true)[0]).Checked = false;
+
+            Assert.Equal(new[] {"OrderTotal"}, Search(finder, "order"));
+            Open(finder, "OrderTotal");
+            Assert.StartsWith("CREATE FUNCTION [dbo].[OrderTotal]", Host.ActiveEditor.Editor.Text);
+        }
+
+        [Fact]
+        public void FindObjectKeepsTheDatabaseWhenAFolderIsSelected()
+        {
+            Host.SelectNode(Database("Shop"));
+            Click("Find Object");
+            var finder = Window<FindControl>("Find Object - " + Server);
+            Host.SelectNode(Database("Shop") + "/Folder[@Name='Tables']");
+
+            Assert.Equal(new[] {"Customer", "CustomerOrders", "GetCustomerOrders"}, Search(finder, "customer"));
+        }
+
+        [Fact]
+        public void FindObjectSearchesAnotherDatabaseFromOneWithAHyphen()
+        {
+            Host.SelectNode(Database("Shop-2019"));
+            Click("Find Object");
+            var finder = Window<FindControl>("Find Object - " + Server);
+            ((ToolStripComboBox)Tool(finder, "dbBox")).SelectedItem = "Shop";
+
+            Assert.Equal(new[] {"Customer", "CustomerOrders", "GetCustomerOrders"}, Search(finder, "customer"));
+        }
+
+        [Fact]
         public void FindObjectWithoutDatabaseSaysSo()
         {
             string message = null;

@@ -1,4 +1,5 @@
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -60,6 +61,18 @@ namespace MiveZa.SqlSharp.Tests
         }
 
         [Fact]
+        public void TruncateEmptiesTheTableOfItsSchema()
+        {
+            string done = null;
+            Dialogs.OnModal(f => Dialogs.Press(f, "OK"), f => { done = Dialogs.Message(f); Dialogs.Press(f, "OK"); });
+
+            Host.ContextClick(Table("Customer", "Shop-2019").Replace("'dbo'", "'Staging'"), "Truncate");
+
+            Assert.Equal("Done.", done);
+            Assert.Single(Select("SELECT * FROM dbo.Customer", "Shop-2019").Rows);
+        }
+
+        [Fact]
         public void DataAsInsertScriptsTheRowsWithOrWithoutIdentity()
         {
             var identityOffered = false;
@@ -83,6 +96,24 @@ namespace MiveZa.SqlSharp.Tests
             Host.ContextClick(Table("Product"), "Data as INSERT");
             Assert.Equal("SET IDENTITY_INSERT [Product] ON\nINSERT INTO [Product]([Id],[Name],[Price],[InStock])\nVALUES(3,'Slide rule',24.00,0);\n\n" +
                          "SET IDENTITY_INSERT [Product] OFF", Document);
+        }
+
+        [Fact]
+        public void DataAsInsertWritesValuesAsSqlServerReadsThemInAnyCulture()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Dialogs.OnModal(f => Dialogs.Press(f, "OK"));
+                Host.ContextClick(Table("Picture", "Shop-2019"), "Data as INSERT");
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+
+            Assert.Equal("INSERT INTO [Picture]([Id],[Data],[TakenOn],[Width])\nVALUES(1,0x0102FF,'2019-06-01T12:30:45.5',2.5);\n", Document);
         }
 
         [Fact]

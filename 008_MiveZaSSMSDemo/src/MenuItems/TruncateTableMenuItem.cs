@@ -40,15 +40,22 @@ namespace MiveZa.SSMS.Demo.MenuItems
                     return;
                 string databaseName = match.Groups["Database"].Value;
                 string connectionString = Parent.Connection.ConnectionString + ";Database=" + databaseName;
-                // Doubling "]" keeps the name inside the brackets, so a]b becomes [a]]b].
-                var sql = new SqlCommand(string.Format("TRUNCATE TABLE [{0}]", tableName.Replace("]", "]]")));
+                // Doubling "]" keeps the schema and the name inside the brackets, so a]b becomes [a]]b].
+                var sql = new SqlCommand(string.Format("TRUNCATE TABLE [{0}].[{1}]", match.Groups["Schema"].Value.Replace("]", "]]"), tableName.Replace("]", "]]")));
                 using (var connection = new SqlConnection(connectionString))
                 {
-                    sql.Connection = connection;
-                    connection.Open();
-                    sql.ExecuteNonQuery();
-                    // Reached only if ExecuteNonQuery did not throw.
-                    MessageBox.Show("Done.", "SQL Sharp Demo", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    try
+                    {
+                        sql.Connection = connection;
+                        connection.Open();
+                        sql.ExecuteNonQuery();
+                        // Reached only if ExecuteNonQuery did not throw.
+                        MessageBox.Show("Done.", "SQL Sharp Demo", MessageBoxButtons.OK, MessageBoxIcon.Information);
+                    }
+                    catch (Exception ex)
+                    {
+                        MessageBox.Show(ex.Message, "SQL Sharp Demo", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    }
                 }
             }
         }

@@ -28,9 +28,9 @@ namespace MiveZa.SqlSharp.Components.Commands
             }
 
             string connStr = instance.ConnectionString;
-            // Closing brackets are doubled so that the name stays one bracketed identifier. A null
-            // name becomes "[]".
-            var cmd = new SqlCommand($"TRUNCATE TABLE [{(tableName ?? string.Empty).Replace("]", "]]")}]");
+            // Closing brackets are doubled so that the schema and the name each stay one bracketed
+            // identifier. A null one becomes "[]".
+            var cmd = new SqlCommand($"TRUNCATE TABLE [{(instance.Schema ?? string.Empty).Replace("]", "]]")}].[{(tableName ?? string.Empty).Replace("]", "]]")}]");
             using (var conn = new SqlConnection(connStr))
             {
                 try

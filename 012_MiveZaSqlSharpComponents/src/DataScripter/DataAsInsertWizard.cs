@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
@@ -174,11 +175,21 @@ namespace MiveZa.SqlSharp.Components.DataScripter
                                  || dt.Columns[i2].DataType == typeof(float)
                                  || dt.Columns[i2].DataType == typeof(byte))
                         {
-                            colType = row[i2].ToString();
+                            colType = Convert.ToString(row[i2], CultureInfo.InvariantCulture);
                         }
                         else if (dt.Columns[i2].DataType == typeof(bool))
                         {
                             colType = Convert.ToBoolean(row[i2]) ? "1" : "0";
+                        }
+                        else if (dt.Columns[i2].DataType == typeof(byte[]))
+                        {
+                            colType = "0x" + BitConverter.ToString((byte[])row[i2]).Replace("-", string.Empty);
+                        }
+                        else if (dt.Columns[i2].DataType == typeof(DateTime))
+                        {
+                            // ISO 8601 reads the same under any language and date format; trailing
+                            // zeros of the fraction are left out, so a datetime takes it too.
+                            colType = string.Format("'{0}'", ((DateTime)row[i2]).ToString("yyyy-MM-ddTHH:mm:ss.FFFFFFF", CultureInfo.InvariantCulture));
                         }
                         else
                         {

@@ -89,7 +89,8 @@ namespace MiveZa.SqlSharp.Components.ObjectFinder
 
         void UpdateObjectExplorerInfo()
         {
-            DbNode = SsmsAccessorFactory.ObjectExplorerAccessor.GetSelectedNodeContext();
+            // A node with no database in its context, such as a folder, keeps the last one.
+            DbNode = SsmsAccessorFactory.ObjectExplorerAccessor.GetSelectedNodeContext() ?? DbNode;
         }
 
         void BindingDbs()
@@ -114,9 +115,9 @@ namespace MiveZa.SqlSharp.Components.ObjectFinder
         {
             // Example: "Server=s;Database=master;" with db "Sales" becomes
             // "Server=s;Database=Sales;". If no Database key is present, one is appended.
-            if (Regex.IsMatch(connectionString, @"Database=\w+;?"))
+            if (Regex.IsMatch(connectionString, @"Database=[^;]*;?"))
             {
-                connectionString = Regex.Replace(connectionString, @"Database=\w+;?", string.Format("Database={0};", db),
+                connectionString = Regex.Replace(connectionString, @"Database=[^;]*;?", string.Format("Database={0};", db),
                                                  RegexOptions.IgnoreCase);
                 return connectionString;
             }
@@ -185,6 +186,20 @@ namespace MiveZa.SqlSharp.Components.ObjectFinder
                     {
                         Text = item.Name,
                         Type = ShortObjectTypes.P.ToString()
+                    };
+                    listViewResults.Items.Add(result);
+                }
+            }
+
+            if (chbFunc.Checked)
+            {
+                var functions = _db.Functions.Where(m => m.Name.ToLower().Contains(keywords));
+                foreach (var item in functions)
+                {
+                    var result = new ResultItem
+                    {
+                        Text = item.Name,
+                        Type = ShortObjectTypes.FN.ToString()
                     };
                     listViewResults.Items.Add(result);
                 }
