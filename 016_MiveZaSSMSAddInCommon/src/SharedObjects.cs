@@ -2,6 +2,8 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using MiveZa.VS.Extensions.Common;
+using System.IO;
+using System.Linq;
 using System.Reflection;
 using EnvDTE80;
 
@@ -38,7 +40,11 @@ namespace MiveZa.SSMS.AddIn.Common
 			var assemblyName = new AssemblyName { Name = fileName };
 			if (stronglyNamed)
 				assemblyName.SetPublicKeyToken(PublicToken);
-			return Assembly.LoadFrom(fileName);
+			var assembly = Assembly.LoadFrom(fileName);
+			// A strongly named load takes only an assembly that carries the built name's token.
+			if (stronglyNamed && !assembly.GetName().GetPublicKeyToken().SequenceEqual(assemblyName.GetPublicKeyToken()))
+				throw new FileLoadException("The assembly does not carry the expected public key token.", fileName);
+			return assembly;
 		}
 	}
 }

@@ -19,7 +19,7 @@ namespace MiveZa.SqlSharp.Tests
             var log = Path.Combine(Paths.AddinRoot, "log.txt");
             var before = File.Exists(log) ? File.ReadAllText(log).Length : 0;
             Click(entry);
-            return File.ReadAllText(log).Substring(before);
+            return File.Exists(log) ? File.ReadAllText(log).Substring(before) : "";
         }
 
         [Fact]
@@ -36,12 +36,11 @@ namespace MiveZa.SqlSharp.Tests
         }
 
         [Fact]
-        public void BrowseProjectWithoutProjectLogsTheFailure()
+        public void BrowseProjectWithoutProjectDoesNothing()
         {
             var entry = Logged("Browse Project");
 
-            Assert.Contains("Load command [MiveZa.SqlSharp.SSMS.Connect.BrowseProject] failed:", entry);
-            Assert.Contains("BrowseProjectCommand.Execute", entry);
+            Assert.DoesNotContain("BrowseProject", entry);
             Assert.Empty(Application.OpenForms.Cast<Form>().Where(f => f != Host && f.Modal));
         }
 

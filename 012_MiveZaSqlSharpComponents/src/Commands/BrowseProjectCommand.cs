@@ -13,9 +13,12 @@ namespace MiveZa.SqlSharp.Components.Commands
         public void Execute(object arg = null)
         {
             var dte2 = SharedObjects.Host.DTE;
-            // The first of the active solution projects is used. If there is none, GetValue(0)
-            // throws.
-            var proj = (Project)((Array)dte2.ActiveSolutionProjects).GetValue(0);
+            // The first of the active solution projects is used. If there is none, there is no
+            // folder to open.
+            var projects = (Array)dte2.ActiveSolutionProjects;
+            if (projects.Length == 0)
+                return;
+            var proj = (Project)projects.GetValue(0);
             string path = Path.GetDirectoryName(proj.FullName);
             Process.Start(path);
         }

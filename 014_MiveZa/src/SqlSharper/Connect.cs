@@ -119,7 +119,7 @@ namespace MiveZa.SqlSharper
             //get server
             var regexObj = new Regex(@"^Server=(.+?);");
             var serverMatch = regexObj.Match(connstring);
-            var server = serverMatch.Value;
+            var server = serverMatch.Groups[1].Value;
             CustomWindowHelper.NewQueryHistoryWindow(server);
 
         }
@@ -174,7 +174,7 @@ namespace MiveZa.SqlSharper
             var connstring = DocumentHelper.GetConnString();
             var regexObj = new Regex(@"^Server=(.+?);");
             var serverMatch = regexObj.Match(connstring);
-            var server = serverMatch.Value;
+            var server = serverMatch.Groups[1].Value;
             QueryHistoryDictionary.Instance.Add(new QueryItem() { Server = server, QueryText = sql });
             CustomWindowHelper.NewQueryHistoryWindow(server);
         }

@@ -268,15 +268,22 @@ namespace MiveZa.VS.Extensions.Common.Commands
 
         private void AddSubMenu(CommandBarPopup parentMenu, CommandMenu menu)
         {
+            // Nested sub-menus are added recursively under this entry, which is then a popup, as on
+            // the menu bar: a command button holds no entries.
+            if (menu.SubMenus!=null && menu.SubMenus.Count > 0)
+            {
+                var popup = (CommandBarPopup)parentMenu.Controls.Add(MsoControlType.msoControlPopup, Missing.Value, Missing.Value, parentMenu.Controls.Count+menu.Position, true);
+                popup.Caption = menu.Text;
+                popup.Visible = true;
+                popup.BeginGroup = menu.BeginGroup;
+                _menus.Add(popup);
+                menu.SubMenus.ForEach(sub =>AddSubMenu(popup, sub));
+                return;
+            }
             var cmd = AddCommond(menu);
             var bar = (CommandBarButton)cmd.AddControl(parentMenu.CommandBar, parentMenu.Controls.Count+menu.Position);
             FormatCommandBarButton(menu, bar);
             _menus.Add(bar);
-            // Nested sub-menus are added recursively under this entry.
-            if (menu.SubMenus!=null && menu.SubMenus.Count > 0)
-            {
-                menu.SubMenus.ForEach(sub =>AddSubMenu((CommandBarPopup)bar, sub));
-            }
            
         }
 

@@ -64,7 +64,7 @@ namespace MiveZa.SqlSharper.CheckUpdate
 				}
 			}
 			var ver = Path.GetFileNameWithoutExtension(selectedFile);
-			if (ver == Application.ProductVersion)
+			if (ver == Assembly.GetExecutingAssembly().GetName().Version.ToString())
 			{
 				return;
 			}

@@ -18,8 +18,11 @@ namespace MiveZa.SqlSharper.Commands
         {
             var dteModel = ServiceCache.ExtensibilityModel;
             // Only the first entry of ActiveSolutionProjects is used. With no active project,
-            // GetValue(0) throws instead of returning null.
-            var project = (Project)((Array)dteModel.ActiveSolutionProjects).GetValue(0);
+            // there is no folder to open.
+            var projects = (Array)dteModel.ActiveSolutionProjects;
+            if (projects.Length == 0)
+                return;
+            var project = (Project)projects.GetValue(0);
             var folder = Path.GetDirectoryName(project.FullName);
             // Starting a directory path opens it in the Windows shell file browser.
             System.Diagnostics.Process.Start(folder);

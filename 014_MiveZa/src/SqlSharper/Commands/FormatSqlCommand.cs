@@ -20,12 +20,13 @@ namespace MiveZa.SqlSharper.Commands
         {
             // Works on the active document through the DTE; when no text document is active, there
             // is nothing to format.
-            var doc = (TextDocument) ((_DTE) ServiceCache.ExtensibilityModel.Application).ActiveDocument.Object(null);
+            var doc = (TextDocument) ((_DTE) ServiceCache.ExtensibilityModel.Application).ActiveDocument?.Object(null);
             if (doc == null)
                 return;
             var selectedSql = DocumentHelper.GetActiveDocumentSelectionText();
+            var wholeDocument = string.IsNullOrEmpty(selectedSql);
             // An empty selection means the whole document text is formatted.
-            if (string.IsNullOrEmpty(selectedSql))
+            if (wholeDocument)
             {
                 selectedSql = DocumentHelper.GetActiveDocumentText();
             }
@@ -35,9 +36,13 @@ namespace MiveZa.SqlSharper.Commands
             string output = Format(selectedSql, out errorMessage);
             if (!string.IsNullOrWhiteSpace(output))
             {
-                // Only replaces text when formatting produced output. On a parse error, Format
-                // returns the input unchanged, so the replace rewrites the same text.
-                doc.ReplaceText(selectedSql, output, 0);
+                // Only replaces text when formatting produced output: the selection, or else the
+                // whole text. On a parse error, Format returns the input unchanged, so the same
+                // text is rewritten.
+                if (wholeDocument)
+                    doc.ReplaceText(selectedSql, output, 0);
+                else
+                    new DocumentHelper().ReplaceSelection(output);
             }
             // Parse errors go to the output window instead of a dialog, and the unformatted text
             // is left in place.
