@@ -125,5 +125,86 @@ namespace MiveZa.SqlSharp.Tests
                 File.Delete(file);
             }
         }
+
+        private TreeNode ManagerNode(string folder, params string[] files)
+        {
+            Directory.CreateDirectory(Path.Combine(UserTableFolder, folder));
+            foreach (var file in files)
+                File.WriteAllText(Path.Combine(UserTableFolder, folder, file + ".xslt"), file);
+            Click("Code Templates");
+            var tree = Find<TreeView>((Control)Host.Windows.Single(w => w.Caption == "Code Templates").Object);
+            return tree.SelectedNode = tree.Nodes[1].Nodes[1].Nodes.Cast<TreeNode>().Single(n => n.Text == folder);
+        }
+
+        private static void Rename(TreeNode node, string name)
+        {
+            node.BeginEdit();
+            Find<TextBox>(node.TreeView).Text = name;
+            node.EndEdit(false);
+        }
+
+        [Fact]
+        public void ManagerRenamingATemplateOntoAnotherKeepsBoth()
+        {
+            var folder = ManagerNode("Twins", "A", "B");
+            try
+            {
+                string message = null;
+                Dialogs.OnModal(f => { message = Dialogs.Message(f); Dialogs.Press(f, "OK"); });
+
+                Rename(folder.TreeView.SelectedNode = folder.Nodes.Cast<TreeNode>().Single(n => n.Text == "A"), "B");
+
+                Assert.EndsWith("B.xslt' already exists.", message);
+                Assert.Equal(new[] {"A", "B"}, folder.Nodes.Cast<TreeNode>().Select(n => n.Text).OrderBy(n => n));
+                Assert.Equal("A", File.ReadAllText(Path.Combine(UserTableFolder, "Twins", "A.xslt")));
+            }
+            finally
+            {
+                Directory.Delete(Path.Combine(UserTableFolder, "Twins"), true);
+            }
+        }
+
+        [Fact]
+        public void ManagerRenamingAFolderMovesItsOpenTemplate()
+        {
+            var folder = ManagerNode("Entities");
+            try
+            {
+                var view = (CodeTemplateView)Host.Windows.Single(w => w.Caption == "Code Templates").Object;
+                Find<ToolStrip>(view).Items.Cast<ToolStripItem>().Single(b => b.Text == "New Template").PerformClick();
+                folder.Nodes[0].EndEdit(true);
+
+                Rename(folder, "Models");
+                var editor = Find<CodeEditor>(view);
+                editor.Text = "Hello";
+                view.SaveFile();
+
+                Assert.Equal("Hello", File.ReadAllText(Path.Combine(UserTableFolder, "Models", "Template.xslt")));
+            }
+            finally
+            {
+                Directory.Delete(Path.Combine(UserTableFolder, folder.Text), true);
+            }
+        }
+
+        [Fact]
+        public void ManagerKeepsAFolderThatStillHoldsTemplates()
+        {
+            var folder = ManagerNode("Full", "A");
+            try
+            {
+                string message = null;
+                Dialogs.OnModal(f => Dialogs.Press(f, "Yes"), f => { message = Dialogs.Message(f); Dialogs.Press(f, "OK"); });
+
+                folder.ContextMenuStrip.Items.Cast<ToolStripItem>().Single(i => i.Text == "&Delete").PerformClick();
+
+                Assert.Equal("Directory not empty", message);
+                Assert.NotNull(folder.TreeView);
+            }
+            finally
+            {
+                Directory.Delete(Path.Combine(UserTableFolder, "Full"), true);
+            }
+        }
     }
 }

@@ -148,8 +148,7 @@ namespace MiveZa.SqlSharp.CodeGen.Controls
                 node.Nodes.Add(child);
             }
             // Only *.xslt files are listed, and they are added after all subfolders.
-            // UpdateSubNodesTag and InsertFolder both rely on folder nodes always coming before
-            // file nodes.
+            // InsertFolder relies on folder nodes always coming before file nodes.
             var files = dir.GetFiles("*.xslt");
             foreach (var file in files)
             {
@@ -248,10 +247,17 @@ namespace MiveZa.SqlSharp.CodeGen.Controls
                 {
                     RenameFile(e, name);
                 }
-                catch (IOException)
+                catch (FileNotFoundException)
                 {
                     MessageBox.Show(@"file is not exists.");
                     DeleteFileNode(e.Node);
+                }
+                catch (IOException ex)
+                {
+                    // Such as a template of the new name already there: the file and node stay as
+                    // they are.
+                    MessageBox.Show(ex.Message);
+                    e.CancelEdit = true;
                 }
             }
         }
@@ -264,7 +270,8 @@ namespace MiveZa.SqlSharp.CodeGen.Controls
             var newName = dir.Parent.FullName + "\\" + name;
             Directory.Move(folder.Location, newName);
             folder.Location = newName;
-            // Descendant folder tags hold absolute paths and are rebuilt under the new name.
+            // Descendant folder and file tags, and the paths of open tabs, hold absolute paths and
+            // are rebuilt under the new name.
             UpdateSubNodesTag(e.Node.Nodes, newName);
         }
 
@@ -273,9 +280,19 @@ namespace MiveZa.SqlSharp.CodeGen.Controls
             foreach (TreeNode node in nodes)
             {
                 var folder = node.Tag as TemplateFolder;
-                // Folder nodes come before file nodes, so the first node that is not a folder ends
-                // the folder run.
-                if(folder == null) break;
+                if(folder == null)
+                {
+                    // A file node: its path and that of its open tab move with the folder.
+                    var file = (TemplateFile) node.Tag;
+                    var location = Path.Combine(root, Path.GetFileName(file.Location));
+                    foreach (TabPage tab in _tcCode.TabPages)
+                    {
+                        if (file.Location == tab.Tag.ToString())
+                            tab.Tag = location;
+                    }
+                    file.Location = location;
+                    continue;
+                }
                 // The node text must equal the directory name. Level-1 and deeper nodes are built
                 // from dir.Name, and roots cannot be renamed.
                 folder.Location = Path.Combine(root, node.Text);
@@ -493,12 +510,8 @@ namespace MiveZa.SqlSharp.CodeGen.Controls
             var tempFolder = node.Tag as TemplateFolder;
             try
             {
-                // A non-recursive delete throws on a non-empty folder. The finally block still
-                // removes the node and tab before the exception propagates.
+                // A non-recursive delete throws on a non-empty folder; the node and tab then stay.
                 Directory.Delete(tempFolder.Location);
-            }
-            finally
-            {
                 node.Remove();
                 var tabPages = new List<TabPage>();
                 foreach (TabPage tabPage in _tcCode.TabPages)
@@ -510,6 +523,10 @@ namespace MiveZa.SqlSharp.CodeGen.Controls
                     }
                 }
                 tabPages.ForEach(t=>_tcCode.TabPages.Remove(t));
+            }
+            catch (IOException ex)
+            {
+                MessageBox.Show(ex.Message);
             }
         }
 
