@@ -107,12 +107,12 @@ namespace MiveZa.SqlSharp.CodeGen
             FileInfo[] files = dir.GetFiles("*.xslt");
             foreach (FileInfo file in files)
             {
-                BuildMenuFromFile(item, file, folder);
+                item.DropDownItems.Add(BuildMenuFromFile(file, folder));
             }
             return item;
         }
 
-        private void BuildMenuFromFile(ToolStripMenuItem item, FileInfo file, TemplateFolder folder)
+        private ToolStripMenuItem BuildMenuFromFile(FileInfo file, TemplateFolder folder)
         {
             // The Tag carries the template path and its folder, and is what fileItem_Click passes
             // on.
@@ -122,7 +122,7 @@ namespace MiveZa.SqlSharp.CodeGen
                 Image = Resource.templateFile
             };
             subitem.Click += fileItem_Click;
-            item.DropDownItems.Add(subitem);
+            return subitem;
         }
 
         private List<ToolStripMenuItem> BuildMenusFromDir(DirectoryInfo dir, TemplateFolder folder)
@@ -140,7 +140,7 @@ namespace MiveZa.SqlSharp.CodeGen
             FileInfo[] files = dir.GetFiles("*.xslt");
             foreach (FileInfo file in files)
             {
-                BuildMenuFromFile(Item, file, folder);
+                ms.Add(BuildMenuFromFile(file, folder));
             }
             return ms;
         }

@@ -84,18 +84,18 @@ namespace MiveZa.SqlSharper.CodeGen
             }
             foreach (var fileInfo in dir.GetFiles("*.xslt"))
             {
-                BuildMenuFromFile(item, fileInfo, folder);
+                item.DropDownItems.Add(BuildMenuFromFile(fileInfo, folder));
             }
             return item;
         }
 
-        private void BuildMenuFromFile(ToolStripMenuItem item, FileInfo file, TemplateFolder folder)
+        private ToolStripMenuItem BuildMenuFromFile(FileInfo file, TemplateFolder folder)
         {
             var fileItem = new ToolStripMenuItem(Path.GetFileNameWithoutExtension(file.Name));
             fileItem.Tag = new TemplateFile {Location = file.FullName, Folder = folder};
             fileItem.Image = Resource.templateFile;
             fileItem.Click += fileItem_Click;
-            item.DropDownItems.Add(fileItem);
+            return fileItem;
         }
 
        
@@ -115,8 +115,8 @@ namespace MiveZa.SqlSharper.CodeGen
         }
 
         /// <summary>
-        /// Top-level variant: subfolders come back as the returned list, but .xslt files at this
-        /// level are attached straight to Item, not to the folder's MenuItemText parent.
+        /// Top-level variant: subfolders and then the .xslt files at this level come back as the
+        /// returned list, which BuildMenus puts under the folder's MenuItemText parent.
         /// </summary>
         private List<ToolStripMenuItem> BuildMenusFromDir(DirectoryInfo dir, TemplateFolder folder)
         {
@@ -129,7 +129,7 @@ namespace MiveZa.SqlSharper.CodeGen
             }
             foreach (var fileInfo in dir.GetFiles("*.xslt"))
             {
-                BuildMenuFromFile(Item, fileInfo, folder);
+                items.Add(BuildMenuFromFile(fileInfo, folder));
             }
             return items;
         }

@@ -40,7 +40,7 @@ namespace MiveZa.SqlSharper.CodeGen.Controls
 			_tcCode.DisplayStyleProvider.BorderColor = SystemColors.Control;
             _tcCode.DisplayStyleProvider.TextColor = SystemColors.WindowText;
 			_tcCode.TabClosing += TcCodeTabClosing;
-			_tcCode.TabIndexChanged += TcCodeTabIndexChanged;
+			_tcCode.SelectedIndexChanged += TcCodeTabIndexChanged;
 			splitContainer1.Panel2.BackColor = Color.White;
 			splitContainer1.Panel2.Controls.Add(_tcCode);
 			tsbNew.Enabled = false;
@@ -62,6 +62,7 @@ namespace MiveZa.SqlSharper.CodeGen.Controls
 
         private void TcCodeTabIndexChanged(object sender, EventArgs e)
         {
+            if (_tcCode.SelectedTab == null) return;
             var editor = _tcCode.SelectedTab.Controls[0] as CodeEditor;
             if (editor == null)
                 return;
@@ -218,11 +219,18 @@ namespace MiveZa.SqlSharper.CodeGen.Controls
                 {
                     RenameFile(e, name);
                 }
-                catch (IOException)
+                catch (FileNotFoundException)
                 {
                     MessageBox.Show("file is not exists.");
                     DeleteFileNode(e.Node);
 
+                }
+                catch (IOException ex)
+                {
+                    // Such as a template of the new name already there: the file and node stay as
+                    // they are.
+                    MessageBox.Show(ex.Message);
+                    e.CancelEdit = true;
                 }
             }
         }
@@ -235,8 +243,8 @@ namespace MiveZa.SqlSharper.CodeGen.Controls
             var loc = prevDir.Parent.FullName +"\\"+ name;
             Directory.Move(folder.Location, loc);
             folder.Location = loc;
-            // Rewrites the Location of each descendant folder from the new root and the node
-            // texts.
+            // Rewrites the Location of each descendant folder and file, and the paths of their
+            // open tabs, from the new root and the node texts.
             UpdateSubNodesTag(e.Node.Nodes,loc);
         }
 
@@ -247,9 +255,16 @@ namespace MiveZa.SqlSharper.CodeGen.Controls
                 var templateFolder = node.Tag as TemplateFolder;
                 if (templateFolder == null)
                 {
-                    // This stops at the first non-folder child. It depends on folder nodes coming
-                    // before file nodes, which BuildMenuFromDir and InsertFolder both arrange.
-                    break;
+                    // A file node: its path and that of its open tab move with the folder.
+                    var tempFile = (TemplateFile) node.Tag;
+                    var loc = Path.Combine(root, Path.GetFileName(tempFile.Location));
+                    foreach (TabPage t in _tcCode.TabPages)
+                    {
+                        if (tempFile.Location == t.Tag.ToString())
+                            t.Tag = loc;
+                    }
+                    tempFile.Location = loc;
+                    continue;
                 }
                 templateFolder.Location = Path.Combine(root, node.Text);
                 UpdateSubNodesTag(node.Nodes,templateFolder.Location);
@@ -466,14 +481,10 @@ namespace MiveZa.SqlSharper.CodeGen.Controls
 			if (MessageBox.Show("Are you sure to delete this folder?", Application.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1) != DialogResult.Yes) return;
 			var node = tvTemplate.SelectedNode;
 			var folder = node.Tag as TemplateFolder;
-			// The finally block removes the node and tabs even if the delete throws, and the
-			// exception still propagates.
+			// The node and tabs stay if the delete throws.
 			try
 			{
 				Directory.Delete(folder.Location,true);
-			}
-			finally
-			{
 				node.Remove();
 				var tempPages = new List<TabPage>();
 				foreach (TabPage t in _tcCode.TabPages)
@@ -486,6 +497,10 @@ namespace MiveZa.SqlSharper.CodeGen.Controls
 					}
 				}
 				tempPages.ForEach(t=>_tcCode.TabPages.Remove(t));
+			}
+			catch (IOException ex)
+			{
+				MessageBox.Show(ex.Message);
 			}
 		}
 
