@@ -35,8 +35,7 @@ namespace MiveZa.Database.Objects
             set
             {
                 refTable = value;
-                // Assigning null throws here, because Name is read before the lookup.
-                RefTableName = refTable.Name;
+                RefTableName = refTable?.Name;
                 refColumn = FindColumn(refColumnName, refTable);
             }
         }

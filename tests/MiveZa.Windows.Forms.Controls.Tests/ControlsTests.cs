@@ -68,6 +68,22 @@ namespace MiveZa.Windows.Forms.Controls.Tests
         }
 
         [Fact]
+        public void FileTreeViewKeepsARenamedFolderInItsParent()
+        {
+            var root = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
+            Directory.CreateDirectory(Path.Combine(root, "a"));
+            Directory.CreateDirectory(Path.Combine(root, "b"));
+            var tree = Shown(new FileTree {Dock = DockStyle.Fill});
+            var rootNode = tree.AddFolder(root, "root");
+
+            rootNode.Nodes[0].BeginEdit();
+            tree.Rename(rootNode.Nodes[0], "b/a");
+            Assert.True(Directory.Exists(Path.Combine(root, "a")));
+            Assert.False(Directory.Exists(Path.Combine(root, "b", "a")));
+            Directory.Delete(root, true);
+        }
+
+        [Fact]
         public void TreeViewMenuBindsPermittedMenusAndShowsForms()
         {
             var xml = new XmlDocument();

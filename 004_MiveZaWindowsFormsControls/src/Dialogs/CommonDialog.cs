@@ -35,7 +35,7 @@ namespace MiveZa.Windows.Forms.Controls.Dialogs
             // Draws a separator 4 px above the stage panel's bottom edge, inset 4 px from each
             // end.
             int bt = pnl.Bottom - 4;
-            e.Graphics.DrawLine(System.Drawing.Pens.DarkGray, 4, bt, this.Right - 4, bt);
+            e.Graphics.DrawLine(System.Drawing.Pens.DarkGray, 4, bt, pnl.Width - 4, bt);
         }
     }
 }

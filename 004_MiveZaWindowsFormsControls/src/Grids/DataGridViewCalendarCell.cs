@@ -26,8 +26,8 @@ namespace MiveZa.Windows.Forms.Controls.Grids
         {
             base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
             var c = DataGridView.EditingControl as DataGridViewCalendarEditingControl;
-            // Throws when Value is null or DBNull, because of the unboxing cast.
-            c.Value = (DateTime) Value;
+            // A null or DBNull value starts the picker at the current date, as a new row does.
+            c.Value = Value is DateTime ? (DateTime) Value : DateTime.Now;
             c.Format = DateTimePickerFormat.Custom;
             // The cell style's Format string becomes the picker's display format.
             c.CustomFormat = dataGridViewCellStyle.Format;

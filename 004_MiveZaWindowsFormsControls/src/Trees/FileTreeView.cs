@@ -196,7 +196,7 @@ namespace MiveZa.Windows.Forms.Controls.Trees
             string newFolder;
             if (IsFolderNode(e.Node))
             {
-                if (IncluseInvalidChar(s, Path.GetInvalidPathChars()))
+                if (IncluseInvalidChar(s, Path.GetInvalidFileNameChars()))
                 {
                     e.CancelEdit = true;
                     return;
