@@ -6,10 +6,11 @@ namespace EnvDTE {
 
     /// <summary>
     /// Local COM interop declaration carrying only the members the add-in calls, under the GUID of
-    /// the library interface.
+    /// the library interface; calls go through IDispatch by DispId.
     /// </summary>
     [ComImport]
     [Guid("1FA0E135-399A-4D2C-A4FE-D21E2480F921")]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [DefaultMember("Text")]
     public interface TextSelection {
         

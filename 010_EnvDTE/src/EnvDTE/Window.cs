@@ -10,6 +10,7 @@ namespace EnvDTE {
     /// </summary>
     [ComImport]
     [Guid("0BEAB46B-4C07-4F94-A8D7-1626020E4E53")]
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
     [DefaultMember("Caption")]
     public interface Window {
         
