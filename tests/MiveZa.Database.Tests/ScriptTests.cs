@@ -107,7 +107,7 @@ namespace MiveZa.Database.Tests
             var script = new TableModifier(data).GenerateScript();
 
             Assert.Contains("DROP INDEX Orders.IX_Orders_OrderDate;\r\nALTER TABLE [Orders] DROP COLUMN [OrderDate]", script);
-            Assert.Contains("N'MS_Description', 'Customers'' orders'", script);
+            Assert.Contains("N'MS_Description', N'Customers'' orders'", script);
         }
 
         [Fact]
