@@ -69,11 +69,12 @@ namespace MiveZa.Database
         public string DefaultDB
         {
             get => currentDb;
-            // Assigning calls ChangeDB every time, even when the value is unchanged.
+            // Assigning calls ChangeDB every time, even when the value is unchanged, before the
+            // name is kept, so a subclass sees the database it leaves.
             set
             {
+                ChangeDB(value);
                 currentDb = value;
-                ChangeDB(currentDb);
             }
         }
 

@@ -82,6 +82,8 @@ namespace MiveZa.Database.Tests
             var shop = new MsSql.MsSql(db.ConnectionString.Replace("Database=", "Initial Catalog="));
             shop.ChangeDB("Archive");
             Assert.Equal(new[] {"ImportLog", "OldOrder"}, shop.GetTables(TableItemOptions.Column).Select(t => t.Name));
+            shop.DefaultDB = "Shop";
+            Assert.Contains("Customer", shop.GetTables(TableItemOptions.Column).Select(t => t.Name));
         }
 
         [Fact]

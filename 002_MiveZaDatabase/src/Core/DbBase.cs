@@ -116,10 +116,10 @@ namespace MiveZa.Database.Core
             }
             set
             {
-                // Setting the default database also calls ChangeDB, which is empty here and left
-                // to subclasses.
+                // Setting the default database calls ChangeDB, which is empty here and left to
+                // subclasses, before the name is kept, so a subclass sees the database it leaves.
+                ChangeDB(value);
                 currentDb = value;
-                ChangeDB(currentDb);
             }
         }
 
