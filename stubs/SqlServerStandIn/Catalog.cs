@@ -353,9 +353,9 @@ namespace SqlServerStandIn
                     for (int i = 0; i < names.Length; i++) r.Add((short) i, names[i]);
                     return r;
                 case "sys.schemas":
-                    // The held objects all belong to dbo.
+                    // The schemas every database has (the principals but public), then those of the held objects.
                     r = new Rowset("name:s schema_id:i");
-                    foreach (var name in new[] {"dbo", "guest", "INFORMATION_SCHEMA", "sys"}) r.Add(name, r.Rows.Count + 1);
+                    foreach (var name in Principals.Skip(1)) r.Add(name, r.Rows.Count + 1);
                     return r;
                 case "information_schema.columns":
                     r = new Rowset("TABLE_CATALOG:s TABLE_SCHEMA:s TABLE_NAME:s COLUMN_NAME:s ORDINAL_POSITION:i COLUMN_DEFAULT:s IS_NULLABLE:s " +
