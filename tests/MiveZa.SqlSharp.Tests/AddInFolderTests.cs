@@ -20,7 +20,7 @@ namespace MiveZa.SqlSharp.Tests
             var configuration = Path.GetFileName(Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar)));
             var root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", ".."));
             var hostFolder = Path.Combine(root, "stubs", "SsmsHost", "bin", configuration, "net48");
-            var addIn = Path.Combine(root, "014_MiveZa", "bin", configuration, "net48", "MiveZa.SqlSharp.SSMS.dll");
+            var addIn = Path.Combine(root, "MiveZa", "bin", configuration, "net48", "MiveZa.SqlSharp.SSMS.dll");
             var domain = AppDomain.CreateDomain("SSMS", null, new AppDomainSetup { ApplicationBase = hostFolder });
             try
             {
