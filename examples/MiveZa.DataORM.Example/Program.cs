@@ -1,4 +1,4 @@
-// Saves, queries and deletes one entity through 006's RepostoryHelper<T>, against the SQL Server
+// Saves, queries and deletes one entity through MiveZa.Data.ORM's RepostoryHelper<T>, against the SQL Server
 // stand-in started in-process with its sample data (database Archive, table OldOrder).
 using System;
 using System.Data;

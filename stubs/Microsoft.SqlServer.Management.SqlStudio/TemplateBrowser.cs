@@ -1,4 +1,4 @@
-// SSMS stand-in: the Template Browser of SSMS's studio assembly. 013's TemplateBrowserHelper reads
+// SSMS stand-in: the Template Browser of SSMS's studio assembly. SqlSharp.Util's TemplateBrowserHelper reads
 // its selected folder by reflection (templateTreeView, SelectedFolder, Folder.FullPath).
 using System.IO;
 using System.Linq;

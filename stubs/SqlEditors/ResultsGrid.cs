@@ -1,5 +1,5 @@
 // SSMS stand-in: the results pane of a query window (its result sets and their grids), with the
-// private members under the names that 013's ResultsGridHelper reads by reflection.
+// private members under the names that SqlSharp.Util's ResultsGridHelper reads by reflection.
 using System.Collections;
 using System.Data;
 using System.Globalization;
