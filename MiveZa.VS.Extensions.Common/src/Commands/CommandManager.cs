@@ -170,7 +170,7 @@ namespace MiveZa.VS.Extensions.Common.Commands
         #region Private Methods
        
 
-        private Command AddCommond(CommandMenu menu)
+        private Command AddCommand(CommandMenu menu)
         {
             object[] contextGUIDS = new object[] {};
             Command cmd = null;
@@ -258,7 +258,7 @@ namespace MiveZa.VS.Extensions.Common.Commands
             }
             else
             {
-                var cmd = AddCommond(menu);
+                var cmd = AddCommand(menu);
                 toolsMenu = AddCommandBarButton(menu, cmd);
             }
             toolsMenu.Caption = menu.Text;
@@ -280,7 +280,7 @@ namespace MiveZa.VS.Extensions.Common.Commands
                 menu.SubMenus.ForEach(sub =>AddSubMenu(popup, sub));
                 return;
             }
-            var cmd = AddCommond(menu);
+            var cmd = AddCommand(menu);
             var bar = (CommandBarButton)cmd.AddControl(parentMenu.CommandBar, parentMenu.Controls.Count+menu.Position);
             FormatCommandBarButton(menu, bar);
             _menus.Add(bar);
@@ -290,7 +290,7 @@ namespace MiveZa.VS.Extensions.Common.Commands
 
         private void AddButton(CommandButton button)
         {
-            var cmd = AddCommond(button);
+            var cmd = AddCommand(button);
             var btn = AddCommandBarButton(button, cmd);
             btn.Style = MsoButtonStyle.msoButtonIcon;
         }
