@@ -200,13 +200,13 @@ namespace MiveZa.VS.Extensions.Common.Commands
             CommandBar parent = commandBars[menu.AttachTo];
             
             //remove if exists
-            foreach (CommandBarControl btn1 in parent.Controls)
+            foreach (CommandBarControl control in parent.Controls)
             {
                 // Removes one control with the same caption so that loading again does not
                 // duplicate the button.
-                if (btn1.Caption == menu.Text)
+                if (control.Caption == menu.Text)
                 {
-                    btn1.Delete(false);
+                    control.Delete(false);
                     break;
                 }
             }
@@ -281,9 +281,9 @@ namespace MiveZa.VS.Extensions.Common.Commands
                 return;
             }
             var cmd = AddCommand(menu);
-            var bar = (CommandBarButton)cmd.AddControl(parentMenu.CommandBar, parentMenu.Controls.Count+menu.Position);
-            FormatCommandBarButton(menu, bar);
-            _menus.Add(bar);
+            var btn = (CommandBarButton)cmd.AddControl(parentMenu.CommandBar, parentMenu.Controls.Count+menu.Position);
+            FormatCommandBarButton(menu, btn);
+            _menus.Add(btn);
            
         }
 
