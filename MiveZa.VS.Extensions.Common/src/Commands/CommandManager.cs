@@ -170,7 +170,7 @@ namespace MiveZa.VS.Extensions.Common.Commands
         #region Private Methods
        
 
-        private Command AddCommond(CommandMenu menu)
+        private Command AddCommand(CommandMenu menu)
         {
             object[] contextGUIDS = new object[] {};
             Command cmd = null;
@@ -200,13 +200,13 @@ namespace MiveZa.VS.Extensions.Common.Commands
             CommandBar parent = commandBars[menu.AttachTo];
             
             //remove if exists
-            foreach (CommandBarControl btn1 in parent.Controls)
+            foreach (CommandBarControl control in parent.Controls)
             {
                 // Removes one control with the same caption so that loading again does not
                 // duplicate the button.
-                if (btn1.Caption == menu.Text)
+                if (control.Caption == menu.Text)
                 {
-                    btn1.Delete(false);
+                    control.Delete(false);
                     break;
                 }
             }
@@ -258,7 +258,7 @@ namespace MiveZa.VS.Extensions.Common.Commands
             }
             else
             {
-                var cmd = AddCommond(menu);
+                var cmd = AddCommand(menu);
                 toolsMenu = AddCommandBarButton(menu, cmd);
             }
             toolsMenu.Caption = menu.Text;
@@ -280,17 +280,17 @@ namespace MiveZa.VS.Extensions.Common.Commands
                 menu.SubMenus.ForEach(sub =>AddSubMenu(popup, sub));
                 return;
             }
-            var cmd = AddCommond(menu);
-            var bar = (CommandBarButton)cmd.AddControl(parentMenu.CommandBar, parentMenu.Controls.Count+menu.Position);
-            FormatCommandBarButton(menu, bar);
-            _menus.Add(bar);
+            var cmd = AddCommand(menu);
+            var btn = (CommandBarButton)cmd.AddControl(parentMenu.CommandBar, parentMenu.Controls.Count+menu.Position);
+            FormatCommandBarButton(menu, btn);
+            _menus.Add(btn);
            
         }
 
 
         private void AddButton(CommandButton button)
         {
-            var cmd = AddCommond(button);
+            var cmd = AddCommand(button);
             var btn = AddCommandBarButton(button, cmd);
             btn.Style = MsoButtonStyle.msoButtonIcon;
         }
