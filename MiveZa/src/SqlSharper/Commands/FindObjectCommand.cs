@@ -23,7 +23,7 @@ namespace MiveZa.SqlSharper.Commands
             }
             // The same GUID is used to create the window, so this finds an existing instance and
             // only one window is ever opened.
-            EnvDTE.Window window = WindowHelper.FindWindowByGuid("{35F56F0D-4D0D-433C-9061-6C51639E3B2D}");
+            EnvDTE.Window window = WindowHelper.FindWindowByGuid(Controls.Guids.FindObjectView);
             if(window!=null)
             {
                 window.Activate();
@@ -38,7 +38,7 @@ namespace MiveZa.SqlSharper.Commands
             winfo.Width = 450;
             winfo.Height = 350;
             // Must match the GUID searched for above, or every call opens another window.
-            winfo.Guid = "{35F56F0D-4D0D-433C-9061-6C51639E3B2D}";
+            winfo.Guid = Controls.Guids.FindObjectView;
 
             WindowHelper.AddWindow(winfo);
         }
