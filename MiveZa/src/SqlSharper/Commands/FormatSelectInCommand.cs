@@ -29,10 +29,10 @@ namespace MiveZa.SqlSharper.Commands
         protected void Format(string selectedCode, bool chars)
         {
             //remove redundant return character
-            string tmp = selectedCode.Trim(new char[] { '\n' });
+            selectedCode = selectedCode.Trim(new char[] { '\n' });
             // Trims newlines first and then carriage returns, so leading and trailing line breaks
             // do not create empty list entries.
-            selectedCode = tmp.Trim(new char[] { '\r' });
+            selectedCode = selectedCode.Trim(new char[] { '\r' });
             //replace returns
             selectedCode = selectedCode.Replace("\r\n", chars ? "'," + "\r\n'" : ",\r\n");
             if (chars)

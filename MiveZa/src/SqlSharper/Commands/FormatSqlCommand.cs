@@ -20,7 +20,7 @@ namespace MiveZa.SqlSharper.Commands
         {
             // Works on the active document through the DTE; when no text document is active, there
             // is nothing to format.
-            var doc = (TextDocument) ((_DTE) ServiceCache.ExtensibilityModel.Application).ActiveDocument?.Object(null);
+            var doc = (TextDocument) ServiceCache.ExtensibilityModel.Application.ActiveDocument?.Object(null);
             if (doc == null)
                 return;
             var selectedSql = DocumentHelper.GetActiveDocumentSelectionText();
@@ -66,10 +66,9 @@ namespace MiveZa.SqlSharper.Commands
             scriptGenertorOptions.SqlVersion = SqlVersion.Sql100;
             scriptGenertorOptions.KeywordCasing = KeywordCasing.Uppercase;
             SqlScriptGenerator scriptGenertor = new Sql100ScriptGenerator(scriptGenertorOptions);
-            var script= sql;
             TSqlFragment fragment;
             IList<ParseError> errors;
-            using (var reader = new StringReader(script))
+            using (var reader = new StringReader(sql))
             {
                 fragment = parser.Parse(reader, out errors);
             }
