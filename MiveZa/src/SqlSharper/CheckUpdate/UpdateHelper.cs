@@ -164,9 +164,9 @@ namespace MiveZa.SqlSharper.CheckUpdate
 
 		private void Update(string zipPath)
 		{
-			var ps = new[] { zipPath, Common.AppRoot, "ssms", Application.StartupPath + "\\ssms.exe" };
+			var updaterArgs = new[] { zipPath, Common.AppRoot, "ssms", Application.StartupPath + "\\ssms.exe" };
 
-			Process.Start(Common.AppRoot + "\\" + UpdaterExe, string.Join("|", ps));
+			Process.Start(Common.AppRoot + "\\" + UpdaterExe, string.Join("|", updaterArgs));
 		}
 	}
 }

@@ -28,12 +28,12 @@ namespace MiveZa.SqlSharper.Commands
             if (_dbNode == null)
                 return;
             Action action = Cache;
-            var ff= new FormLoading(action,string.Format("Caching {0}.{1}", _dbNode.Server, _dbNode.Database));
-            ff.StartPosition = FormStartPosition.Manual;
+            var loadingForm= new FormLoading(action,string.Format("Caching {0}.{1}", _dbNode.Server, _dbNode.Database));
+            loadingForm.StartPosition = FormStartPosition.Manual;
             // Places the loading form at the bottom-right corner of the primary screen's working
             // area, so it stays clear of the editor.
-            ff.Location = new Point(Screen.PrimaryScreen.WorkingArea.Right - ff.Width, Screen.PrimaryScreen.WorkingArea.Bottom - ff.Height);
-            ff.Show();
+            loadingForm.Location = new Point(Screen.PrimaryScreen.WorkingArea.Right - loadingForm.Width, Screen.PrimaryScreen.WorkingArea.Bottom - loadingForm.Height);
+            loadingForm.Show();
         }
 
         #endregion

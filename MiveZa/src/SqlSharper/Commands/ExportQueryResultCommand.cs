@@ -31,9 +31,9 @@ namespace MiveZa.SqlSharper.Commands
             try
             {
 
-                Action copysql = ExportData;
+                Action exportAction = ExportData;
 
-                FormLoading loadingForm = new FormLoading(copysql, null);
+                FormLoading loadingForm = new FormLoading(exportAction, null);
                 loadingForm.ShowDialog();
                 _exportStatus = 2;
                 if (_dsExport != null)

@@ -18,8 +18,8 @@ namespace MiveZa.SqlSharper.Commands
                 return;
             // True when the selection contains any character other than a digit or whitespace.
             // Such values are then quoted as strings. Pure numbers stay bare.
-            var isnumber = Regex.IsMatch(selectedCode, @"[^0-9\s]", RegexOptions.Compiled);
-            Format(selectedCode,isnumber);
+            var hasChar = Regex.IsMatch(selectedCode, @"[^0-9\s]", RegexOptions.Compiled);
+            Format(selectedCode,hasChar);
         }
 
         /// <summary>
