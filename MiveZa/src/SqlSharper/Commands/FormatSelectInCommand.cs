@@ -18,8 +18,8 @@ namespace MiveZa.SqlSharper.Commands
                 return;
             // True when the selection contains any character other than a digit or whitespace.
             // Such values are then quoted as strings. Pure numbers stay bare.
-            var isnumber = Regex.IsMatch(selectedCode, @"[^0-9\s]", RegexOptions.Compiled);
-            Format(selectedCode,isnumber);
+            var hasChar = Regex.IsMatch(selectedCode, @"[^0-9\s]", RegexOptions.Compiled);
+            Format(selectedCode,hasChar);
         }
 
         /// <summary>
@@ -29,10 +29,10 @@ namespace MiveZa.SqlSharper.Commands
         protected void Format(string selectedCode, bool chars)
         {
             //remove redundant return character
-            string tmp = selectedCode.Trim(new char[] { '\n' });
+            selectedCode = selectedCode.Trim(new char[] { '\n' });
             // Trims newlines first and then carriage returns, so leading and trailing line breaks
             // do not create empty list entries.
-            selectedCode = tmp.Trim(new char[] { '\r' });
+            selectedCode = selectedCode.Trim(new char[] { '\r' });
             //replace returns
             selectedCode = selectedCode.Replace("\r\n", chars ? "'," + "\r\n'" : ",\r\n");
             if (chars)
