@@ -25,14 +25,14 @@ namespace MiveZa.Windows.Forms.Controls.Grids
                                                       DataGridViewCellStyle dataGridViewCellStyle)
         {
             base.InitializeEditingControl(rowIndex, initialFormattedValue, dataGridViewCellStyle);
-            var c = DataGridView.EditingControl as DataGridViewCalendarEditingControl;
+            var editingControl = DataGridView.EditingControl as DataGridViewCalendarEditingControl;
             // A null or DBNull value starts the picker at the current date, as a new row does.
-            c.Value = Value is DateTime ? (DateTime) Value : DateTime.Now;
-            c.Format = DateTimePickerFormat.Custom;
+            editingControl.Value = Value is DateTime ? (DateTime) Value : DateTime.Now;
+            editingControl.Format = DateTimePickerFormat.Custom;
             // The cell style's Format string becomes the picker's display format.
-            c.CustomFormat = dataGridViewCellStyle.Format;
+            editingControl.CustomFormat = dataGridViewCellStyle.Format;
             // The owning column must be a DataGridViewCalendarColumn, or the cast throws.
-            c.ShowUpDown = ((DataGridViewCalendarColumn) OwningColumn).ShowUpDown;
+            editingControl.ShowUpDown = ((DataGridViewCalendarColumn) OwningColumn).ShowUpDown;
         }
     }
 }

@@ -31,11 +31,11 @@ namespace MiveZa.Windows.Forms.Controls.Trees
             {
                 // Throws when nothing is selected, and for a file node it relies on the file
                 // having a parent node.
-                var s = IsFolderNode(SelectedNode) ? SelectedNode.Tag.ToString() : SelectedNode.Parent.Tag.ToString();
+                var folder = IsFolderNode(SelectedNode) ? SelectedNode.Tag.ToString() : SelectedNode.Parent.Tag.ToString();
                 // The trailing backslash lets callers append a file name directly.
-                if (!s.EndsWith("\\"))
-                    s = s + "\\";
-                return s;
+                if (!folder.EndsWith("\\"))
+                    folder = folder + "\\";
+                return folder;
             }
         }
 
@@ -145,7 +145,7 @@ namespace MiveZa.Windows.Forms.Controls.Trees
         /// <summary>
         /// True when any character of the name appears in the given set.
         /// </summary>
-        private static bool IncluseInvalidChar(string name, char[] invalidChars)
+        private static bool IncludesInvalidChar(string name, char[] invalidChars)
         {
             var c = from o in name
                     from invalidChar in invalidChars
@@ -186,25 +186,25 @@ namespace MiveZa.Windows.Forms.Controls.Trees
                 e.CancelEdit = true;
                 return;
             }
-            var s = e.Label.Trim();
-            if (string.IsNullOrEmpty(s))
+            var newName = e.Label.Trim();
+            if (string.IsNullOrEmpty(newName))
             {
                 e.CancelEdit = true;
                 return;
             }
-            DirectoryInfo df;
+            DirectoryInfo folderInfo;
             string newFolder;
             if (IsFolderNode(e.Node))
             {
-                if (IncluseInvalidChar(s, Path.GetInvalidFileNameChars()))
+                if (IncludesInvalidChar(newName, Path.GetInvalidFileNameChars()))
                 {
                     e.CancelEdit = true;
                     return;
                 }
-                df = new DirectoryInfo(e.Node.Tag.ToString());
+                folderInfo = new DirectoryInfo(e.Node.Tag.ToString());
                 // The new name is placed beside the old folder. A root folder with no parent
                 // throws here.
-                newFolder = string.Format("{0}\\{1}", df.Parent.FullName, s);
+                newFolder = string.Format("{0}\\{1}", folderInfo.Parent.FullName, newName);
                 // Refusing an existing target keeps Directory.Move from failing on a name clash.
                 if (Directory.Exists(newFolder))
                 {
@@ -220,13 +220,13 @@ namespace MiveZa.Windows.Forms.Controls.Trees
             }
             else //file node
             {
-                if (IncluseInvalidChar(s, Path.GetInvalidFileNameChars()))
+                if (IncludesInvalidChar(newName, Path.GetInvalidFileNameChars()))
                 {
                     e.CancelEdit = true;
                     return;
                 }
-                var df2 = Path.GetDirectoryName(e.Node.Tag.ToString());
-                var newFile = df2 + "\\" + s;
+                var folder = Path.GetDirectoryName(e.Node.Tag.ToString());
+                var newFile = folder + "\\" + newName;
                 if (File.Exists(newFile))
                 {
                     e.CancelEdit = true;
@@ -260,18 +260,18 @@ namespace MiveZa.Windows.Forms.Controls.Trees
             }
             targetNode = IsFolderNode(targetNode) ? targetNode : targetNode.Parent;
             var folder = targetNode.Tag.ToString();
-            var sourceNode = dropNode.Tag.ToString();
+            var sourcePath = dropNode.Tag.ToString();
             SelectedNode = targetNode; //select taget node
             // Substring keeps the leading backslash, so the result contains a double backslash,
             // e.g. "C:\a" + "\" + "\b.txt".
-            var newFile = folder + "\\" + sourceNode.Substring(sourceNode.LastIndexOf('\\'));
+            var newPath = folder + "\\" + sourcePath.Substring(sourcePath.LastIndexOf('\\'));
             if (IsFolderNode(dropNode))
             {
-                if (Directory.Exists(newFile))
+                if (Directory.Exists(newPath))
                 {
                     return; //cancel
                 }
-                Directory.Move(sourceNode, newFile);
+                Directory.Move(sourcePath, newPath);
                 // After a folder move the target is reloaded from disk, so the moved subtree gets
                 // fresh paths.
                 dropNode.Remove();
@@ -279,14 +279,14 @@ namespace MiveZa.Windows.Forms.Controls.Trees
             }
             else
             {
-                if (File.Exists(newFile))
+                if (File.Exists(newPath))
                 {
                     return; //cancel
                 }
-                File.Move(sourceNode, newFile);
+                File.Move(sourcePath, newPath);
                 dropNode.Remove();
                 // InsertFile uses SelectedNode, which is why the target was selected above.
-                InsertFile(newFile);
+                InsertFile(newPath);
             }
             targetNode.Expand();
         }

@@ -9,7 +9,7 @@ namespace MiveZa.Windows.Forms.Controls.Trees
         /// Writes each node as an Item element with a Title attribute and its Tag as a CDATA child,
         /// saving only when a path is given.
         /// </summary>
-        public static XmlDocument TreeView2Xml(TreeView treeView1, string filePath)
+        public static XmlDocument TreeView2Xml(TreeView treeView, string filePath)
         {
             var doc = new XmlDocument();
             doc.LoadXml("<Menu></Menu>");
@@ -17,7 +17,7 @@ namespace MiveZa.Windows.Forms.Controls.Trees
             var dec = doc.CreateXmlDeclaration("1.0", "utf-8", "yes");
             doc.InsertBefore(dec, rootNode);
 
-            TreeNode2Xml(treeView1.Nodes, rootNode);
+            TreeNode2Xml(treeView.Nodes, rootNode);
             if (!string.IsNullOrEmpty(filePath))
                 doc.Save(filePath);
             return doc;
@@ -25,13 +25,13 @@ namespace MiveZa.Windows.Forms.Controls.Trees
 
 
       
-        public static void Xml2TreeView(XmlDocument xmlDoc, TreeView treeView1)
+        public static void Xml2TreeView(XmlDocument xmlDoc, TreeView treeView)
         {
             XmlNodeList rootNode = xmlDoc.DocumentElement.ChildNodes;
-            treeView1.BeginUpdate();
-            treeView1.Nodes.Clear();
-            XmlNode2TreeNode(rootNode, treeView1.Nodes);
-            treeView1.EndUpdate();
+            treeView.BeginUpdate();
+            treeView.Nodes.Clear();
+            XmlNode2TreeNode(rootNode, treeView.Nodes);
+            treeView.EndUpdate();
         }
 
 
@@ -55,9 +55,9 @@ namespace MiveZa.Windows.Forms.Controls.Trees
             }
         }
 
-        private static void XmlNode2TreeNode(XmlNodeList xmlNode, TreeNodeCollection treeNode)
+        private static void XmlNode2TreeNode(XmlNodeList xmlNodes, TreeNodeCollection treeNodes)
         {
-            foreach (XmlNode xn in xmlNode)
+            foreach (XmlNode xn in xmlNodes)
             {
                 if (xn.NodeType == XmlNodeType.Element)
                 {
@@ -74,7 +74,7 @@ namespace MiveZa.Windows.Forms.Controls.Trees
                         }
                         XmlNode2TreeNode(xn.ChildNodes, tn.Nodes);
                     }
-                    treeNode.Add(tn);
+                    treeNodes.Add(tn);
                 }
             }
         }
