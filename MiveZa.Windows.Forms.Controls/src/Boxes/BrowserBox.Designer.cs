@@ -71,7 +71,7 @@ namespace MiveZa.Windows.Forms.Controls.Boxes
             btnClear.UseVisualStyleBackColor = true;
             btnClear.Visible = false;
             btnClear.Click += new System.EventHandler(btnClear_Click);
-            btnClear.SizeChanged += new System.EventHandler(SelectBox_SizeChanged);
+            btnClear.SizeChanged += new System.EventHandler(BrowserBox_SizeChanged);
             // 
             // BrowserBox
             // 
@@ -83,7 +83,7 @@ namespace MiveZa.Windows.Forms.Controls.Boxes
             Margin = new System.Windows.Forms.Padding(4, 4, 4, 4);
             Name = "BrowserBox";
             Size = new System.Drawing.Size(410, 30);
-            SizeChanged += new System.EventHandler(SelectBox_SizeChanged);
+            SizeChanged += new System.EventHandler(BrowserBox_SizeChanged);
             ResumeLayout(false);
             PerformLayout();
         }

@@ -44,7 +44,7 @@ namespace MiveZa.Windows.Forms.Controls.Boxes
         /// layout. For example, with width 410, buttons 28 wide and padding 4: Clear sits at 382,
         /// Select at 350, and the text box is 346 wide.
         /// </summary>
-        private void SelectBox_SizeChanged(object sender, EventArgs e)
+        private void BrowserBox_SizeChanged(object sender, EventArgs e)
         {
             if (btnClear.Visible)
             {

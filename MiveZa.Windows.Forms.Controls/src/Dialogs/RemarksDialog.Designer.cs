@@ -66,7 +66,7 @@ namespace MiveZa.Windows.Forms.Controls.Dialogs
             MinimizeBox = false;
             Name = "RemarksDialog";
             ShowInTaskbar = false;
-            Load += new System.EventHandler(ReasonBox_Load);
+            Load += new System.EventHandler(RemarksDialog_Load);
             ResumeLayout(false);
             PerformLayout();
         }

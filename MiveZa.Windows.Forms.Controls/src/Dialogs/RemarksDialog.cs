@@ -92,7 +92,7 @@ namespace MiveZa.Windows.Forms.Controls.Dialogs
             Height = button1.Bottom + 40;
         }
 
-        private void ReasonBox_Load(object sender, EventArgs e)
+        private void RemarksDialog_Load(object sender, EventArgs e)
         {
             txtReason.Focus();
         }

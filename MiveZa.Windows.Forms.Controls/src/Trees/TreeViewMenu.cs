@@ -18,7 +18,7 @@ namespace MiveZa.Windows.Forms.Controls.Trees
 
         public TreeViewMenu()
         {
-            NodeMouseClick += FunctionMenuTreeView_NodeMouseClick;
+            NodeMouseClick += TreeViewMenu_NodeMouseClick;
         }
 
         public string MenuNodeName { get; set; } = "Menu";
@@ -103,7 +103,7 @@ namespace MiveZa.Windows.Forms.Controls.Trees
             }
         }
 
-        private void FunctionMenuTreeView_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
+        private void TreeViewMenu_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
         {
             ShowFormForTreeNode(e.Node);
         }
