@@ -69,11 +69,11 @@ namespace MiveZa.SSMS.Demo.MenuItems
                 var msSql = new Database.MsSql.MsSql(dbObjectContext.ConnectionString);
                 var table = msSql.GetTable(dbObjectContext.Name);
                 var codeInfo = new CodeInfo<Table>(table, dbObjectContext.Server, dbObjectContext.Database);
-                var objSring = codeInfo.GetXmlStringFromObject();
-                var tempPath = GetSpTemplatePath(item.Tag.ToString());
+                var objectXml = codeInfo.GetXmlStringFromObject();
+                var templatePath = GetSpTemplatePath(item.Tag.ToString());
                 // The table's metadata is serialized to XML and transformed by the XSLT template
                 // into the script text.
-                var code = Util.CodeGenerator.GenerateFromFile(tempPath, objSring);
+                var code = Util.CodeGenerator.GenerateFromFile(templatePath, objectXml);
                 // Opening the blank script makes it the active document, so it must come before
                 // reading ActiveDocument below.
                 ServiceCache.ScriptFactory.CreateNewBlankScript(ScriptType.Sql);

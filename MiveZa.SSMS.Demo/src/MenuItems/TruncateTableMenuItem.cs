@@ -41,14 +41,14 @@ namespace MiveZa.SSMS.Demo.MenuItems
                 string databaseName = match.Groups["Database"].Value;
                 string connectionString = Parent.Connection.ConnectionString + ";Database=" + databaseName;
                 // Doubling "]" keeps the schema and the name inside the brackets, so a]b becomes [a]]b].
-                var sql = new SqlCommand(string.Format("TRUNCATE TABLE [{0}].[{1}]", match.Groups["Schema"].Value.Replace("]", "]]"), tableName.Replace("]", "]]")));
+                var command = new SqlCommand(string.Format("TRUNCATE TABLE [{0}].[{1}]", match.Groups["Schema"].Value.Replace("]", "]]"), tableName.Replace("]", "]]")));
                 using (var connection = new SqlConnection(connectionString))
                 {
                     try
                     {
-                        sql.Connection = connection;
+                        command.Connection = connection;
                         connection.Open();
-                        sql.ExecuteNonQuery();
+                        command.ExecuteNonQuery();
                         // Reached only if ExecuteNonQuery did not throw.
                         MessageBox.Show("Done.", "SQL Sharp Demo", MessageBoxButtons.OK, MessageBoxIcon.Information);
                     }
