@@ -77,7 +77,7 @@ namespace MiveZa.SSMS.Demo.MenuItems
                 // Opening the blank script makes it the active document, so it must come before
                 // reading ActiveDocument below.
                 ServiceCache.ScriptFactory.CreateNewBlankScript(ScriptType.Sql);
-                TextDocument textDocument = (TextDocument)((_DTE)ServiceCache.ExtensibilityModel.Application).ActiveDocument.Object(null);
+                TextDocument textDocument = (TextDocument)ServiceCache.ExtensibilityModel.Application.ActiveDocument.Object(null);
                 // Inserts at the end point of the new empty document, so the script fills it.
                 textDocument.EndPoint.CreateEditPoint().Insert(code);
             }
