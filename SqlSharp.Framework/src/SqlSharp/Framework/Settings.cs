@@ -13,8 +13,8 @@ namespace SqlSharp.Framework
         /// </summary>
         public void Save(T t, string storedPath)
         {
-            string x = MiveZa.Xml.XmlSerializerHelper.GetXmlStringFromObject<T>(t);
-            MiveZa.IO.FileIO.WriteText(storedPath, x); 
+            string xml = MiveZa.Xml.XmlSerializerHelper.GetXmlStringFromObject<T>(t);
+            MiveZa.IO.FileIO.WriteText(storedPath, xml); 
         }
     }
 }
