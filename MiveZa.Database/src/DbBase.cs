@@ -154,16 +154,16 @@ namespace MiveZa.Database
         /// </summary>
         public virtual void ExecuteBatch(string queryText)
         {
-            var sArray = queryText.Split(';');
+            var sqls = queryText.Split(';');
             // If any statement throws, Commit is never reached and disposing the transaction
             // leaves the work uncommitted.
             using var trans = DbHelper.BeginTransaction();
-            foreach (var q in sArray)
+            foreach (var sql in sqls)
             {
                 // Blank pieces, such as the one after a trailing ';', are skipped.
-                if (q.Trim().Length > 0)
+                if (sql.Trim().Length > 0)
                 {
-                    DbHelper.ExecuteNonQuery(trans, q);
+                    DbHelper.ExecuteNonQuery(trans, sql);
                 }
             }
 

@@ -24,22 +24,22 @@ namespace MiveZa.Database.Core
             get
             {
                 //去掉drop的列
-                var draps = GetDropingColumns();
+                var drops = GetDropingColumns();
                 var orgFields = OrigTable.Columns;
 
                 var newFields = NewTable.Columns;
                 int j = 0;
-                foreach (Column t in orgFields)
+                foreach (Column origColumn in orgFields)
                 {
-                    if (draps.Contains(t.Name)) continue;
+                    if (drops.Contains(origColumn.Name)) continue;
                     // More surviving original columns than new ones ends the check as unchanged
                     // rather than reading past the end of the new list.
                     if (j == newFields.Count) return false;
                     Column newColumn = NewTable.Columns[j];
                     // Names compare case-insensitively, so a change in letter case alone never
                     // forces a rebuild.
-                    if (string.Compare(t.Name, newColumn.Name, true) != 0
-                        && !IsColumnRenamedOnly(t,newColumn))
+                    if (string.Compare(origColumn.Name, newColumn.Name, true) != 0
+                        && !IsColumnRenamedOnly(origColumn,newColumn))
                         return true;
                     j++;
                 }
@@ -284,10 +284,10 @@ namespace MiveZa.Database.Core
                      {
                          // Lookup ignores case, as the other column matches do; an OriginalName that
                          // names no original column is no rename.
-                         var o = OrigTable.Columns.FirstOrDefault(oc => string.Compare(oc.Name, c.OriginalName, true) == 0);
+                         var origColumn = OrigTable.Columns.FirstOrDefault(oc => string.Compare(oc.Name, c.OriginalName, true) == 0);
                          // Description is not compared, so a column whose description also changed
                          // still counts as renamed only.
-                         if (o != null && IsColumnRenamedOnly(c, o))
+                         if (origColumn != null && IsColumnRenamedOnly(c, origColumn))
                              columns.Add(c);
                      }
                  });

@@ -52,8 +52,8 @@ namespace MiveZa.Database.Core
                 connectionString += ";";
             // The lazy capture stops at the first ';' and the match ignores case, so
             // "Server=x;User Id=sa" with "user id" yields "sa".
-            var patten = string.Format("{0}\\s*=\\s*(?<key>.*?);", itemName);
-            var regex = new Regex(patten, RegexOptions.IgnoreCase);
+            var pattern = string.Format("{0}\\s*=\\s*(?<key>.*?);", itemName);
+            var regex = new Regex(pattern, RegexOptions.IgnoreCase);
             var match = regex.Match(connectionString);
             if (match != null)
                 return match.Groups["key"].Value;

@@ -33,7 +33,7 @@ namespace MiveZa.Database.Core.Helpers
                 // The file is named after the runtime type, so for a type named T it reads "<base
                 // dir>\Keywords\T.txt".
                 var path = string.Format("{0}\\Keywords\\{1}.txt", AppDomain.CurrentDomain.BaseDirectory, type.Name);
-                var l = new List<string>();
+                var words = new List<string>();
                 using (var sr = new StreamReader(path)) 
                 {
                     while (sr.Peek() >= 0)
@@ -41,10 +41,10 @@ namespace MiveZa.Database.Core.Helpers
                         // Surrounding whitespace is trimmed and blank lines are skipped.
                         string txtLine = sr.ReadLine().Trim();
                         if (!string.IsNullOrEmpty(txtLine))
-                            l.Add(txtLine);
+                            words.Add(txtLine);
                     }
                 }
-                keywords.Add(type, l);
+                keywords.Add(type, words);
             }
             return keywords[type];
         }

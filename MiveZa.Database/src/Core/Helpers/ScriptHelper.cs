@@ -11,8 +11,8 @@ namespace MiveZa.Database.Core.Helpers
 {
     public static class ScriptHelper
     {
-        private const string MsSqlIndentityOffStatement = "SET   IDENTITY_INSERT   {0}   OFF";
-        private const string MsSqlIndentityOnStatement = "SET   IDENTITY_INSERT   {0}   ON";
+        private const string MsSqlIdentityOffStatement = "SET   IDENTITY_INSERT   {0}   OFF";
+        private const string MsSqlIdentityOnStatement = "SET   IDENTITY_INSERT   {0}   ON";
         private static string appDir;
 
         public static string GenerateAlterTableStatement(DbBase server, Table table)
