@@ -734,15 +734,13 @@ namespace MiveZa.Data
 
             if (externalConnection != null)
             {
-                var scalar = RunScalar(GetOpenedConnection(), null, commandText, commandType,
+                return RunScalar(GetOpenedConnection(), null, commandText, commandType,
                     commandParameters);
-                return scalar;
             }
 
             using (var conn = GetOpenedConnection())
             {
-                var scalar = RunScalar(conn, null, commandText, commandType, commandParameters);
-                return scalar;
+                return RunScalar(conn, null, commandText, commandType, commandParameters);
             }
         }
 

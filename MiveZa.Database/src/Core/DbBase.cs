@@ -358,7 +358,7 @@ namespace MiveZa.Database.Core
         /// </summary>
         public virtual Table GetTable(string name)
         {
-            var t = new Table
+            return new Table
                         {
                             Name = name,
                             Description = GetTableDesc(name),
@@ -368,7 +368,6 @@ namespace MiveZa.Database.Core
                             Indices = GetIndices(name),
                             Children = GetChildren(name),
                         };
-            return t;
         }
 
         public virtual string GetTableDesc(string name){ return string.Empty;}

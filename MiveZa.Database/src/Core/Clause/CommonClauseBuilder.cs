@@ -27,10 +27,9 @@ namespace MiveZa.Database.Core.Clause
         //some db need Constraint object to create fk,like SqlServer,Access,so they need override this method.
         public virtual string CreateFKClause(ForeignKey fk)
         {
-            var script = string.Format("ALTER TABLE {0} add constraint {1} foreign key({2}) references {3}({4})",
+            return string.Format("ALTER TABLE {0} add constraint {1} foreign key({2}) references {3}({4})",
                                        fk.TableName,
                                        fk.Name, fk.ColumnName, fk.RefTableName, fk.RefColumnName);
-            return script;
         }
 
         public virtual string CreateIndexClause(string table, Index index)
