@@ -179,7 +179,7 @@ namespace MiveZa.SqlSharp.CodeGen.Controls
         {
             tvTemplate.SelectedNode = e.Node;
             var node = e.Node;
-            if (node.ImageIndex == 2) //file
+            if (node.ImageIndex == FileImageIndex) //file
             {
                 var file = node.Tag as TemplateFile;
                 if (file == null) return;
@@ -393,7 +393,7 @@ namespace MiveZa.SqlSharp.CodeGen.Controls
         {
             var node = tvTemplate.SelectedNode;
             // With a file selected, the template goes into that file's folder.
-            if (node.ImageIndex == 2)
+            if (node.ImageIndex == FileImageIndex)
                 node = node.Parent;
             var folder = node.Tag as TemplateFolder;
             var path = FilePath.GetDefaultFileName(folder.Location, @"Template", ".xslt");
@@ -401,7 +401,7 @@ namespace MiveZa.SqlSharp.CodeGen.Controls
             var templateFile = new TemplateFile
             { Folder = folder, Location = path };
             // Image index 2 is what marks this node as a file everywhere else.
-            var child = new TreeNode(Path.GetFileNameWithoutExtension(path)) { Tag = templateFile, ImageIndex = 2, SelectedImageIndex = 2, ContextMenuStrip = cmsFile };
+            var child = new TreeNode(Path.GetFileNameWithoutExtension(path)) { Tag = templateFile, ImageIndex = FileImageIndex, SelectedImageIndex = FileImageIndex, ContextMenuStrip = cmsFile };
             node.Nodes.Add(child);
             node.ExpandAll();
             tvTemplate.SelectedNode = child;
