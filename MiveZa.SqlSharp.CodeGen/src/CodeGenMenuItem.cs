@@ -338,10 +338,10 @@ namespace MiveZa.SqlSharp.CodeGen
                 ObjectName = view;
                 string database = match.Groups["Database"].Value;
                 string connectionString = Parent.Connection.ConnectionString + ";Database=" + database;
-                MiveZa.DbObjects.View tbl = global::SqlSharp.Framework.SqlHelper.GetView(view, connectionString);
+                MiveZa.DbObjects.View dbView = global::SqlSharp.Framework.SqlHelper.GetView(view, connectionString);
 
 
-                var para = new CodeInfo<View>(tbl, server, database);
+                var para = new CodeInfo<View>(dbView, server, database);
                 string objectXml =
                     XmlSerializerHelper.GetXmlStringFromObject(para);
                 Code = Util.CodeGenerator.GenerateFromFile(fileName, objectXml);

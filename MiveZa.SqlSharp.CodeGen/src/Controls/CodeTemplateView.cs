@@ -507,16 +507,16 @@ namespace MiveZa.SqlSharp.CodeGen.Controls
                     MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1) !=
                 DialogResult.Yes) return;
             var node = tvTemplate.SelectedNode;
-            var tempFolder = node.Tag as TemplateFolder;
+            var templateFolder = node.Tag as TemplateFolder;
             try
             {
                 // A non-recursive delete throws on a non-empty folder; the node and tab then stay.
-                Directory.Delete(tempFolder.Location);
+                Directory.Delete(templateFolder.Location);
                 node.Remove();
                 var tabPages = new List<TabPage>();
                 foreach (TabPage tabPage in _tcCode.TabPages)
                 {
-                    if (tempFolder.Location == Path.GetDirectoryName(tabPage.Tag.ToString()))
+                    if (templateFolder.Location == Path.GetDirectoryName(tabPage.Tag.ToString()))
                     {
                         tabPages.Add(tabPage);
                         break;
@@ -545,10 +545,10 @@ namespace MiveZa.SqlSharp.CodeGen.Controls
 
         private void DeleteFileNode(TreeNode node)
         {
-            var tempFile = GetFileFromSelectedNode();
+            var templatePath = GetFileFromSelectedNode();
             try
             {
-                File.Delete(tempFile);
+                File.Delete(templatePath);
             }
             finally
             {
@@ -556,7 +556,7 @@ namespace MiveZa.SqlSharp.CodeGen.Controls
                 var tabPages = new List<TabPage>();
                 foreach (TabPage tabPage in _tcCode.TabPages)
                 {
-                    if (tempFile == tabPage.Tag.ToString())
+                    if (templatePath == tabPage.Tag.ToString())
                     {
                         tabPages.Add(tabPage);
                         break;
