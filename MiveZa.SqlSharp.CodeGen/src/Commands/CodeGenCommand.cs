@@ -106,8 +106,7 @@ namespace MiveZa.SqlSharp.CodeGen.Commands
                     Guid = string.Format("{{{0}}}",Guid.NewGuid()),
                     IsDocument = true,
             };
-            var wind = WindowHelper.AddWindow(winInfo);
-            var control = wind as CodeWindow;
+            var control = WindowHelper.AddWindow(winInfo) as CodeWindow;
             var highligh = GetHighLightName();
             if(!string.IsNullOrEmpty(highligh))
             {
