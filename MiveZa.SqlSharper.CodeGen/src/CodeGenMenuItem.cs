@@ -79,8 +79,8 @@ namespace MiveZa.SqlSharper.CodeGen
             var item = new ToolStripMenuItem(dir.Name);
             foreach (var directoryInfo in dir.GetDirectories())
             {
-                var i = BuildMenuFromDir(directoryInfo, folder);
-                item.DropDownItems.Add(i);
+                var subItem = BuildMenuFromDir(directoryInfo, folder);
+                item.DropDownItems.Add(subItem);
             }
             foreach (var fileInfo in dir.GetFiles("*.xslt"))
             {
@@ -123,9 +123,9 @@ namespace MiveZa.SqlSharper.CodeGen
             var items = new List<ToolStripMenuItem>();
             foreach (var directoryInfo in dir.GetDirectories())
             {
-                var i = BuildMenuFromDir(directoryInfo, folder);
-                i.Text = directoryInfo.Name;
-                items.Add(i);
+                var subItem = BuildMenuFromDir(directoryInfo, folder);
+                subItem.Text = directoryInfo.Name;
+                items.Add(subItem);
             }
             foreach (var fileInfo in dir.GetFiles("*.xslt"))
             {
@@ -155,10 +155,10 @@ namespace MiveZa.SqlSharper.CodeGen
                     // next line.
                     if (m.Success && !string.IsNullOrWhiteSpace(m.Result("$1")))
                     {
-                        var code = m.Result("$1").Trim().ToLower();
+                        var lang = m.Result("$1").Trim().ToLower();
                         foreach (string s in _hightLight)
                         {
-                            if (s.ToLower() == code)
+                            if (s.ToLower() == lang)
                             {
                                 ShowHightLight(s);
                                 return;

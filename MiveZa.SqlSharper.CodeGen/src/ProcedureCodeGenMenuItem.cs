@@ -22,8 +22,8 @@ namespace MiveZa.SqlSharper.CodeGen
             base.GenerateCode(fileName);
 
             var sqlDb = new MsSql(Context.ConnectionString);
-            var codeInfo = sqlDb.GetSqlParameters(Context.Name,false);             
-            var xml = XmlSerializerHelper.GetXmlStringFromObject(codeInfo);
+            var parameters = sqlDb.GetSqlParameters(Context.Name,false);             
+            var xml = XmlSerializerHelper.GetXmlStringFromObject(parameters);
             Code = Util.CodeGenerator.GenerateFromFile(fileName, xml);
             ShowCode();
         }

@@ -256,14 +256,14 @@ namespace MiveZa.SqlSharper.CodeGen.Controls
                 if (templateFolder == null)
                 {
                     // A file node: its path and that of its open tab move with the folder.
-                    var tempFile = (TemplateFile) node.Tag;
-                    var loc = Path.Combine(root, Path.GetFileName(tempFile.Location));
+                    var templateFile = (TemplateFile) node.Tag;
+                    var loc = Path.Combine(root, Path.GetFileName(templateFile.Location));
                     foreach (TabPage t in _tcCode.TabPages)
                     {
-                        if (tempFile.Location == t.Tag.ToString())
+                        if (templateFile.Location == t.Tag.ToString())
                             t.Tag = loc;
                     }
-                    tempFile.Location = loc;
+                    templateFile.Location = loc;
                     continue;
                 }
                 templateFolder.Location = Path.Combine(root, node.Text);
@@ -273,8 +273,8 @@ namespace MiveZa.SqlSharper.CodeGen.Controls
 
         private void RenameFile(NodeLabelEditEventArgs e, string name)
         {
-            var tempFile = e.Node.Tag as TemplateFile;
-            var prev = tempFile.Location;
+            var templateFile = e.Node.Tag as TemplateFile;
+            var prev = templateFile.Location;
             // The user types the name without an extension, and ".xslt" is always appended. For
             // example, "Model" in C:\T becomes C:\T\Model.xslt.
             var newName = Path.GetDirectoryName(prev) + "\\"+name+".xslt";
@@ -290,7 +290,7 @@ namespace MiveZa.SqlSharper.CodeGen.Controls
                     break;
                 }
             }
-            tempFile.Location = newName;
+            templateFile.Location = newName;
            
         }
 
@@ -334,19 +334,19 @@ namespace MiveZa.SqlSharper.CodeGen.Controls
         private void EditorCodeChanged(object sender, EventArgs e)
         {
            
-            var t = sender as CodeEditor;
-            if (t != null)
+            var editor = sender as CodeEditor;
+            if (editor != null)
             {
-                var page = t.Tag as TabPage;
+                var page = editor.Tag as TabPage;
                 if (page == null) return;
                 // A trailing "*" marks unsaved changes. It is added only once and is removed when
                 // Modified turns false again.
-                if (t.Modified && !page.Text.EndsWith("*"))
+                if (editor.Modified && !page.Text.EndsWith("*"))
                 {
                     page.Text += "*";
                     tsbSave.Enabled = true;
                 }
-                else if (!t.Modified && page.Text.EndsWith("*"))
+                else if (!editor.Modified && page.Text.EndsWith("*"))
                 {
                     page.Text = page.Text.TrimEnd('*');
                     tsbSave.Enabled = false;
