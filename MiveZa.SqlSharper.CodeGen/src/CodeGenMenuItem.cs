@@ -192,10 +192,9 @@ namespace MiveZa.SqlSharper.CodeGen
                     Guid = string.Format("{{{0}}}", Guid.NewGuid()),
                     IsDocument = true,
                 };
-            object windowObj = WindowHelper.AddWindow(wi);
             // The cast gives null if AddWindow returns any other type, and the next lines would
             // then throw.
-            var win = windowObj as Controls.CodeWindow;
+            var win = WindowHelper.AddWindow(wi) as Controls.CodeWindow;
             if (!string.IsNullOrEmpty(highLight))
                 win.SetHighlighting(highLight);
             win.CodeText = Code;

@@ -322,10 +322,9 @@ namespace MiveZa.SqlSharper.CodeGen.Controls
 		    // Text is set before Modified is cleared and before CodeChanged is hooked, so loading
 		    // the file does not count as an edit.
 		    host.Modified = false;
-			var t = host;
-            t.CodeChanged += EditorCodeChanged;
-		    t.SetHighlighting("XML");
-			tab.Controls.Add(t);
+            host.CodeChanged += EditorCodeChanged;
+		    host.SetHighlighting("XML");
+			tab.Controls.Add(host);
 			_tcCode.Controls.Add(tab);
 			_tcCode.SelectedTab = tab;
 		    tsbLoadFile.Enabled = true;
