@@ -179,7 +179,7 @@ namespace MiveZa.SqlSharp.CodeGen.Controls
         {
             tvTemplate.SelectedNode = e.Node;
             var node = e.Node;
-            if (node.ImageIndex == 2) //file
+            if (node.ImageIndex == FileImageIndex) //file
             {
                 var file = node.Tag as TemplateFile;
                 if (file == null) return;
@@ -393,7 +393,7 @@ namespace MiveZa.SqlSharp.CodeGen.Controls
         {
             var node = tvTemplate.SelectedNode;
             // With a file selected, the template goes into that file's folder.
-            if (node.ImageIndex == 2)
+            if (node.ImageIndex == FileImageIndex)
                 node = node.Parent;
             var folder = node.Tag as TemplateFolder;
             var path = FilePath.GetDefaultFileName(folder.Location, @"Template", ".xslt");
@@ -401,7 +401,7 @@ namespace MiveZa.SqlSharp.CodeGen.Controls
             var templateFile = new TemplateFile
             { Folder = folder, Location = path };
             // Image index 2 is what marks this node as a file everywhere else.
-            var child = new TreeNode(Path.GetFileNameWithoutExtension(path)) { Tag = templateFile, ImageIndex = 2, SelectedImageIndex = 2, ContextMenuStrip = cmsFile };
+            var child = new TreeNode(Path.GetFileNameWithoutExtension(path)) { Tag = templateFile, ImageIndex = FileImageIndex, SelectedImageIndex = FileImageIndex, ContextMenuStrip = cmsFile };
             node.Nodes.Add(child);
             node.ExpandAll();
             tvTemplate.SelectedNode = child;
@@ -507,16 +507,16 @@ namespace MiveZa.SqlSharp.CodeGen.Controls
                     MessageBoxButtons.YesNo, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1) !=
                 DialogResult.Yes) return;
             var node = tvTemplate.SelectedNode;
-            var tempFolder = node.Tag as TemplateFolder;
+            var templateFolder = node.Tag as TemplateFolder;
             try
             {
                 // A non-recursive delete throws on a non-empty folder; the node and tab then stay.
-                Directory.Delete(tempFolder.Location);
+                Directory.Delete(templateFolder.Location);
                 node.Remove();
                 var tabPages = new List<TabPage>();
                 foreach (TabPage tabPage in _tcCode.TabPages)
                 {
-                    if (tempFolder.Location == Path.GetDirectoryName(tabPage.Tag.ToString()))
+                    if (templateFolder.Location == Path.GetDirectoryName(tabPage.Tag.ToString()))
                     {
                         tabPages.Add(tabPage);
                         break;
@@ -545,10 +545,10 @@ namespace MiveZa.SqlSharp.CodeGen.Controls
 
         private void DeleteFileNode(TreeNode node)
         {
-            var tempFile = GetFileFromSelectedNode();
+            var templatePath = GetFileFromSelectedNode();
             try
             {
-                File.Delete(tempFile);
+                File.Delete(templatePath);
             }
             finally
             {
@@ -556,7 +556,7 @@ namespace MiveZa.SqlSharp.CodeGen.Controls
                 var tabPages = new List<TabPage>();
                 foreach (TabPage tabPage in _tcCode.TabPages)
                 {
-                    if (tempFile == tabPage.Tag.ToString())
+                    if (templatePath == tabPage.Tag.ToString())
                     {
                         tabPages.Add(tabPage);
                         break;
