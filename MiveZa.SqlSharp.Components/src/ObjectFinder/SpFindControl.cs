@@ -58,7 +58,7 @@ namespace MiveZa.SqlSharp.Components.ObjectFinder
                 while (reader.Read())
                 {
                     var item = new ResultItem();
-                    item.Id = (int)reader.GetInt32(0);
+                    item.Id = reader.GetInt32(0);
                     item.Text = reader.GetString(1);
                     item.Type = reader.GetString(2).TrimEnd(new char[] { });
                     item.Schema = reader.GetString(3);

@@ -35,9 +35,9 @@ namespace MiveZa.SqlSharp.Components.QueryHistory
         private void listView_MouseDoubleClick(object sender, MouseEventArgs e)
         {
             var item = listView.GetItemAt(e.X, e.Y);
-            if (item == null || ((_DTE) ServiceCache.ExtensibilityModel.Application).ActiveDocument == null)
+            if (item == null || ServiceCache.ExtensibilityModel.Application.ActiveDocument == null)
                 return;
-            var doc = (TextDocument)((_DTE)ServiceCache.ExtensibilityModel.Application).ActiveDocument.Object(null);
+            var doc = (TextDocument)ServiceCache.ExtensibilityModel.Application.ActiveDocument.Object(null);
             // Appends the chosen statement on a new line at the end of the document, not at the
             // caret.
             doc.EndPoint.CreateEditPoint().Insert(Environment.NewLine + item.Text);
