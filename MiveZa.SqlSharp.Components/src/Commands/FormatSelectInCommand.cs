@@ -27,8 +27,7 @@ namespace MiveZa.SqlSharp.Components.Commands
         {
             // Only outer newlines are trimmed, so a trailing "\r\n" doesn't yield an empty last
             // item.
-            string t = selectedCode.Trim('\n');
-            selectedCode = t.Trim('\r');
+            selectedCode = selectedCode.Trim('\n').Trim('\r');
            
             selectedCode = selectedCode.Replace("\r\n", chars?"',\r\n'":",\r\n");
             if (chars)

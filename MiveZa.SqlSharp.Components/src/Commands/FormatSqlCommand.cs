@@ -73,8 +73,7 @@ namespace MiveZa.SqlSharp.Components.Commands
             var tokenList = sqlTokenizer.TokenizeSQL(sql);
             ISqlTokenParser sqlTokenParser = new TSqlStandardParser();
             var parsedSqlTree = sqlTokenParser.ParseSQL(tokenList);
-            string formattedSql = sqlFormatter.FormatSQLTree(parsedSqlTree);
-            return formattedSql;
+            return sqlFormatter.FormatSQLTree(parsedSqlTree);
         }
     }
 
