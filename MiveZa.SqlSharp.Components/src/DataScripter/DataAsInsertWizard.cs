@@ -154,19 +154,19 @@ namespace MiveZa.SqlSharp.Components.DataScripter
             // Create an INSERT statement for each row in the table
             foreach (DataRow row in dt.Rows)
             {
-                var tmpColumnData = new List<string>();
+                var values = new List<string>();
 
                 for (var i2 = 0; i2 < dt.Columns.Count; i2++)
                 {
                     if (includeIdentityColumn || !identityColumns.Contains(i2))
                     {
-                        string colType = string.Empty;
+                        string value = string.Empty;
 
                         // Example with identities included: the row (5, "O'Neil", true, null)
                         // gives VALUES(5,'O''Neil',1,NULL).
                         if (row.IsNull(i2))
                         {
-                            colType = "NULL";
+                            value = "NULL";
                         }
                         else if (dt.Columns[i2].DataType == typeof(int)
                                  || dt.Columns[i2].DataType == typeof(decimal)
@@ -175,34 +175,34 @@ namespace MiveZa.SqlSharp.Components.DataScripter
                                  || dt.Columns[i2].DataType == typeof(float)
                                  || dt.Columns[i2].DataType == typeof(byte))
                         {
-                            colType = Convert.ToString(row[i2], CultureInfo.InvariantCulture);
+                            value = Convert.ToString(row[i2], CultureInfo.InvariantCulture);
                         }
                         else if (dt.Columns[i2].DataType == typeof(bool))
                         {
-                            colType = Convert.ToBoolean(row[i2]) ? "1" : "0";
+                            value = Convert.ToBoolean(row[i2]) ? "1" : "0";
                         }
                         else if (dt.Columns[i2].DataType == typeof(byte[]))
                         {
-                            colType = "0x" + BitConverter.ToString((byte[])row[i2]).Replace("-", string.Empty);
+                            value = "0x" + BitConverter.ToString((byte[])row[i2]).Replace("-", string.Empty);
                         }
                         else if (dt.Columns[i2].DataType == typeof(DateTime))
                         {
                             // ISO 8601 reads the same under any language and date format; trailing
                             // zeros of the fraction are left out, so a datetime takes it too.
-                            colType = string.Format("'{0}'", ((DateTime)row[i2]).ToString("yyyy-MM-ddTHH:mm:ss.FFFFFFF", CultureInfo.InvariantCulture));
+                            value = string.Format("'{0}'", ((DateTime)row[i2]).ToString("yyyy-MM-ddTHH:mm:ss.FFFFFFF", CultureInfo.InvariantCulture));
                         }
                         else
                         {
                             //`'` replace as `''`
-                            colType = string.Format("'{0}'", row[i2].ToString().Replace("'", "''"));
+                            value = string.Format("'{0}'", row[i2].ToString().Replace("'", "''"));
                         }
 
-                        tmpColumnData.Add(colType);
+                        values.Add(value);
                     }
                 }
 
 
-                strSqlStmt.AppendFormat(sqlStmt, string.Join(",", tmpColumnData.ToArray()));
+                strSqlStmt.AppendFormat(sqlStmt, string.Join(",", values.ToArray()));
                 strSqlStmt.AppendLine();
             }
             if (includeIdentityColumn)

@@ -354,8 +354,8 @@ namespace MiveZa.SqlSharp.Components.ObjectFinder
 
             // Example: with all four boxes checked this yields 'U','V','P','FN','TF'. The Function
             // box adds two types.
-            var quatos = filter.Select(e => "'" + e + "'");
-            return string.Join(",", quatos.ToArray());
+            var quoted = filter.Select(e => "'" + e + "'");
+            return string.Join(",", quoted.ToArray());
         }
 
         private void FindControl_Load(object sender, EventArgs e)

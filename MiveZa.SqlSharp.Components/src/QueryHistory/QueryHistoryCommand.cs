@@ -34,10 +34,10 @@ namespace MiveZa.SqlSharp.Components.QueryHistory
                 Picture = Resource.history
             };
 
-            var receiptListView = WindowHelper.NewWindow<QueryHistoryView>(wi);
-            if (null != receiptListView)
+            var historyView = WindowHelper.NewWindow<QueryHistoryView>(wi);
+            if (null != historyView)
             {
-                receiptListView.Binding(QueryHistoryDictionary.Instance.Select(server));
+                historyView.Binding(QueryHistoryDictionary.Instance.Select(server));
             }
         }
 

@@ -41,8 +41,8 @@ namespace MiveZa.SqlSharp.Components.QueryResultTools
                 // If the grid gave no DataSet, no export form is shown.
                 if (dsExport != null)
                 {
-                    var form2 = new FormExport(dsExport) { StartPosition = FormStartPosition.CenterParent };
-                    form2.Show();
+                    var exportForm = new FormExport(dsExport) { StartPosition = FormStartPosition.CenterParent };
+                    exportForm.Show();
                 }
             }
             finally
