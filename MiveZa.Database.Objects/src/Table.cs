@@ -96,15 +96,15 @@ namespace MiveZa.Database.Objects
         {
             if (Columns == null)
                 return string.Empty;
-            var id = new string[Columns.Count];
+            var names = new string[Columns.Count];
             int i = 0;
             foreach (var c in Columns)
             {
-                id[i] = c.Name;
+                names[i] = c.Name;
                 i ++;
             }
             // Column names in list order, e.g. "Id,Name"; an empty list gives "".
-            return string.Join(",", id);
+            return string.Join(",", names);
         }
     }
 }
