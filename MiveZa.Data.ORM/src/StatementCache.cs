@@ -24,15 +24,13 @@ namespace MiveZa.Data.ORM
 
             var builder = new StatementBuilder(dbProviderName, meta);
 
-            var sql = new Statements
+            return new Statements
                           {
                               InsertSQL = builder.BuildInsertSQL(),
                               UpdateSQL = builder.BuildUpdateSQL(),
                               DeleteSQL = builder.BuildDeleteSQL(),
                               SelectSQL = builder.BuildSelectSQL()
                           };
-
-            return sql;
         }
 
     }
