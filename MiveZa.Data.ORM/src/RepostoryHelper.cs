@@ -10,11 +10,11 @@ namespace MiveZa.Data.ORM
     /// </summary>
     public class RepostoryHelper<T>
     {
-        public RepostoryHelper(DbHelper db, T t)
+        public RepostoryHelper(DbHelper db, T instance)
         {
             // Instance must be assigned before Db, because the Db setter passes meta to the
             // StatementBuilder.
-            this.Instance = t;
+            this.Instance = instance;
             this.Db = db;
         }
 
