@@ -920,8 +920,8 @@ else
                     if (row[3] != DBNull.Value) parm.Size = (int)row[3];
                     if (row[4] != DBNull.Value) parm.Precision = byte.Parse(row[4].ToString());
                     if (row[5] != DBNull.Value) parm.Scale = byte.Parse(row[5].ToString());
-                    parm.DataType = FormatColumnTypeFromDb(row[2].ToString(), parm.Size, (int)parm.Precision,
-                                                           (int)parm.Scale, false);
+                    parm.DataType = FormatColumnTypeFromDb(row[2].ToString(), parm.Size, parm.Precision,
+                                                           parm.Scale, false);
                     // IS_RESULT is YES on the row for a function's return value.
                     if (row[7].ToString() == "YES")
                     {
