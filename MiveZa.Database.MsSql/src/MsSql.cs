@@ -443,18 +443,18 @@ namespace MiveZa.Database
         {
             using (SqlConnection connection = DbConn)
             {
-                SqlCommand conn = connection.CreateCommand();
-                conn.CommandText = spName;
-                conn.CommandType = CommandType.StoredProcedure;
-                SqlCommandBuilder.DeriveParameters(conn);
+                SqlCommand cmd = connection.CreateCommand();
+                cmd.CommandText = spName;
+                cmd.CommandType = CommandType.StoredProcedure;
+                SqlCommandBuilder.DeriveParameters(cmd);
 
                 if (!includeReturnValue)
                 {
-                    conn.Parameters.RemoveAt(0);
+                    cmd.Parameters.RemoveAt(0);
                 }
 
-                SqlParameter[] parms = new SqlParameter[conn.Parameters.Count];
-                conn.Parameters.CopyTo(parms, 0);
+                SqlParameter[] parms = new SqlParameter[cmd.Parameters.Count];
+                cmd.Parameters.CopyTo(parms, 0);
                 foreach (SqlParameter parm in parms)
                 {
                     parm.Value = DBNull.Value;
@@ -641,7 +641,7 @@ namespace MiveZa.Database
             rowCount = 0;
             // All steps share one transaction, so they run in one session. SHOWPLAN_ALL is a
             // session setting and would not carry over to another connection.
-            using (DbTransaction conn = DbHelper.BeginTransaction())
+            using (DbTransaction transaction = DbHelper.BeginTransaction())
             {
                 bool analysed = false;
                 try
@@ -649,21 +649,21 @@ namespace MiveZa.Database
                     // SET SHOWPLAN_ALL has to stand alone in its batch, which is why it is sent as
                     // its own command. While it is on, the server returns plan rows instead of
                     // running the text, so the analysis pass changes no data.
-                    DbHelper.ExecuteNonQuery(conn, "Set ShowPlan_All On");
-                    DataSet dsAnalysis = DbHelper.ExecuteDataSet(conn, queryText);
+                    DbHelper.ExecuteNonQuery(transaction, "Set ShowPlan_All On");
+                    DataSet dsAnalysis = DbHelper.ExecuteDataSet(transaction, queryText);
                     // This must be switched off before the real run. Otherwise the second
                     // execution would again return only plan rows.
-                    DbHelper.ExecuteNonQuery(conn, "Set ShowPlan_All Off");
+                    DbHelper.ExecuteNonQuery(transaction, "Set ShowPlan_All Off");
                     analysed = true;
                     // Plan rows with Parent 0 are the top-level statements. One SELECT among them
                     // sends the whole text through ExecuteDataSet.
                     if (ContainsSelectCommand(dsAnalysis))
                     {
-                        ds = DbHelper.ExecuteDataSet(conn, queryText);
+                        ds = DbHelper.ExecuteDataSet(transaction, queryText);
                     }
                     else
                     {
-                        rowCount = DbHelper.ExecuteNonQuery(conn, queryText);
+                        rowCount = DbHelper.ExecuteNonQuery(transaction, queryText);
                     }
                 }
                 catch when (!analysed)
@@ -671,14 +671,14 @@ namespace MiveZa.Database
                     // When the plan pass throws, plan mode may still be on, so it is switched off
                     // and the text runs once, keeping the rows of any select in it. An error of the
                     // real run is not caught: it reaches the caller and nothing is committed.
-                    DbHelper.ExecuteNonQuery(conn, "Set ShowPlan_All Off");
-                    ds = DbHelper.ExecuteDataSet(conn, queryText);
+                    DbHelper.ExecuteNonQuery(transaction, "Set ShowPlan_All Off");
+                    ds = DbHelper.ExecuteDataSet(transaction, queryText);
                     if (ds.Tables.Count == 0)
                     {
                         ds = null;
                     }
                 }
-                conn.Commit();
+                transaction.Commit();
                 return ds;
             }
         }
@@ -883,7 +883,7 @@ namespace MiveZa.Database
                     {
                         var r = dt.Select(string.Format("name='{0}' and  PARAMETER_NAME=''", prog))[0];
 
-                        var t = r["DATA_TYPE"].ToString();
+                        var dataType = r["DATA_TYPE"].ToString();
                         var size = r["CHARACTER_MAXIMUM_LENGTH"] != DBNull.Value
                             ? Convert.ToInt32(r["CHARACTER_MAXIMUM_LENGTH"])
                             : 0;
@@ -891,7 +891,7 @@ namespace MiveZa.Database
                             ? 0
                             : Convert.ToInt32(r["NUMERIC_PRECISION"]);
                         var scale = r["NUMERIC_SCALE"] == DBNull.Value ? 0 : Convert.ToInt32(r["NUMERIC_SCALE"]);
-                        return FormatColumnTypeFromDb(t, size, precision, scale, false);
+                        return FormatColumnTypeFromDb(dataType, size, precision, scale, false);
                     }
                 default:
                     return string.Empty;
