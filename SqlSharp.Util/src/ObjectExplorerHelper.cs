@@ -205,9 +205,9 @@ namespace SqlSharp.Util
 
         public static void LocateObject(string objectType, string name)
         {
-            DbObjectContext _objectContext = GetContext();
+            DbObjectContext context = GetContext();
 
-            if (_objectContext == null)
+            if (context == null)
             {
                 return;
             }
@@ -217,7 +217,7 @@ namespace SqlSharp.Util
             // Only objects in the dbo schema can be found; the name is inserted into the query
             // unescaped.
             INodeInformation node = explorerService.FindNode(string.Format(@"Server[@Name='{0}']/Database[@Name='{1}']/{2}[@Name='{3}' and @Schema='dbo']",
-                                                _objectContext.Server, _objectContext.Database, objectType, name));
+                                                context.Server, context.Database, objectType, name));
 
 		    if (node == null)
 		    {

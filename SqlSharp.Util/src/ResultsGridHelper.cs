@@ -68,8 +68,8 @@ namespace SqlSharp.Util
 
 		    var collection = (CollectionBase) gridResultsContainer.GetValue(gridResultsPageValue);
 
-		    var queyExecutionResultSet = _assembly.GetType("Microsoft.SqlServer.Management.QueryExecution.QEResultSet");
-		    var ResultSetAndGridContainer = _assembly.GetType("Microsoft.SqlServer.Management.QueryExecution.ResultSetAndGridContainer");
+		    var resultSetType = _assembly.GetType("Microsoft.SqlServer.Management.QueryExecution.QEResultSet");
+		    var containerType = _assembly.GetType("Microsoft.SqlServer.Management.QueryExecution.ResultSetAndGridContainer");
 		    var resultsGridType = _assembly.GetType("Microsoft.SqlServer.Management.UI.VSIntegration.Editors.GridResultsGrid");
 		    var ds = new DataSet();
 
@@ -78,43 +78,43 @@ namespace SqlSharp.Util
 		    while (enumerator.MoveNext())
 		    {
 		        var item = enumerator.Current;
-		        var resultSet = ResultSetAndGridContainer.GetProperty("QEResultSet").GetValue(item, null);
+		        var resultSet = containerType.GetProperty("QEResultSet").GetValue(item, null);
 
-		        var schemaTableField = queyExecutionResultSet.GetField("m_schemaTable",
+		        var schemaTableField = resultSetType.GetField("m_schemaTable",
 		                                                               BindingFlags.NonPublic | BindingFlags.Instance);
-		        var values = schemaTableField.GetValue(resultSet) as DataTable;
+		        var schemaTable = schemaTableField.GetValue(resultSet) as DataTable;
 		        var dt = new DataTable();
 
 		        // Each schema row describes one result column, so columns are created in result
 		        // order.
-		        foreach (DataRow row in values.Rows)
+		        foreach (DataRow row in schemaTable.Rows)
 		        {
 		            dt.Columns.Add(row["ColumnName"].ToString());
 		        }
 
 		        // Every row is read from the grid, so large results are copied completely into
 		        // memory.
-		        var rowCount = (long) queyExecutionResultSet.GetProperty("TotalNumberOfRows").GetValue(resultSet, null);
-                var grid2 = ResultSetAndGridContainer.GetProperty("Grid").GetValue(item, null);
+		        var rowCount = (long) resultSetType.GetProperty("TotalNumberOfRows").GetValue(resultSet, null);
+                var grid = containerType.GetProperty("Grid").GetValue(item, null);
 
-                var miSelect = resultsGridType.GetMethod("GetTextBasedColumnStringForClipboardText", BindingFlags.NonPublic | BindingFlags.Instance);
+                var getCellText = resultsGridType.GetMethod("GetTextBasedColumnStringForClipboardText", BindingFlags.NonPublic | BindingFlags.Instance);
 
-                dt.TableName = resultsGridType.GetProperty("Name").GetValue(grid2, null).ToString();
+                dt.TableName = resultsGridType.GetProperty("Name").GetValue(grid, null).ToString();
 
 		        for (var rowIdx = 0; rowIdx < rowCount; rowIdx++)
 		        {
-		            var values1 = new object[dt.Columns.Count];
+		            var rowValues = new object[dt.Columns.Count];
 		            // Grid columns start at 1 because column 0 is the row-number column; e.g. 3
 		            // result columns read grid columns 1 to 3 into slots 0 to 2.
 		            for (var colIdx = 1; colIdx <= dt.Columns.Count; colIdx++)
 		            {
 		                // Values come back as display text, so every column in the DataTable holds
 		                // strings.
-		                var value = miSelect.Invoke(grid2, new object[] {rowIdx, colIdx});
+		                var value = getCellText.Invoke(grid, new object[] {rowIdx, colIdx});
 
-		                values1[colIdx - 1] = value;
+		                rowValues[colIdx - 1] = value;
 		            }
-		            dt.Rows.Add(values1);
+		            dt.Rows.Add(rowValues);
 		        }
 		        ds.Tables.Add(dt);
 		    }
@@ -125,13 +125,13 @@ namespace SqlSharp.Util
 	    /// <summary>
 	    /// The name and token are set but only the path is passed to LoadFrom.
 	    /// </summary>
-	    private static Assembly LoadFromAssembly(string shortName, byte[] publicKeyToken)
+	    private static Assembly LoadFromAssembly(string path, byte[] publicKeyToken)
 		{
-			var aname = new AssemblyName {Name = shortName};
+			var aname = new AssemblyName {Name = path};
 
 			aname.SetPublicKeyToken(publicKeyToken);
 
-			return Assembly.LoadFrom(shortName);
+			return Assembly.LoadFrom(path);
 		}
 
 		DataSet MiveZa.SSMS.Interface.IResultsGridAccessor.GetDataSet()

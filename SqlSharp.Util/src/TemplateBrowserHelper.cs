@@ -75,13 +75,13 @@ namespace SqlSharp.Util
 			return fullPathValue.ToString();
 		}
 
-		private static Assembly LoadFromAssembly(string shortName, byte[] publicKeyToken)
+		private static Assembly LoadFromAssembly(string path, byte[] publicKeyToken)
 		{
-			var aname = new AssemblyName {Name = shortName};
+			var aname = new AssemblyName {Name = path};
 
 			aname.SetPublicKeyToken(publicKeyToken);
 
-			return Assembly.LoadFrom(shortName);
+			return Assembly.LoadFrom(path);
 		}
 
 		string MiveZa.SSMS.Interface.ITemplateBrowserAccessor.GetSelectedFolderPath()

@@ -59,14 +59,14 @@ namespace SqlSharp.Util
 
         public static object AddWindow(WindowInfo window)
         {
-            var win = (Windows2) ServiceCache.ExtensibilityModel.Windows;
+            var windows = (Windows2) ServiceCache.ExtensibilityModel.Windows;
             var assemblyLocation = window.AssemblyLocation;
             // Uses the first registered add-in as the tool window's owner.
             var addIn = ServiceCache.ExtensibilityModel.AddIns.Item(1);
             // CreateToolWindow2 fills this with the hosted control object, which is returned.
-            object guidClass = null; // will be filled in with the new tool window
+            object controlObject = null; // will be filled in with the new tool window's control
 
-            var toolWindow = win.CreateToolWindow2(addIn, assemblyLocation, window.ClassName, window.Caption, window.Guid, ref guidClass);
+            var toolWindow = windows.CreateToolWindow2(addIn, assemblyLocation, window.ClassName, window.Caption, window.Guid, ref controlObject);
             toolWindow.Visible = true;
 
             if (window.Picture != null)
@@ -95,11 +95,11 @@ namespace SqlSharp.Util
 
                 if (window.LinkToWindow != null)
                 {
-				    win.CreateLinkedWindowFrame(window.LinkToWindow, toolWindow, vsLinkedWindowType.vsLinkedWindowTypeTabbed);   
+				    windows.CreateLinkedWindowFrame(window.LinkToWindow, toolWindow, vsLinkedWindowType.vsLinkedWindowTypeTabbed);   
                 }
             }
 
-            return guidClass;
+            return controlObject;
         }
         /// <summary>
         /// write a message to the Output window
@@ -108,23 +108,23 @@ namespace SqlSharp.Util
         public static void WriteToOutputWindow(string paneName, string message)
         {
             var dte = ServiceCache.ExtensibilityModel.Application;
-            var owindows = dte.Windows.Item("Output");
-            var owindow = (OutputWindow)owindows.Object;
+            var window = dte.Windows.Item("Output");
+            var outputWindow = (OutputWindow)window.Object;
             OutputWindowPane panel = null;
 
             // Item throws when the pane does not exist, so the catch creates it.
             try
             {
-                panel = owindow.OutputWindowPanes.Item(paneName);
+                panel = outputWindow.OutputWindowPanes.Item(paneName);
             }
             catch
             {
-                panel = owindow.OutputWindowPanes.Add(paneName);
+                panel = outputWindow.OutputWindowPanes.Add(paneName);
             }
 
             // Keeps the Output window pinned so the message stays visible.
-            owindow.Parent.AutoHides = false;
-            owindow.Parent.Activate();
+            outputWindow.Parent.AutoHides = false;
+            outputWindow.Parent.Activate();
             panel.Activate();
             panel.OutputString(message + "\r\n");
         }

@@ -12,12 +12,12 @@ namespace SqlSharp.Util.Cache
         /// </summary>
         public static List<Table> GetTables(DbObjectContext context)
         {
-            var DB = ObjectCache.Instance.Get(context.Server, context.Database);
-            if (DB == null)
+            var db = ObjectCache.Instance.Get(context.Server, context.Database);
+            if (db == null)
             {
                 return null;
             }
-            return DB.Tables;
+            return db.Tables;
         }
 
         public static Table GetTable(DbObjectContext context)
