@@ -14,8 +14,7 @@ namespace SqlSharp.Util
     {
         public static Bitmap LoadBitmap(this ResourceManager rm, string name)
         {
-            var img = (Bitmap)rm.GetObject(name);
-            return img;
+            return (Bitmap)rm.GetObject(name);
         }
 
         public static StdPicture LoadPicture(this ResourceManager rm, string name)

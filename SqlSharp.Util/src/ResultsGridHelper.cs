@@ -41,9 +41,7 @@ namespace SqlSharp.Util
 
 			var sqlScriptEditor = _assembly.GetType("Microsoft.SqlServer.Management.UI.VSIntegration.Editors.SqlScriptEditorControl");
 			var sqlResultsControlField = sqlScriptEditor.GetField("m_sqlResultsControl", BindingFlags.NonPublic | BindingFlags.Instance);
-			var actualEditor = sqlResultsControlField.GetValue(docView);
-
-			return actualEditor;
+			return sqlResultsControlField.GetValue(docView);
 		}
 
 		public static object GetGridPages()
@@ -53,9 +51,7 @@ namespace SqlSharp.Util
 			var displaySql = _assembly.GetType("Microsoft.SqlServer.Management.UI.VSIntegration.Editors.DisplaySQLResultsControl");
 			var gridResultsPage = displaySql.GetField("m_gridResultsPage", BindingFlags.NonPublic | BindingFlags.Instance);
 
-			var gridResultsPageValue = gridResultsPage.GetValue(actualEditor);
-
-			return gridResultsPageValue;
+			return gridResultsPage.GetValue(actualEditor);
 		}
 		
 		public static DataSet GetDataSet()

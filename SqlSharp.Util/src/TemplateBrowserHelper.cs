@@ -53,9 +53,7 @@ namespace SqlSharp.Util
 
 			// Reads the tree view field from the active frame's view, which must be the template
 			// browser window.
-			var templateTreeViewValue = templateTreeViewField.GetValue(docView);
-
-			return templateTreeViewValue;
+			return templateTreeViewField.GetValue(docView);
 		}
 
 		public static string GetSelectedFolderPath()

@@ -24,9 +24,8 @@ namespace SqlSharp.Util.Cache
         {
             // Queries the server live only when the cache has no entry for the database or no
             // table with that name.
-            var table = ObjectCache.Instance.GetTable(context) ??
-                        GetTableRealTime(context);
-            return table;
+            return ObjectCache.Instance.GetTable(context) ??
+                   GetTableRealTime(context);
         }
         public static Table GetTableRealTime(DbObjectContext context)
         {
@@ -36,9 +35,8 @@ namespace SqlSharp.Util.Cache
 
         public static View GetView(DbObjectContext context)
         {
-            var view = ObjectCache.Instance.GetView(context) ??
-                        GetViewRealTime(context);
-            return view;
+            return ObjectCache.Instance.GetView(context) ??
+                   GetViewRealTime(context);
         }
 
         public static View GetViewRealTime(DbObjectContext context)
