@@ -59,8 +59,7 @@ namespace MiveZa.SSMS.AddIn.Common
 			if (userControl == null)
 			{
 				win.ClassName = typeof(T).FullName;
-				var o = accessor.AddWindow(win);
-				userControl = o as T;
+				userControl = accessor.AddWindow(win) as T;
 			}
 			return userControl;
 		}
