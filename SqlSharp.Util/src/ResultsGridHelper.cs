@@ -23,7 +23,7 @@ namespace SqlSharp.Util
 			}
 		}
 
-		private static readonly byte[] _sqlEditorsToken = new byte[] { 0xb0, 0x3f, 0x5f, 0x7f, 0x11, 0xd5, 0x0a, 0x3a };
+		private static readonly byte[] _sqlEditorsToken = MiveZa.SSMS.AddIn.Common.SharedObjects.PublicToken;
 
 		/// <summary>
 		/// Sets the shared assembly field used by GetGridPages and GetDataSet, so it must run

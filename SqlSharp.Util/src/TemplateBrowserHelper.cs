@@ -12,7 +12,7 @@ namespace SqlSharp.Util
 	{
 		static Assembly _assembly;
 
-		private static readonly byte[] _sqlEditorsToken = new byte[] { 0xb0, 0x3f, 0x5f, 0x7f, 0x11, 0xd5, 0x0a, 0x3a };
+		private static readonly byte[] _sqlEditorsToken = MiveZa.SSMS.AddIn.Common.SharedObjects.PublicToken;
 
 		private static string SqlEditorsDllPath
 		{
