@@ -12,7 +12,7 @@ namespace SqlSharp.Util
 	{
 		static Assembly _assembly;
 
-		private static readonly byte[] _sqlEditorsToken = new byte[] { 0xb0, 0x3f, 0x5f, 0x7f, 0x11, 0xd5, 0x0a, 0x3a };
+		private static readonly byte[] _sqlEditorsToken = MiveZa.SSMS.AddIn.Common.SharedObjects.PublicToken;
 
 		private static string SqlEditorsDllPath
 		{
@@ -53,9 +53,7 @@ namespace SqlSharp.Util
 
 			// Reads the tree view field from the active frame's view, which must be the template
 			// browser window.
-			var templateTreeViewValue = templateTreeViewField.GetValue(docView);
-
-			return templateTreeViewValue;
+			return templateTreeViewField.GetValue(docView);
 		}
 
 		public static string GetSelectedFolderPath()
@@ -75,13 +73,13 @@ namespace SqlSharp.Util
 			return fullPathValue.ToString();
 		}
 
-		private static Assembly LoadFromAssembly(string shortName, byte[] publicKeyToken)
+		private static Assembly LoadFromAssembly(string path, byte[] publicKeyToken)
 		{
-			var aname = new AssemblyName {Name = shortName};
+			var aname = new AssemblyName {Name = path};
 
 			aname.SetPublicKeyToken(publicKeyToken);
 
-			return Assembly.LoadFrom(shortName);
+			return Assembly.LoadFrom(path);
 		}
 
 		string MiveZa.SSMS.Interface.ITemplateBrowserAccessor.GetSelectedFolderPath()
