@@ -400,7 +400,7 @@ namespace MiveZa.SqlSharp.CodeGen.Controls
             FileIO.WriteText(path, NewTemplateText);
             var templateFile = new TemplateFile
             { Folder = folder, Location = path };
-            // Image index 2 is what marks this node as a file everywhere else.
+            // FileImageIndex is what marks this node as a file everywhere else.
             var child = new TreeNode(Path.GetFileNameWithoutExtension(path)) { Tag = templateFile, ImageIndex = FileImageIndex, SelectedImageIndex = FileImageIndex, ContextMenuStrip = cmsFile };
             node.Nodes.Add(child);
             node.ExpandAll();
