@@ -15,13 +15,13 @@ namespace MiveZa.SqlSharp.Components.Commands
     {
         public void Execute(object arg = null)
         {
-            var instance = Context;
+            var context = Context;
            
             // arg must be non-null. Its text picks the template name.
             string opName = arg.ToString();
 
-            var table = DbObjectLoader.GetTable(instance);
-            var codeInfo = new CodeInfo<Table>(table, instance.Server, instance.Database);
+            var table = DbObjectLoader.GetTable(context);
+            var codeInfo = new CodeInfo<Table>(table, context.Server, context.Database);
 
             var xmlString = MiveZa.Xml.XmlSerializerHelper.GetXmlStringFromObject(codeInfo);
             string code = CodeGen.Util.CodeGenerator.GenerateFromFile(GetSpTemplatePath(opName), xmlString);

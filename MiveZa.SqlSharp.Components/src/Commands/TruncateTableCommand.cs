@@ -17,8 +17,8 @@ namespace MiveZa.SqlSharp.Components.Commands
 
         public void Execute(object arg = null)
         {
-            var instance = Context;
-            string tableName = instance.Name;
+            var context = Context;
+            string tableName = context.Name;
 
             // Cancel is the default button, so pressing Enter does not truncate.
             if (MessageBox.Show($"This operation will clear all data in table [{tableName}],continue?", Settings.ProductName, MessageBoxButtons.OKCancel, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2) !=
@@ -27,10 +27,10 @@ namespace MiveZa.SqlSharp.Components.Commands
                 return;
             }
 
-            string connStr = instance.ConnectionString;
+            string connStr = context.ConnectionString;
             // Closing brackets are doubled so that the schema and the name each stay one bracketed
             // identifier. A null one becomes "[]".
-            var cmd = new SqlCommand($"TRUNCATE TABLE [{(instance.Schema ?? string.Empty).Replace("]", "]]")}].[{(tableName ?? string.Empty).Replace("]", "]]")}]");
+            var cmd = new SqlCommand($"TRUNCATE TABLE [{(context.Schema ?? string.Empty).Replace("]", "]]")}].[{(tableName ?? string.Empty).Replace("]", "]]")}]");
             using (var conn = new SqlConnection(connStr))
             {
                 try
