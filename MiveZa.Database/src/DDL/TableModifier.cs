@@ -425,7 +425,7 @@ namespace MiveZa.Database.DDL
         private string GenerateRebuildScript()
         {
             var sb = new List<string>();
-            var tempName = data.NewTable.Name;
+            var newName = data.NewTable.Name;
             // The new table is built under a temporary name with up to 16 GUID characters, dashes
             // removed, so it can live beside the original while data is copied.
             data.NewTable.Name = data.NewTable.Name + Guid.NewGuid().ToString().Substring(0, 16).Replace("-", "");
@@ -436,7 +436,7 @@ namespace MiveZa.Database.DDL
             sb.Add(StatementBuilder.RenameTableStatement(data.NewTable.Name, data.OrigTable.Name));
             // The name is restored even though the object is shared, so callers see the unchanged
             // table name afterwards.
-            data.NewTable.Name = tempName;
+            data.NewTable.Name = newName;
             // Keys, indexes and other extras are created only after the rename, so they attach
             // under the final table name.
             sb.Add(StatementBuilder.CreateTableStatement(data.NewTable, TableParts.Extend));
