@@ -48,8 +48,8 @@ namespace SqlSharp.Util
 
 			var docView = method.Invoke(ServiceCache.ScriptFactory, new object[] { ServiceCache.VSMonitorSelection, false, null });
 
-			var templateTreeViewType = _assembly.GetType("Microsoft.SqlServer.Management.TemplateBrowser.TemplateBrowserToolWindow");
-			var templateTreeViewField = templateTreeViewType.GetField("templateTreeView", BindingFlags.NonPublic | BindingFlags.Instance);
+			var toolWindowType = _assembly.GetType("Microsoft.SqlServer.Management.TemplateBrowser.TemplateBrowserToolWindow");
+			var templateTreeViewField = toolWindowType.GetField("templateTreeView", BindingFlags.NonPublic | BindingFlags.Instance);
 
 			// Reads the tree view field from the active frame's view, which must be the template
 			// browser window.
