@@ -147,11 +147,11 @@ namespace MiveZa.Windows.Forms.Controls.Trees
         /// </summary>
         private static bool IncludesInvalidChar(string name, char[] invalidChars)
         {
-            var c = from o in name
-                    from invalidChar in invalidChars
-                    where o == invalidChar
-                    select o;
-            return c.Any();
+            var matches = from ch in name
+                          from invalidChar in invalidChars
+                          where ch == invalidChar
+                          select ch;
+            return matches.Any();
         }
 
         private void BindFolder(TreeNode parentNode, DirectoryInfo folder)

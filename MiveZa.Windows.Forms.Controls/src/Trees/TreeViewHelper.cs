@@ -27,10 +27,10 @@ namespace MiveZa.Windows.Forms.Controls.Trees
       
         public static void Xml2TreeView(XmlDocument xmlDoc, TreeView treeView)
         {
-            XmlNodeList rootNode = xmlDoc.DocumentElement.ChildNodes;
+            XmlNodeList itemNodes = xmlDoc.DocumentElement.ChildNodes;
             treeView.BeginUpdate();
             treeView.Nodes.Clear();
-            XmlNode2TreeNode(rootNode, treeView.Nodes);
+            XmlNode2TreeNode(itemNodes, treeView.Nodes);
             treeView.EndUpdate();
         }
 
