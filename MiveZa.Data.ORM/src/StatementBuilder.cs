@@ -58,9 +58,7 @@ namespace MiveZa.Data.ORM
         {
             // Case-insensitive: "System.Data.SqlClient" and "system.data.sqlclient" both map to
             // "@".
-            var dbProviderName = DbProviderName.ToLower();
-
-            switch (dbProviderName)
+            switch (DbProviderName.ToLower())
             {
                 case "system.data.sqlclient":
                     return "@";
