@@ -23,9 +23,9 @@ namespace MiveZa.Data.ORM
 
             var meta = new OrmMeta();
 
-            var tableAttribute = type.GetCustomAttributes(typeof(TableAtrribute), false);
+            var tableAttributes = type.GetCustomAttributes(typeof(TableAtrribute), false);
             // Without a TableAtrribute, the class name itself is used as the table name.
-            meta.Table = tableAttribute != null && tableAttribute.Length > 0 ? ((TableAtrribute)tableAttribute[0]).Table : type.Name;
+            meta.Table = tableAttributes != null && tableAttributes.Length > 0 ? ((TableAtrribute)tableAttributes[0]).Table : type.Name;
 
             // Only public instance properties are considered.
             var props = type.GetProperties(BindingFlags.Public | BindingFlags.Instance | BindingFlags.SetProperty | BindingFlags.GetProperty);

@@ -61,10 +61,10 @@ namespace MiveZa.Data.ORM
                 throw exception;
             }
 
-            ArePKAssigned();
+            CheckPKAssigned();
         }
 
-        private void ArePKAssigned()
+        private void CheckPKAssigned()
         {
             foreach (var col in meta.Columns)
             {
