@@ -51,16 +51,16 @@ namespace MiveZa.Database.Objects
             get { return Set ?? Length.ToString(); }
             set
             {
-                int v;
+                int length;
                 // A numeric string updates Length and leaves Set untouched; any other text becomes
                 // Set.
-                if (!int.TryParse(value, out v))
+                if (!int.TryParse(value, out length))
                 {
                     Set = value;
                 }
                 else
                 {
-                    Length = v;
+                    Length = length;
                 }
             }
         }
@@ -106,10 +106,10 @@ namespace MiveZa.Database.Objects
                 value = Regex.Match(value, RegexDefValue).Result("$1");
             }
 
-            int v;
+            int number;
             // Quotes are removed only when the result is an integer, so "'5'" becomes "5" but
             // "'abc'" keeps its quotes.
-            if (int.TryParse(value.Replace("'", ""), out v))
+            if (int.TryParse(value.Replace("'", ""), out number))
                 value = value.Replace("'", "");
 
             return value;
