@@ -240,14 +240,14 @@ namespace MiveZa.VS.Extensions.Common.Commands
             {
                 //SqlSharp self
                 menu.AttachTo = "MenuBar";
-                var parent = (CommandBars)Dte.CommandBars;
-                var commandBar = parent[menu.AttachTo];
+                var commandBars = (CommandBars)Dte.CommandBars;
+                var commandBar = commandBars[menu.AttachTo];
                 //remove if exists
-                foreach (CommandBarControl btn in commandBar.Controls)
+                foreach (CommandBarControl control in commandBar.Controls)
                 {
-                    if (btn.Caption == menu.Text)
+                    if (control.Caption == menu.Text)
                     {
-                        btn.Delete(true);
+                        control.Delete(true);
                         break;
                     }
                 }
@@ -295,16 +295,16 @@ namespace MiveZa.VS.Extensions.Common.Commands
             btn.Style = MsoButtonStyle.msoButtonIcon;
         }
 
-        private void FormatCommandBarButton(CommandMenu button, CommandBarButton btn)
+        private void FormatCommandBarButton(CommandMenu menu, CommandBarButton btn)
         {
-            btn.Caption = button.Text;
+            btn.Caption = menu.Text;
             // With a FaceId of zero or less, only the caption is shown.
-            if (button.FaceId <=0)
+            if (menu.FaceId <=0)
             {
                 btn.Style = MsoButtonStyle.msoButtonCaption;
             }
             btn.Visible = true;
-            btn.BeginGroup = button.BeginGroup;
+            btn.BeginGroup = menu.BeginGroup;
         }
 
         private Form GetForm(string name)
