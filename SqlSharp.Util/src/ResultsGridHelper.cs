@@ -46,12 +46,12 @@ namespace SqlSharp.Util
 
 		public static object GetGridPages()
 		{
-			var actualEditor = GetEditor();
+			var resultsControl = GetEditor();
 
 			var displaySql = _assembly.GetType("Microsoft.SqlServer.Management.UI.VSIntegration.Editors.DisplaySQLResultsControl");
 			var gridResultsPage = displaySql.GetField("m_gridResultsPage", BindingFlags.NonPublic | BindingFlags.Instance);
 
-			return gridResultsPage.GetValue(actualEditor);
+			return gridResultsPage.GetValue(resultsControl);
 		}
 		
 		public static DataSet GetDataSet()
