@@ -106,9 +106,7 @@ namespace SqlSharp.Util
 		            {
 		                // Values come back as display text, so every column in the DataTable holds
 		                // strings.
-		                var value = getCellText.Invoke(grid, new object[] {rowIdx, colIdx});
-
-		                rowValues[colIdx - 1] = value;
+		                rowValues[colIdx - 1] = getCellText.Invoke(grid, new object[] {rowIdx, colIdx});
 		            }
 		            dt.Rows.Add(rowValues);
 		        }

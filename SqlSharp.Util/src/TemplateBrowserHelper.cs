@@ -68,9 +68,7 @@ namespace SqlSharp.Util
 			var folderClass = _assembly.GetType("Microsoft.SqlServer.Management.TemplateBrowser.Folder");
 			var fullPathProperty = folderClass.GetProperty("FullPath");
 
-			var fullPathValue = fullPathProperty.GetValue(selectedFolderValue, null);
-
-			return fullPathValue.ToString();
+			return fullPathProperty.GetValue(selectedFolderValue, null).ToString();
 		}
 
 		private static Assembly LoadFromAssembly(string path, byte[] publicKeyToken)
