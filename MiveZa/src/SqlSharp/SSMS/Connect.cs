@@ -109,8 +109,7 @@ namespace MiveZa.SqlSharp.SSMS
                 return null;
             using (var sr = new StreamReader(manifest))
             {
-                string content = sr.ReadToEnd();
-                return XmlSerializerHelper.LoadObjectFromXmlString<AddInCommandConfig>(content);
+                return XmlSerializerHelper.LoadObjectFromXmlString<AddInCommandConfig>(sr.ReadToEnd());
             }
         }
 

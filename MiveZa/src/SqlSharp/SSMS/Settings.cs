@@ -15,8 +15,7 @@ namespace MiveZa.SqlSharp.SSMS
         /// </summary>
         public void Save(T t, string storedPath)
         {
-            var content = XmlSerializerHelper.GetXmlStringFromObject<T>(t);
-            FileIO.WriteText(storedPath, content);
+            FileIO.WriteText(storedPath, XmlSerializerHelper.GetXmlStringFromObject<T>(t));
         }
     }
 }

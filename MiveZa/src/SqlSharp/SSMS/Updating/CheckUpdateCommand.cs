@@ -10,8 +10,7 @@ namespace MiveZa.SqlSharp.SSMS.Updating
         /// </summary>
         public void Execute(object arg = null)
         {
-            var form = new CheckUpdatesForm();
-            form.Show();
+            new CheckUpdatesForm().Show();
         }
 
     }
