@@ -62,10 +62,10 @@ namespace MiveZa.SqlSharper.Commands
             var outSql = sql;
             // The true argument tells the parser to treat quoted identifiers as identifiers.
             TSqlParser parser = new TSql100Parser(true);
-            SqlScriptGeneratorOptions scriptGenertorOptions = new SqlScriptGeneratorOptions();
-            scriptGenertorOptions.SqlVersion = SqlVersion.Sql100;
-            scriptGenertorOptions.KeywordCasing = KeywordCasing.Uppercase;
-            SqlScriptGenerator scriptGenertor = new Sql100ScriptGenerator(scriptGenertorOptions);
+            SqlScriptGeneratorOptions scriptGeneratorOptions = new SqlScriptGeneratorOptions();
+            scriptGeneratorOptions.SqlVersion = SqlVersion.Sql100;
+            scriptGeneratorOptions.KeywordCasing = KeywordCasing.Uppercase;
+            SqlScriptGenerator scriptGenerator = new Sql100ScriptGenerator(scriptGeneratorOptions);
             TSqlFragment fragment;
             IList<ParseError> errors;
             using (var reader = new StringReader(sql))
@@ -88,7 +88,7 @@ namespace MiveZa.SqlSharper.Commands
                 string formattedText;
                 // The generator rebuilds the script from the parse tree, so comments and the
                 // original layout are not kept.
-                scriptGenertor.GenerateScript(fragment, out formattedText);
+                scriptGenerator.GenerateScript(fragment, out formattedText);
                 outSql = formattedText;
             }
             return outSql;
