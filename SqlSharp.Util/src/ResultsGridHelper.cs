@@ -46,12 +46,12 @@ namespace SqlSharp.Util
 
 		public static object GetGridPages()
 		{
-			var actualEditor = GetEditor();
+			var resultsControl = GetEditor();
 
 			var displaySql = _assembly.GetType("Microsoft.SqlServer.Management.UI.VSIntegration.Editors.DisplaySQLResultsControl");
 			var gridResultsPage = displaySql.GetField("m_gridResultsPage", BindingFlags.NonPublic | BindingFlags.Instance);
 
-			return gridResultsPage.GetValue(actualEditor);
+			return gridResultsPage.GetValue(resultsControl);
 		}
 		
 		public static DataSet GetDataSet()
@@ -106,9 +106,7 @@ namespace SqlSharp.Util
 		            {
 		                // Values come back as display text, so every column in the DataTable holds
 		                // strings.
-		                var value = getCellText.Invoke(grid, new object[] {rowIdx, colIdx});
-
-		                rowValues[colIdx - 1] = value;
+		                rowValues[colIdx - 1] = getCellText.Invoke(grid, new object[] {rowIdx, colIdx});
 		            }
 		            dt.Rows.Add(rowValues);
 		        }
