@@ -229,7 +229,7 @@ namespace MiveZa.SqlSharp.CodeGen.Controls
             }
             var name = e.Label.Trim();
             if (String.IsNullOrEmpty(name) ||
-                IncluseInvalidChar(name, System.IO.Path.GetInvalidFileNameChars()) ||
+                IncludesInvalidChar(name, System.IO.Path.GetInvalidFileNameChars()) ||
                 String.Compare(_nameBeforeEdit,name,true) == 0)
             {
                 e.CancelEdit = true;
@@ -322,7 +322,7 @@ namespace MiveZa.SqlSharp.CodeGen.Controls
             file.Location = newName;
         }
 
-        private static bool IncluseInvalidChar(string name, char[] invalidChars)
+        private static bool IncludesInvalidChar(string name, char[] invalidChars)
         {
             // True when any character of name is in invalidChars. For "a/b" this is true, because
             // '/' is an invalid file-name character.
