@@ -204,7 +204,7 @@ namespace MiveZa.SqlSharper.CodeGen.Controls
             // The comparison ignores case, so a rename that only changes letter case is cancelled.
             // For example, "Entity" to "entity" is rejected.
             if (string.IsNullOrEmpty(name) 
-                ||  IncluseInvalidChar(name,Path.GetInvalidFileNameChars()) || string.Compare(_nameBeforeEdit,name,true)==0)
+                ||  IncludesInvalidChar(name,Path.GetInvalidFileNameChars()) || string.Compare(_nameBeforeEdit,name,true)==0)
             {
                 e.CancelEdit = true;
                 return;
@@ -294,7 +294,7 @@ namespace MiveZa.SqlSharper.CodeGen.Controls
            
         }
 
-        private static bool IncluseInvalidChar(string name, char[] invalidChars)
+        private static bool IncludesInvalidChar(string name, char[] invalidChars)
         {
           // True when any character of name appears in invalidChars.
           return  name.SelectMany(c => invalidChars, (c, invalidChar) => new {c, invalidChar}).Where(c => c.c == c.invalidChar).Select(c => c.c).Any();
