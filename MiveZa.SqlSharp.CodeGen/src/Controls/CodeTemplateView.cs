@@ -183,8 +183,7 @@ namespace MiveZa.SqlSharp.CodeGen.Controls
             {
                 var file = node.Tag as TemplateFile;
                 if (file == null) return;
-                var text = FileIO.ReadText(file.Location);
-                ShowTab(file, text);
+                ShowTab(file, FileIO.ReadText(file.Location));
             }
         }
 
@@ -421,8 +420,7 @@ namespace MiveZa.SqlSharp.CodeGen.Controls
 
             if (openFileDialog1.ShowDialog() == DialogResult.OK)
             {
-                var text = FileIO.ReadText(openFileDialog1.FileName);
-                editor.Text = text;
+                editor.Text = FileIO.ReadText(openFileDialog1.FileName);
             }
         }
 

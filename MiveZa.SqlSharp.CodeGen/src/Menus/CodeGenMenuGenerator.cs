@@ -41,8 +41,7 @@ namespace MiveZa.SqlSharp.CodeGen.Menus
             var className = string.Format("{0}.{1}CodeGenCommand", typeof(CodeGenCommand).Namespace, _group);
             // CreateInstance returns null when no such type exists, which leaves the menu items
             // without a command.
-            var instance = Assembly.GetExecutingAssembly().CreateInstance(className);
-            _command = instance as CodeGenCommand;
+            _command = Assembly.GetExecutingAssembly().CreateInstance(className) as CodeGenCommand;
         }
 
         private IEnumerable<ObjectContextMenu> BuildObjectContextMenu()
