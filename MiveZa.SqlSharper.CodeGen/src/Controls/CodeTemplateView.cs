@@ -158,8 +158,7 @@ namespace MiveZa.SqlSharper.CodeGen.Controls
 			{
 				var file = node.Tag as TemplateFile;
 				if (file == null) return;
-				var text = FileIO.ReadText(file.Location);
-				ShowTab(file, text);
+				ShowTab(file, FileIO.ReadText(file.Location));
 			}
 		}
 
@@ -395,9 +394,8 @@ namespace MiveZa.SqlSharper.CodeGen.Controls
             if (MessageBox.Show("This operation will cover current editor,do you want to continue?", Application.ProductName, MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1) != DialogResult.OK) return;
             if (openFileDialog1.ShowDialog() == DialogResult.OK)
 		    {
-		        var text = FileIO.ReadText(openFileDialog1.FileName);
 		        // This replaces the editor text only. Nothing reaches disk until Save is used.
-		        editor.Text = text;
+		        editor.Text = FileIO.ReadText(openFileDialog1.FileName);
 		    }
 		}
 
