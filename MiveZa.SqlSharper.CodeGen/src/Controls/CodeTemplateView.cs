@@ -311,19 +311,19 @@ namespace MiveZa.SqlSharper.CodeGen.Controls
 			{
 				Tag = file.Location,ToolTipText = file.Location
 			};
-		    var host = new CodeEditor();
-			host.Dock=DockStyle.Fill;
-			host.Text = text;
+		    var codeEditor = new CodeEditor();
+			codeEditor.Dock=DockStyle.Fill;
+			codeEditor.Text = text;
 			// EditorCodeChanged finds the page through this back-reference.
-			host.Tag = tab;
-            host.ShowTabs = true;
-		    host.IsReadOnly = file.Folder.IsBuiltIn;
+			codeEditor.Tag = tab;
+            codeEditor.ShowTabs = true;
+		    codeEditor.IsReadOnly = file.Folder.IsBuiltIn;
 		    // Text is set before Modified is cleared and before CodeChanged is hooked, so loading
 		    // the file does not count as an edit.
-		    host.Modified = false;
-            host.CodeChanged += EditorCodeChanged;
-		    host.SetHighlighting("XML");
-			tab.Controls.Add(host);
+		    codeEditor.Modified = false;
+            codeEditor.CodeChanged += EditorCodeChanged;
+		    codeEditor.SetHighlighting("XML");
+			tab.Controls.Add(codeEditor);
 			_tcCode.Controls.Add(tab);
 			_tcCode.SelectedTab = tab;
 		    tsbLoadFile.Enabled = true;
