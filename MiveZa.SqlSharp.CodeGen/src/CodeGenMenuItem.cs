@@ -305,9 +305,9 @@ namespace MiveZa.SqlSharp.CodeGen
                 // takes effect even if the base connection string names another one.
                 string connectionString = Parent.Connection.ConnectionString + ";Database=" + database;
                 MiveZa.DbObjects.Table tbl = global::SqlSharp.Framework.SqlHelper.GetTable(table, connectionString);
-                var para = new CodeInfo<Table>(tbl, server, database);
+                var codeInfo = new CodeInfo<Table>(tbl, server, database);
                 string objectXml =
-                    XmlSerializerHelper.GetXmlStringFromObject(para);
+                    XmlSerializerHelper.GetXmlStringFromObject(codeInfo);
                 // The template is run against the serialized CodeInfo, which carries the table
                 // structure plus the server and database names.
                 Code = Util.CodeGenerator.GenerateFromFile(fileName, objectXml);
@@ -341,9 +341,9 @@ namespace MiveZa.SqlSharp.CodeGen
                 MiveZa.DbObjects.View dbView = global::SqlSharp.Framework.SqlHelper.GetView(view, connectionString);
 
 
-                var para = new CodeInfo<View>(dbView, server, database);
+                var codeInfo = new CodeInfo<View>(dbView, server, database);
                 string objectXml =
-                    XmlSerializerHelper.GetXmlStringFromObject(para);
+                    XmlSerializerHelper.GetXmlStringFromObject(codeInfo);
                 Code = Util.CodeGenerator.GenerateFromFile(fileName, objectXml);
 
 
