@@ -183,8 +183,7 @@ namespace MiveZa.SqlSharp.CodeGen.Controls
             {
                 var file = node.Tag as TemplateFile;
                 if (file == null) return;
-                var text = FileIO.ReadText(file.Location);
-                ShowTab(file, text);
+                ShowTab(file, FileIO.ReadText(file.Location));
             }
         }
 
@@ -229,7 +228,7 @@ namespace MiveZa.SqlSharp.CodeGen.Controls
             }
             var name = e.Label.Trim();
             if (String.IsNullOrEmpty(name) ||
-                IncluseInvalidChar(name, System.IO.Path.GetInvalidFileNameChars()) ||
+                IncludesInvalidChar(name, System.IO.Path.GetInvalidFileNameChars()) ||
                 String.Compare(_nameBeforeEdit,name,true) == 0)
             {
                 e.CancelEdit = true;
@@ -322,7 +321,7 @@ namespace MiveZa.SqlSharp.CodeGen.Controls
             file.Location = newName;
         }
 
-        private static bool IncluseInvalidChar(string name, char[] invalidChars)
+        private static bool IncludesInvalidChar(string name, char[] invalidChars)
         {
             // True when any character of name is in invalidChars. For "a/b" this is true, because
             // '/' is an invalid file-name character.
@@ -421,8 +420,7 @@ namespace MiveZa.SqlSharp.CodeGen.Controls
 
             if (openFileDialog1.ShowDialog() == DialogResult.OK)
             {
-                var text = FileIO.ReadText(openFileDialog1.FileName);
-                editor.Text = text;
+                editor.Text = FileIO.ReadText(openFileDialog1.FileName);
             }
         }
 

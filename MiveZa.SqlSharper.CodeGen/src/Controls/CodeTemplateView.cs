@@ -158,8 +158,7 @@ namespace MiveZa.SqlSharper.CodeGen.Controls
 			{
 				var file = node.Tag as TemplateFile;
 				if (file == null) return;
-				var text = FileIO.ReadText(file.Location);
-				ShowTab(file, text);
+				ShowTab(file, FileIO.ReadText(file.Location));
 			}
 		}
 
@@ -204,7 +203,7 @@ namespace MiveZa.SqlSharper.CodeGen.Controls
             // The comparison ignores case, so a rename that only changes letter case is cancelled.
             // For example, "Entity" to "entity" is rejected.
             if (string.IsNullOrEmpty(name) 
-                ||  IncluseInvalidChar(name,Path.GetInvalidFileNameChars()) || string.Compare(_nameBeforeEdit,name,true)==0)
+                ||  IncludesInvalidChar(name,Path.GetInvalidFileNameChars()) || string.Compare(_nameBeforeEdit,name,true)==0)
             {
                 e.CancelEdit = true;
                 return;
@@ -294,7 +293,7 @@ namespace MiveZa.SqlSharper.CodeGen.Controls
            
         }
 
-        private static bool IncluseInvalidChar(string name, char[] invalidChars)
+        private static bool IncludesInvalidChar(string name, char[] invalidChars)
         {
           // True when any character of name appears in invalidChars.
           return  name.SelectMany(c => invalidChars, (c, invalidChar) => new {c, invalidChar}).Where(c => c.c == c.invalidChar).Select(c => c.c).Any();
@@ -312,19 +311,19 @@ namespace MiveZa.SqlSharper.CodeGen.Controls
 			{
 				Tag = file.Location,ToolTipText = file.Location
 			};
-		    var host = new CodeEditor();
-			host.Dock=DockStyle.Fill;
-			host.Text = text;
+		    var codeEditor = new CodeEditor();
+			codeEditor.Dock=DockStyle.Fill;
+			codeEditor.Text = text;
 			// EditorCodeChanged finds the page through this back-reference.
-			host.Tag = tab;
-            host.ShowTabs = true;
-		    host.IsReadOnly = file.Folder.IsBuiltIn;
+			codeEditor.Tag = tab;
+            codeEditor.ShowTabs = true;
+		    codeEditor.IsReadOnly = file.Folder.IsBuiltIn;
 		    // Text is set before Modified is cleared and before CodeChanged is hooked, so loading
 		    // the file does not count as an edit.
-		    host.Modified = false;
-            host.CodeChanged += EditorCodeChanged;
-		    host.SetHighlighting("XML");
-			tab.Controls.Add(host);
+		    codeEditor.Modified = false;
+            codeEditor.CodeChanged += EditorCodeChanged;
+		    codeEditor.SetHighlighting("XML");
+			tab.Controls.Add(codeEditor);
 			_tcCode.Controls.Add(tab);
 			_tcCode.SelectedTab = tab;
 		    tsbLoadFile.Enabled = true;
@@ -395,9 +394,8 @@ namespace MiveZa.SqlSharper.CodeGen.Controls
             if (MessageBox.Show("This operation will cover current editor,do you want to continue?", Application.ProductName, MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1) != DialogResult.OK) return;
             if (openFileDialog1.ShowDialog() == DialogResult.OK)
 		    {
-		        var text = FileIO.ReadText(openFileDialog1.FileName);
 		        // This replaces the editor text only. Nothing reaches disk until Save is used.
-		        editor.Text = text;
+		        editor.Text = FileIO.ReadText(openFileDialog1.FileName);
 		    }
 		}
 
