@@ -94,8 +94,7 @@ namespace MiveZa.Database
             {
                 if (!string.IsNullOrEmpty(Version))
                 {
-                    var arr = Version.Split('.');
-                    return int.Parse(arr[0]);
+                    return int.Parse(Version.Split('.')[0]);
                 }
 
                 return 0;

@@ -435,8 +435,7 @@ namespace MiveZa.Data
                 throw new ArgumentNullException(nameof(commandText));
             }
 
-            var conn = transaction.Connection;
-            return RunNonQuery(conn, transaction, commandText, commandType, timeout, commandParameters);
+            return RunNonQuery(transaction.Connection, transaction, commandText, commandType, timeout, commandParameters);
         }
 
         /// <summary>
@@ -477,8 +476,7 @@ namespace MiveZa.Data
                 throw new ArgumentNullException(nameof(commandText));
             }
 
-            var conn = transaction.Connection;
-            return RunReader(conn, false, transaction, commandText, commandType, commandParameters);
+            return RunReader(transaction.Connection, false, transaction, commandText, commandType, commandParameters);
         }
 
         /// <summary>
@@ -517,8 +515,7 @@ namespace MiveZa.Data
                 throw new ArgumentNullException(nameof(commandText));
             }
 
-            var conn = transaction.Connection;
-            return RunScalar(conn, transaction, commandText, commandType, commandParameters);
+            return RunScalar(transaction.Connection, transaction, commandText, commandType, commandParameters);
         }
 
         /// <summary>
@@ -647,8 +644,7 @@ namespace MiveZa.Data
                 throw new ArgumentNullException(nameof(commandText));
             }
 
-            var conn = transaction.Connection;
-            return RunDataSet(conn, transaction, commandText, commandType, 0, commandParameters);
+            return RunDataSet(transaction.Connection, transaction, commandText, commandType, 0, commandParameters);
         }
 
         public DataSet ExecuteDataSet(string commandText, CommandType commandType,

@@ -382,7 +382,7 @@ namespace MiveZa.Database.Core
         {
             // Each part comes from its own overridable hook, so in the base class Columns,
             // Constraints, ForeignKeys and Indices are all null.
-            Table table = new Table()
+            return new Table()
                               {
                                   Name = name,
                                   Description = GetTableDescription(name),
@@ -391,8 +391,6 @@ namespace MiveZa.Database.Core
                                   ForeignKeys = GetForeignKeys(name),
                                   Indices = GetIndices(name)
                               };
-
-            return table;
         }
 
         public virtual string GetTableDescription(string name)

@@ -118,8 +118,7 @@ namespace MiveZa.Database.Utilities
         /// </summary>
         public string GenerateSP(DbBase server, Table table, SqlCommandType commandType, string authorSign)
         {
-            var ext = scriptGenerator.TemplateExt;
-            var templateFilePath = $@"SqlTemplates\{server.GetType().Name}\SP_{Enum.GetName(typeof(SqlCommandType), commandType)}{ext}";
+            var templateFilePath = $@"SqlTemplates\{server.GetType().Name}\SP_{Enum.GetName(typeof(SqlCommandType), commandType)}{scriptGenerator.TemplateExt}";
             return GenerateStatementByGenerator(templateFilePath, table);
         }
 
