@@ -224,13 +224,13 @@ namespace MiveZa.Database.Core
                         return;
                     // The existing default constraint is carried along, as changing a default may
                     // need the old constraint removed first.
-                    var defaultClause = OrigTable.Constraints.Find(c => c.ColumnName == origColumn.Name &&
+                    var defaultConstraint = OrigTable.Constraints.Find(c => c.ColumnName == origColumn.Name &&
                                                                         c.Type == ConstraintType.DefaultValue);
                     data.Add(new ColumnChangeData
                     {
                         OriginalColumn = origColumn,
                         NewColumn = newColumn,
-                        DefaultValueConstraint = defaultClause
+                        DefaultValueConstraint = defaultConstraint
                     });
                 });
             return data;

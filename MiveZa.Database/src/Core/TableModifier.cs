@@ -43,14 +43,14 @@ namespace MiveZa.Database.Core
             var hasAutoIncr = remainColumns.Exists(c => c.AutoIncrement);
             if (hasAutoIncr)
                 scripts.Add(clauseBuilder.IdentitySwitchClause(data.NewTable.Name, true));
-            StringBuilder sbCopyScrypt = new StringBuilder();
-            sbCopyScrypt.AppendFormat("INSERT INTO {0}({1}) ", data.NewTable.Name,
+            StringBuilder sbCopyScript = new StringBuilder();
+            sbCopyScript.AppendFormat("INSERT INTO {0}({1}) ", data.NewTable.Name,
                 string.Join(",", remainColumns.ConvertAll(c => c.Name).ToArray()));
             // Renamed columns read from their original name, so the INSERT and SELECT lists stay
             // aligned position by position.
-            sbCopyScrypt.AppendFormat("SELECT {0} FROM {1} {2}",
+            sbCopyScript.AppendFormat("SELECT {0} FROM {1} {2}",
                 string.Join(",", remainColumns.Select(column => column.Name != column.OriginalName ? column.OriginalName : column.Name).ToArray()), data.OrigTable.Name,clauseBuilder.TableLockXClause());
-            scripts.Add(sbCopyScrypt.ToString());
+            scripts.Add(sbCopyScript.ToString());
             if (hasAutoIncr)
                 scripts.Add(clauseBuilder.IdentitySwitchClause(data.NewTable.Name, false));
             return scripts;
@@ -62,11 +62,11 @@ namespace MiveZa.Database.Core
         /// <returns></returns>
         private string GenerateIncrementScript()
         {
-            var sb=new List<string>();
+            var scripts=new List<string>();
             //修改表描述
             if (data.OrigTable.Description != data.NewTable.Description)
             {
-                sb.Add(clauseBuilder.DescTableClause(data.NewTable));
+                scripts.Add(clauseBuilder.DescTableClause(data.NewTable));
             }
             //Drop fk
             var dropFKs=data.GetDropingFKs();
@@ -75,7 +75,7 @@ namespace MiveZa.Database.Core
                 dropFKs.ForEach(
                     k =>
                         {
-                            sb.Add(clauseBuilder.DropFKClause(data.OrigTable.Name, k.Name));
+                            scripts.Add(clauseBuilder.DropFKClause(data.OrigTable.Name, k.Name));
                         });
             }
 
@@ -85,7 +85,7 @@ namespace MiveZa.Database.Core
                 dropIndex.ForEach(
                     c =>
                         {
-                            sb.Add(clauseBuilder.DropIndexClause(data.OrigTable.Name,c.Name));
+                            scripts.Add(clauseBuilder.DropIndexClause(data.OrigTable.Name,c.Name));
                         });
             
             //Drop 列
@@ -95,7 +95,7 @@ namespace MiveZa.Database.Core
             if (dropCols != null)
                 dropCols.ForEach(c =>
                 {
-                    sb.Add(clauseBuilder.DropColumnClause(data.TableName,c));
+                    scripts.Add(clauseBuilder.DropColumnClause(data.TableName,c));
                 });
 
             //新增列
@@ -103,17 +103,17 @@ namespace MiveZa.Database.Core
             if (addCols != null)
                 addCols.ForEach(c =>
                 {
-                    sb.Add(clauseBuilder.AddColumnClause(data.TableName, c));
+                    scripts.Add(clauseBuilder.AddColumnClause(data.TableName, c));
                 });
             //修改列
             var modifiCols = data.GetModifyingColumns();
             if (modifiCols != null)
-                sb.AddRange(modifiCols.Select(c => clauseBuilder.ModifyColumnClause(data.TableName, c)));
+                scripts.AddRange(modifiCols.Select(c => clauseBuilder.ModifyColumnClause(data.TableName, c)));
 
             //Rename列
             var renameCols = data.GetRenameOnlyColumns();
             if (renameCols != null)
-                sb.AddRange(renameCols.Select(c => clauseBuilder.RenameColumnClause(data.TableName, c)));
+                scripts.AddRange(renameCols.Select(c => clauseBuilder.RenameColumnClause(data.TableName, c)));
 
             //Create fk
             var addingFks = data.GetAddingFKs();
@@ -121,7 +121,7 @@ namespace MiveZa.Database.Core
                 addingFks.ForEach(
                     k =>
                     {
-                        sb.Add(clauseBuilder.CreateFKClause(k));
+                        scripts.Add(clauseBuilder.CreateFKClause(k));
                     });
             
             
@@ -131,7 +131,7 @@ namespace MiveZa.Database.Core
                 addingIndex.ForEach(
                     c =>
                     {
-                        sb.Add(clauseBuilder.CreateIndexClause(data.OrigTable.Name, c));
+                        scripts.Add(clauseBuilder.CreateIndexClause(data.OrigTable.Name, c));
                     });
 
             //Drop primary keys
@@ -139,15 +139,15 @@ namespace MiveZa.Database.Core
             {
                 // The old primary key is removed through its index entry before the new key is
                 // created.
-                var tp = data.OrigTable.Indices?.FirstOrDefault(i => i.IsPrimaryKey);
-                if (tp != null)
-                    sb.Add(clauseBuilder.DropIndexClause(data.OrigTable.Name, tp.Name));
-                sb.Add(clauseBuilder.CreatePKClause(data.NewTable));
+                var pkIndex = data.OrigTable.Indices?.FirstOrDefault(i => i.IsPrimaryKey);
+                if (pkIndex != null)
+                    scripts.Add(clauseBuilder.DropIndexClause(data.OrigTable.Name, pkIndex.Name));
+                scripts.Add(clauseBuilder.CreatePKClause(data.NewTable));
             }
 
             // Statements are joined with a semicolon and line break; an empty result means nothing
             // changed.
-            return sb.Count == 0 ? string.Empty : string.Join(";\r\n", sb.ToArray());
+            return scripts.Count == 0 ? string.Empty : string.Join(";\r\n", scripts.ToArray());
         }
         /// <summary>
         /// 生成表重建脚本

@@ -237,8 +237,8 @@ namespace MiveZa.Database.DDL
                 else
                 {
                     // Matched by the original name, so a renamed column whose type changed keeps its data.
-                    var newName = newColumn.OriginalName;
-                    var origColumn = OrigTable.Columns.Find(c => string.Compare(c.Name, newName, true) == 0);
+                    var oldName = newColumn.OriginalName;
+                    var origColumn = OrigTable.Columns.Find(c => string.Compare(c.Name, oldName, true) == 0);
                     if (origColumn != null)
                         list.Add(newColumn);
                 }
@@ -363,49 +363,49 @@ namespace MiveZa.Database.DDL
         /// </summary>
         private string GenerateIncrementScript()
         {
-            var sb = new List<string>();
+            var scripts = new List<string>();
             if (data.OrigTable.Description != data.NewTable.Description)
-                sb.Add(StatementBuilder.DescTableStatement(data.NewTable));
+                scripts.Add(StatementBuilder.DescTableStatement(data.NewTable));
             //drop foreign key
             var fkList = data.GetDroppingFKs();
             if (fkList != null)
-                fkList.ForEach(k => sb.Add(StatementBuilder.DropFKStatement(data.OrigTable.Name, k.Name)));
+                fkList.ForEach(k => scripts.Add(StatementBuilder.DropFKStatement(data.OrigTable.Name, k.Name)));
 
             //drop indices
             var idxList = data.GetDroppingIndex();
             if (idxList != null)
-                idxList.ForEach(i => sb.Add(StatementBuilder.DropIndexStatement(data.OrigTable.Name, i.Name)));
+                idxList.ForEach(i => scripts.Add(StatementBuilder.DropIndexStatement(data.OrigTable.Name, i.Name)));
 
             // Columns are dropped after the foreign keys and indices that may hold them, and
             // before others are added, so a dropped name can be reused by a new column.
             var droppingList = data.GetDroppingColumns();
             if (droppingList != null)
-                droppingList.ForEach(c => sb.Add(StatementBuilder.DropColumnStatement(data.TableName, c)));
+                droppingList.ForEach(c => scripts.Add(StatementBuilder.DropColumnStatement(data.TableName, c)));
 
             //add columns
             var newCols = data.GetNewColumns();
             if (newCols != null)
-                newCols.ForEach(c => sb.Add(StatementBuilder.AddColumnStatement(data.TableName, c)));
+                newCols.ForEach(c => scripts.Add(StatementBuilder.AddColumnStatement(data.TableName, c)));
 
             //modify columns
             var chgList = data.GetModifyingColumns();
             if (chgList != null)
-                sb.AddRange(chgList.Select(c => StatementBuilder.ModifyColumnStatement(data.TableName, c)));
+                scripts.AddRange(chgList.Select(c => StatementBuilder.ModifyColumnStatement(data.TableName, c)));
 
             //rename only columns
             var renameOnly = data.GetRenameOnlyColumns();
             if (renameOnly != null)
-                sb.AddRange(renameOnly.Select(c => StatementBuilder.RenameColumnStatement(data.TableName, c)));
+                scripts.AddRange(renameOnly.Select(c => StatementBuilder.RenameColumnStatement(data.TableName, c)));
 
             //add foreign key
             fkList = data.GetAddingFKs();
             if (fkList != null)
-                fkList.ForEach(k => sb.Add(StatementBuilder.CreateFKStatement(k)));
+                fkList.ForEach(k => scripts.Add(StatementBuilder.CreateFKStatement(k)));
 
             //add indices
             idxList = data.GetAddingIndex();
             if (idxList != null)
-                idxList.ForEach(i => sb.Add(StatementBuilder.CreateIndexStatement(data.OrigTable.Name, i)));
+                idxList.ForEach(i => scripts.Add(StatementBuilder.CreateIndexStatement(data.OrigTable.Name, i)));
 
             //Primary key changed
             if (data.IsPrimaryKeysChanged)
@@ -414,33 +414,33 @@ namespace MiveZa.Database.DDL
                 // table holds only one.
                 var pk = data.OrigTable.Indices?.FirstOrDefault(i => i.IsPrimaryKey);
                 if (pk != null)
-                    sb.Add(StatementBuilder.DropIndexStatement(data.OrigTable.Name, pk.Name));
-                sb.Add(StatementBuilder.CreatePKStatement(data.NewTable));
+                    scripts.Add(StatementBuilder.DropIndexStatement(data.OrigTable.Name, pk.Name));
+                scripts.Add(StatementBuilder.CreatePKStatement(data.NewTable));
             }
-            return sb.Count == 0 ? string.Empty : string.Join(";\r\n", sb.ToArray());
+            return scripts.Count == 0 ? string.Empty : string.Join(";\r\n", scripts.ToArray());
         }
         /// <summary>
         /// Generate re-build script.
         /// </summary>
         private string GenerateRebuildScript()
         {
-            var sb = new List<string>();
+            var scripts = new List<string>();
             var newName = data.NewTable.Name;
             // The new table is built under a temporary name with up to 16 GUID characters, dashes
             // removed, so it can live beside the original while data is copied.
             data.NewTable.Name = data.NewTable.Name + Guid.NewGuid().ToString().Substring(0, 16).Replace("-", "");
-            sb.Add(StatementBuilder.CreateTableStatement(data.NewTable, TableParts.Basic));
-            sb.AddRange(GenerateDataCopyScript());
+            scripts.Add(StatementBuilder.CreateTableStatement(data.NewTable, TableParts.Basic));
+            scripts.AddRange(GenerateDataCopyScript());
             // The original is dropped before the copy takes its name.
-            sb.Add(StatementBuilder.DropTableStatement(data.OrigTable));
-            sb.Add(StatementBuilder.RenameTableStatement(data.NewTable.Name, data.OrigTable.Name));
+            scripts.Add(StatementBuilder.DropTableStatement(data.OrigTable));
+            scripts.Add(StatementBuilder.RenameTableStatement(data.NewTable.Name, data.OrigTable.Name));
             // The name is restored even though the object is shared, so callers see the unchanged
             // table name afterwards.
             data.NewTable.Name = newName;
             // Keys, indexes and other extras are created only after the rename, so they attach
             // under the final table name.
-            sb.Add(StatementBuilder.CreateTableStatement(data.NewTable, TableParts.Extend));
-            return sb.Count == 0 ? string.Empty : string.Join(";\r\n", sb.ToArray());
+            scripts.Add(StatementBuilder.CreateTableStatement(data.NewTable, TableParts.Extend));
+            return scripts.Count == 0 ? string.Empty : string.Join(";\r\n", scripts.ToArray());
         }
     }
 }

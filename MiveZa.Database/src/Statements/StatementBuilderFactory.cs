@@ -14,8 +14,8 @@ namespace MiveZa.Database.Statements
         public static IStatementBuilder GetBuilder(DbBase dbBase)
         {
             var typeName = dbBase.GetType().Name;
-            var sbBuilderTypeStr = $"MiveZa.Database.{typeName}.{typeName}StatementBuilder";
-            return Activator.CreateInstance(Assembly.GetAssembly(dbBase.GetType()).GetType(sbBuilderTypeStr)) as IStatementBuilder;
+            var className = $"MiveZa.Database.{typeName}.{typeName}StatementBuilder";
+            return Activator.CreateInstance(Assembly.GetAssembly(dbBase.GetType()).GetType(className)) as IStatementBuilder;
         }
     }
 }
