@@ -288,8 +288,7 @@ namespace MiveZa.Database
 
         public override void GetDatabases()
         {
-            string sql = "sp_helpdb";
-            InnerDBs = GetArrayFromSQL(sql).ToArray();
+            InnerDBs = GetArrayFromSQL("sp_helpdb").ToArray();
         }
 
         public override List<ForeignKey> GetForeignKeys(string table)

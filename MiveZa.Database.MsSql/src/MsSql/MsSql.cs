@@ -428,8 +428,7 @@ where o.name=N'{0}'";
 
         public override void GetDatabases()
         {
-            string strSQL = "sp_helpdb";
-            InnerDBs = GetArrayFromSQL(strSQL).ToArray();
+            InnerDBs = GetArrayFromSQL("sp_helpdb").ToArray();
         }
 
         public override List<ForeignKey> GetForeignKeys(string table)
