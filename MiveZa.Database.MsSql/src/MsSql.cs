@@ -475,7 +475,7 @@ namespace MiveZa.Database
         /// </summary>
         public override List<Table> GetTables(TableItemOptions options)
         {
-            List<Table> ts = new List<Table>();
+            List<Table> tables = new List<Table>();
 
             string sql = IsVersionAbove2000() ? GetTablesSql : GetTablesSql2000;
             using (DbDataReader dr = DbHelper.ExecuteReader(sql, CommandType.Text))
@@ -488,25 +488,25 @@ namespace MiveZa.Database
                         Description = dr["tableDesp"].ToString()
                     };
 
-                    ts.Add(t);
+                    tables.Add(t);
                 }
             }
 
             if (options == TableItemOptions.None)
             {
-                return ts;
+                return tables;
             }
 
-            ts.ForEach(t =>
+            tables.ForEach(t =>
             {
-                var s = GetTableSchema(t.Name, options);
-                t.Columns = s.Columns;
-                t.ForeignKeys = s.ForeignKeys;
-                t.Indices = s.Indices;
-                t.Constraints = s.Constraints;
+                var schema = GetTableSchema(t.Name, options);
+                t.Columns = schema.Columns;
+                t.ForeignKeys = schema.ForeignKeys;
+                t.Indices = schema.Indices;
+                t.Constraints = schema.Constraints;
             });
 
-            return ts;
+            return tables;
         }
 
         /// <summary>
